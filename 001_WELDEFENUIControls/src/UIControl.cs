@@ -30,7 +30,9 @@ namespace WELDEFEN.UIControls
         public enum SizeMode
         {
             Zoom,
-            Stretch
+            Stretch,
+            Center,
+            BestFit
         }
 
         SizeMode m_sizeMode = SizeMode.Stretch;

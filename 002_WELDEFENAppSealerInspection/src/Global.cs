@@ -524,6 +524,9 @@ namespace WELDEFEN.App.SealerInspection
 
         // Camera thread
         public static CameraCaptureThread CaptureThread = new CameraCaptureThread();
+        public static CameraCaptureThread CameraCaptureThread => CaptureThread;
+        public static CameraDevice Cam1, Cam2;
+        public static string GetString(string key) => Resources?.GetString(key) ?? key;
 
         public static void DisconnectCameras()
         {

@@ -197,6 +197,16 @@ namespace WELDEFEN.App.SealerInspection.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap dralano {
+            get {
+                object obj = ResourceManager.GetObject("dralano", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap dw_sealer_help {
             get {
                 object obj = ResourceManager.GetObject("dw_sealer_help", resourceCulture);

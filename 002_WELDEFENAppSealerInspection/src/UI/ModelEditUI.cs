@@ -19,7 +19,7 @@ namespace WELDEFEN.App.SealerInspection.UI
         private System.Windows.Forms.ListBox lbModelList;
         private WELDEFEN.UIControls.Panel panel1;
         private WELDEFEN.UIControls.Panel panel2;
-        private System.Windows.Forms.PropertyGrid pgrid;
+        private PropertyGrid pgrid;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
         private WELDEFEN.UIControls.Button btAdd;
         private WELDEFEN.UIControls.Button btDelete;
@@ -251,7 +251,7 @@ namespace WELDEFEN.App.SealerInspection.UI
             this.panel1 = new WELDEFEN.UIControls.Panel();
             this.lbModelList = new System.Windows.Forms.ListBox();
             this.panel2 = new WELDEFEN.UIControls.Panel();
-            this.pgrid = new System.Windows.Forms.PropertyGrid();
+            this.pgrid = new PropertyGrid();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.btAdd = new WELDEFEN.UIControls.Button();
             this.btDelete = new WELDEFEN.UIControls.Button();

@@ -1,0 +1,139 @@
+// Stand-in for the outside library LotusAPI (message boxes and the operator password prompt), written
+// from this project's callers. The dialogs are small forms of their own so they can be found in
+// Application.OpenForms ("DialogUtilsMessage", "DialogPermission").
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace LotusAPI
+{
+    // Runs a function on the UI thread when an open form lives on another thread.
+    internal static class UiThread
+    {
+        internal static Form AnyForm()
+        {
+            try
+            {
+                foreach (Form f in Application.OpenForms) return f;
+            }
+            catch (InvalidOperationException)
+            {
+            }
+            return null;
+        }
+
+        internal static T Run<T>(Func<T> f)
+        {
+            Form owner = AnyForm();
+            if (owner != null && owner.InvokeRequired) return (T)owner.Invoke(f);
+            return f();
+        }
+    }
+
+    public static class DialogUtils
+    {
+        public static void ShowErrMsg(string msg)
+        {
+            Logger.Error(msg);
+            Show("Error", msg, false);
+        }
+
+        public static void ShowInfoMsg(string msg)
+        {
+            Logger.Info(msg);
+            Show("Information", msg, false);
+        }
+
+        public static bool AskForConfirmation(string msg)
+        {
+            return Show("Confirmation", msg, true);
+        }
+
+        // Asks for the password; true when it equals the registry value "Password". A password
+        // registered with DialogLogin.AddAction runs its action instead (and returns false).
+        public static bool AskForPermission()
+        {
+            string text = UiThread.Run(() =>
+            {
+                using (var form = MakeForm("DialogPermission", "Permission", true))
+                {
+                    var tb = new TextBox { Name = "tbPassword", UseSystemPasswordChar = true, Location = new Point(12, 40), Width = 296 };
+                    form.Controls.Add(new Label { Text = "Password", Location = new Point(12, 12), AutoSize = true });
+                    form.Controls.Add(tb);
+                    return form.ShowDialog() == DialogResult.OK ? tb.Text : null;
+                }
+            });
+            if (text == null) return false;
+            if (text == Registry.GetStringValue("Password", "1111")) return true;
+            Action action = Dialogs.DialogLogin.Find(text);
+            if (action != null)
+            {
+                UiThread.Run(() => { action(); return true; });
+            }
+            else
+            {
+                Logger.Warn("Permission denied: wrong password.");
+            }
+            return false;
+        }
+
+        private static bool Show(string title, string msg, bool ask)
+        {
+            return UiThread.Run(() =>
+            {
+                using (var form = MakeForm("DialogUtilsMessage", title, ask))
+                {
+                    form.Controls.Add(new Label { Name = "lblMessage", Text = msg, Location = new Point(12, 12), Size = new Size(296, 60) });
+                    return form.ShowDialog() == DialogResult.OK;
+                }
+            });
+        }
+
+        private static Form MakeForm(string name, string title, bool cancel)
+        {
+            var form = new Form
+            {
+                Name = name, Text = title, ClientSize = new Size(320, 120), FormBorderStyle = FormBorderStyle.FixedDialog,
+                StartPosition = FormStartPosition.CenterScreen, MinimizeBox = false, MaximizeBox = false, TopMost = true,
+            };
+            var ok = new Button { Name = "btOK", Text = "OK", DialogResult = DialogResult.OK, Location = new Point(cancel ? 152 : 233, 84) };
+            form.Controls.Add(ok);
+            form.AcceptButton = ok;
+            if (cancel)
+            {
+                var no = new Button { Name = "btCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(233, 84) };
+                form.Controls.Add(no);
+                form.CancelButton = no;
+            }
+            else
+            {
+                form.CancelButton = ok;
+            }
+            return form;
+        }
+    }
+}
+
+namespace LotusAPI.Dialogs
+{
+    // Hidden passwords typed into the permission prompt that run an action.
+    public static class DialogLogin
+    {
+        private static readonly Dictionary<string, Action> m_actions = new Dictionary<string, Action>();
+
+        public static void AddAction(string password, Action action)
+        {
+            lock (m_actions) { m_actions[password] = action; }
+        }
+
+        internal static Action Find(string password)
+        {
+            lock (m_actions)
+            {
+                Action a;
+                return m_actions.TryGetValue(password, out a) ? a : null;
+            }
+        }
+    }
+}

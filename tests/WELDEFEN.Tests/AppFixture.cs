@@ -1,0 +1,115 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using WELDEFEN.App.SealerInspection;
+using WELDEFEN.App.SealerInspection.UI;
+using Xunit;
+
+namespace WELDEFEN.Tests
+{
+    /// <summary>
+    /// Starts the program once, through Program.Main on its own UI thread, after pointing the
+    /// registry at this machine: controller server on 127.0.0.1 and a free port, result and sample
+    /// folders under a temporary folder.
+    /// </summary>
+    public sealed class App : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "weldefen-tests-" + Guid.NewGuid().ToString("N"));
+        public string ResultDir => Root + "/Results";
+        public string SampleDir => Root + "/Samples";
+        public readonly int Port = FreePort();
+        public FormMain Main => Global.MainForm;
+
+        public App()
+        {
+            LotusAPI.Registry.SetApplicationName(@"WELDEFEN\SealerInspection");
+            LotusAPI.Registry.SetValue("Setting", "ServerIP", "127.0.0.1");
+            LotusAPI.Registry.SetValue("Setting", "ServerPort", Port);
+            LotusAPI.Registry.SetValue("Setting", "LinkType", "Ethernet");
+            LotusAPI.Registry.SetValue("ResultDir", ResultDir);
+            LotusAPI.Registry.SetValue("SampleDir", SampleDir);
+            LotusAPI.Registry.SetValue("StartMaximized", false);
+            Directory.CreateDirectory(ResultDir);
+            Directory.CreateDirectory(SampleDir);
+            File.Delete(Global.GetDatabasePath());
+            File.Delete(Global.GetCameraSettingPath());
+            File.WriteAllText(Global.GetModelSettingPath(), "[]");
+
+            var ui = new Thread(() =>
+            {
+                typeof(Global).Assembly.GetType("WELDEFEN.App.SealerInspection.Program")
+                    .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Wait(() => Main != null && Main.IsHandleCreated && Main.Visible, 30000);
+        }
+
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public void Invoke(Action a) => Main.Invoke(a);
+        public T Invoke<T>(Func<T> f) => (T)Main.Invoke(f);
+
+        /// <summary>Runs the UI thread's queued work, then returns a field of FormMain.</summary>
+        public T Field<T>(object o, string name) => Invoke(() => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o));
+
+        public static void Wait(Func<bool> cond, int ms = 10000)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (!cond())
+            {
+                if (DateTime.Now > end) throw new TimeoutException("condition not met in " + ms + " ms");
+                Thread.Sleep(50);
+            }
+        }
+
+        public void Dispose()
+        {
+            try { Invoke(() => Application.ExitThread()); } catch (Exception) { }
+        }
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<App> { }
+
+    /// <summary>
+    /// Answers the program's modal dialogs as a user would: finds the open dialog by name, types
+    /// the password if asked, and presses OK or Cancel.
+    /// </summary>
+    public static class User
+    {
+        public static Task<string> Answer(string dialog, bool ok = true, string password = null, int ms = 15000)
+        {
+            return Task.Run(() =>
+            {
+                Form f = null;
+                App.Wait(() => (f = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(x => x.Name == dialog && x.Visible)) != null, ms);
+                return (string)f.Invoke((Func<string>)(() =>
+                {
+                    var tb = f.Controls.Find("tbPassword", true).FirstOrDefault();
+                    if (tb != null) tb.Text = password ?? LotusAPI.Registry.GetStringValue("Password", "1111");
+                    var text = f.Controls.Find("lblMessage", true).FirstOrDefault()?.Text;
+                    ((Button)f.Controls.Find(ok ? "btOK" : "btCancel", true).First()).PerformClick();
+                    return text ?? "";
+                }));
+            });
+        }
+
+        public static Task<string> Permit(string password = null) => Answer("DialogPermission", true, password);
+        public static Task<string> Confirm(bool yes = true) => Answer("DialogUtilsMessage", yes);
+    }
+}

@@ -1,0 +1,35 @@
+using System.Linq;
+using System.Windows.Forms;
+using WELDEFEN.App.SealerInspection;
+using Xunit;
+
+namespace WELDEFEN.Tests
+{
+    [Collection("App")]
+    public class ProgramTests
+    {
+        readonly App m_app;
+        public ProgramTests(App app) { m_app = app; }
+
+        [Fact]
+        public void Start_ShowsMainFormWithPagesStatusBarAndAutoMode()
+        {
+            var main = m_app.Main;
+            Assert.Equal("FormMain", main.GetType().Name);
+            m_app.Invoke(() =>
+            {
+                var home = m_app.Field<Control>(main, "m_uiHome");
+                Assert.Same(home, m_app.Field<Control>(main, "panelCenterUI").Controls[0]);
+                foreach (var page in new[] { "m_uiLog", "m_uiDatabase", "m_uiDashboard" })
+                    Assert.NotNull(m_app.Field<Control>(main, page));
+                Assert.True(m_app.Field<bool>(main, "m_isAuto"));
+                var mode = m_app.Field<WELDEFEN.UIControls.BlinkingLabel>(main, "btAutoManual");
+                Assert.True(mode.EnableBlinking);
+                Assert.False(m_app.Field<Control>(main, "btSettings").Visible);
+                var bar = m_app.Field<Abeo.Controls.ZeroCode.FlatStatusBar>(main, "statusbar");
+                foreach (var item in new[] { "CTL", "CAM1", "CAM2", "CAP" })
+                    Assert.Contains(item, bar.StatusItems.Items);
+            });
+        }
+    }
+}
