@@ -2,8 +2,9 @@
 # Builds everything, then runs the xunit tests under Mono and Xvfb; ends with "N passed, N failed".
 set -uo pipefail
 cd "$(dirname "$0")/.."
-dotnet build WELDEFEN.sln -c Release -nologo -v q || exit 1
-out=tests/WELDEFEN.Tests/bin/Release/net48
+flock /tmp/weldefen-build.lock dotnet build WELDEFEN.sln -c Release -nologo -v q || exit 1
+out=$(mktemp -d)   # the tests run on a copy of the output folder, with their own Settings/
+cp -r tests/WELDEFEN.Tests/bin/Release/net48/. "$out"
 home=$(mktemp -d)   # the tests' own registry (~/.mono/registry) and files
 log=$(mktemp)
 (cd "$out" && HOME="$home" MONO_IOMAP=all timeout 2400 xvfb-run -a -s "-screen 0 1920x1080x24" \

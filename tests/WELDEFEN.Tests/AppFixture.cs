@@ -83,6 +83,62 @@ namespace WELDEFEN.Tests
         }
     }
 
+    /// <summary>
+    /// Plays the line controller over Ethernet: connects to the program's server, sends framed
+    /// STX text ETX messages and collects the framed replies.
+    /// </summary>
+    public sealed class Line : IDisposable
+    {
+        public readonly TcpClient Client = new TcpClient();
+        readonly System.Collections.Concurrent.BlockingCollection<string> m_replies = new System.Collections.Concurrent.BlockingCollection<string>();
+
+        public Line(int port, int ms = 20000)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (true)
+            {
+                try { Client.Connect(IPAddress.Loopback, port); break; }
+                catch (SocketException) { if (DateTime.Now > end) throw; Thread.Sleep(200); }
+            }
+            new Thread(() =>
+            {
+                var text = new System.Text.StringBuilder();
+                try
+                {
+                    var ns = Client.GetStream();
+                    int b;
+                    while ((b = ns.ReadByte()) >= 0)
+                    {
+                        if (b == 2) text.Clear();
+                        else if (b == 3) m_replies.Add(text.ToString());
+                        else text.Append((char)b);
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Send(string text)
+        {
+            var data = System.Text.Encoding.ASCII.GetBytes("\u0002" + text + "\u0003");
+            Client.GetStream().Write(data, 0, data.Length);
+        }
+
+        /// <summary>The next reply, or null when none comes in time.</summary>
+        public string Reply(int ms = 10000) => m_replies.TryTake(out var r, ms) ? r : null;
+
+        /// <summary>Waits for a reply equal to the given text, skipping others (e.g. RY1 answers).</summary>
+        public bool WaitFor(string text, int ms = 20000)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            for (string r; (r = Reply(Math.Max(1, (int)(end - DateTime.Now).TotalMilliseconds))) != null;)
+                if (r == text) return true;
+            return false;
+        }
+
+        public void Dispose() => Client.Close();
+    }
+
     [CollectionDefinition("App")]
     public class AppCollection : ICollectionFixture<App> { }
 

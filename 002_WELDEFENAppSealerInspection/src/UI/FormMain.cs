@@ -106,7 +106,7 @@ namespace WELDEFEN.App.SealerInspection.UI
 
             Global.LoadModelConfig();
 
-            m_formSettings.FormClosed += (o, e) => { sideButton_Click(btHome, null); };
+            m_formSettings.VisibleChanged += (o, e) => { if (!m_formSettings.Visible) sideButton_Click(btHome, null); };
 
             btAutoManual.EnableBlinking = false;
             // The field starts as false, so this first toggle puts the app into auto mode.
@@ -1154,7 +1154,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                         // Last 모델 이름 적용
                         SetCurrentModel(model_name);
 
-                        string image_path = last_records.Rows[0][last_records.Columns.IndexOf("RessultDir")].ToString() + "/result.png";
+                        string image_path = last_records.Rows[0][last_records.Columns.IndexOf("RessultDir")].ToString() + "/result.jpg";
                         if (File.Exists(image_path))
                         {
                             LotusAPI.Logger.Debug("Last result image = '" + image_path + "'");
