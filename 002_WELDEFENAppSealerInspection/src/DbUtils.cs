@@ -454,9 +454,8 @@ AND Date <='{GetDayTimeStr(1)}'
 
         public static System.Data.DataTable GetThisWeekRecords(string result = "All", string model = "All")
         {
-            // DayOfWeek is 0 for Sunday, so the week starts on Monday. On a Sunday the offset is
-            // +1, so the range starts tomorrow and is empty.
-            return GetRecordsFromDay(1 - (int)System.DateTime.Now.DayOfWeek, result, model);
+            // DayOfWeek is 0 for Sunday, so the week starts on Monday; on a Sunday it began 6 days ago.
+            return GetRecordsFromDay(-(((int)System.DateTime.Now.DayOfWeek + 6) % 7), result, model);
         }
 
         public static System.Data.DataTable GetThisMonthRecords(string result = "All", string model = "All")
@@ -509,7 +508,7 @@ select case cast(strftime('%w',Date) as integer)
  sum(CASE WHEN Result='NG' THEN 1 ELSE 0 END) as NG
  FROM Results
 
-WHERE Date >='{GetDayTimeStr(1 - (int)System.DateTime.Now.DayOfWeek)}' 
+WHERE Date >='{GetDayTimeStr(-(((int)System.DateTime.Now.DayOfWeek + 6) % 7))}' 
 AND Date <='{GetDayTimeStr(1)}'
  group by Time 
 ");

@@ -421,9 +421,10 @@ ContinuousNG,
                 Directory.CreateDirectory(model_dir);
 
                 //불필요한 디렉토리 제거
-                var dirs = Directory.GetDirectories(model_dir);
+                var dirs = Directory.GetDirectories(model_dir).OrderBy(x => x).ToArray();
                 var keep_dirs = Global.Settings.SampleHistoryCount;                
-                // Directory names are yyyyMMdd_HHmmss, so they sort oldest first. Deleting indexes
+                // Directory names are yyyyMMdd_HHmmss, so sorted they run oldest first (the file
+                // system may list them in any order). Deleting indexes
                 // 0..Length-keep leaves keep-1 folders, which makes keep with the new one. For
                 // example, with 5 dirs and keep 3, three are deleted.
                 for(int i=0;i<=dirs.Length-keep_dirs;i++)

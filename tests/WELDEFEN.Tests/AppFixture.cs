@@ -79,6 +79,8 @@ namespace WELDEFEN.Tests
 
         public void Dispose()
         {
+            // The program's own shutdown work, without its closing prompts.
+            try { Global.Terminate(); } catch (Exception) { }
             try { Invoke(() => Application.ExitThread()); } catch (Exception) { }
         }
     }

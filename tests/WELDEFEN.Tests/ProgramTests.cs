@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using WELDEFEN.App.SealerInspection;
 using Xunit;
@@ -30,6 +32,24 @@ namespace WELDEFEN.Tests
                 foreach (var item in new[] { "CTL", "CAM1", "CAM2", "CAP" })
                     Assert.Contains(item, bar.StatusItems.Items);
             });
+        }
+
+        [Fact]
+        public void TitleBar_DragMovesTheWindow()
+        {
+            var main = m_app.Main;
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var start = m_app.Invoke(() => main.Location);
+            m_app.Invoke(() =>
+            {
+                var move = main.GetType().GetMethod("lblTitle_MouseMove", flags);
+                move.Invoke(main, new object[] { null, new MouseEventArgs(MouseButtons.Left, 0, 10, 10, 0) });
+                move.Invoke(main, new object[] { null, new MouseEventArgs(MouseButtons.Left, 0, 30, 25, 0) });
+                move.Invoke(main, new object[] { null, new MouseEventArgs(MouseButtons.None, 0, 30, 25, 0) });
+            });
+            App.Wait(() => m_app.Invoke(() => main.Location) == new Point(start.X + 20, start.Y + 15));
+
+            m_app.Invoke(() => main.Location = start);
         }
     }
 }

@@ -422,6 +422,8 @@ namespace WELDEFEN.App.SealerInspection.Hardware
                                     continue;
                                 }
                                 m_client = m_listener.AcceptTcpClient();
+                                // One client at a time: others are refused until the server listens again.
+                                m_listener.Stop();
                                 _sw_keepalive.Restart();
                                 break;
                             }
@@ -763,19 +765,15 @@ namespace WELDEFEN.App.SealerInspection.Hardware
             shouldstop.Set(true);
             // For Ethernet, the reader thread checks shouldstop only between sleeps and while no
             // client is connected. During an adapter reset this wait can last up to 7 s.
-            while (started)
+            // A thread that was aborted (e.g. at domain unload) never clears started.
+            while (started && pollthread.IsAlive)
                 Thread.Sleep(50);
-            if (Interface == LinkType.Ethernet)
-            {
-                m_client?.Client?.Shutdown(SocketShutdown.Both);
-                m_client?.Close();
-                m_listener?.Server?.Close();
-                m_listener?.Stop();
-            }
-            else if (Interface == LinkType.RS232)
-            {
-                m_sp?.Close();
-            }
+            // Both links are closed: after a link type change Interface names the new one, not the
+            // running one. Close also shuts down a client whose stream is already disposed.
+            m_client?.Close();
+            m_listener?.Server?.Close();
+            m_listener?.Stop();
+            m_sp?.Close();
             LotusAPI.Logger.Debug($"controller server terminated!");
             // pollthread is assigned whenever started was set, so it is non-null here.
             pollthread.Join();

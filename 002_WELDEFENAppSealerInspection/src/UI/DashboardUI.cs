@@ -68,7 +68,7 @@ namespace WELDEFEN.App.SealerInspection.UI
             try
             {
                 DateTime now = DateTime.Now;
-                int start_day_offset = period == 1 ? 1 - (int)now.DayOfWeek : period == 2 ? 1 - now.Day : period == 3 ? 1 - now.DayOfYear : 0;
+                int start_day_offset = period == 1 ? -(((int)now.DayOfWeek + 6) % 7) : period == 2 ? 1 - now.Day : period == 3 ? 1 - now.DayOfYear : 0;
                 DataTable table = period == 1 ? DbUtils.GetDashboardThisWeek() : period == 2 ? DbUtils.GetDashboardThisMonth()
                     : period == 3 ? DbUtils.GetDashboardThisYear() : DbUtils.GetDashboardToday();
                 DataTable split = DbUtils.GetDashboardPieChart(start_day_offset);

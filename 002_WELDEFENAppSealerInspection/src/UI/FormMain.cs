@@ -1210,6 +1210,8 @@ namespace WELDEFEN.App.SealerInspection.UI
             Action action = () =>
             {
                 statusbar.StatusItems.SetStatusText("CTL", ctl_name);
+                // A (re)started link has no peer until one connects.
+                statusbar.StatusItems.SetStatus("CTL", false);
             };
 
             if (InvokeRequired) BeginInvoke(action);
@@ -1239,10 +1241,21 @@ namespace WELDEFEN.App.SealerInspection.UI
         {
             if (e.Button == MouseButtons.Left)
             {
-                ReleaseCapture();
-                SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
+                try
+                {
+                    ReleaseCapture();
+                    SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
+                }
+                catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+                {
+                    // Without user32 (Mono) the form follows the cursor from the point first grabbed.
+                    if (m_dragPoint == null) m_dragPoint = e.Location;
+                    Location += new Size(e.X - m_dragPoint.Value.X, e.Y - m_dragPoint.Value.Y);
+                }
             }
+            else m_dragPoint = null;
         }
+        private System.Drawing.Point? m_dragPoint;
 
         private void logo_DoubleClick(object sender, EventArgs e)
         {

@@ -404,6 +404,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                             // stay lit between its periodic signals.
                             lvSignalMap.ColorMaps = DO_map == null ? new List<ColorMap>() : new List<ColorMap>() { DO_map };
                             lvSignalMap.UpdateColor();
+                            if (DI_map?.Value == "KEEP_ALIVE") DI_map = null;
 
                         }));
                     }, 500);

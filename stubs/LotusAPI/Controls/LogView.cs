@@ -46,6 +46,13 @@ namespace LotusAPI.Controls
             Items.Clear();
         }
 
+        // A line is the font's height plus room for underscores below it.
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            ItemHeight = Font.Height + 3;
+        }
+
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             e.DrawBackground();

@@ -133,7 +133,7 @@ namespace LotusAPI
         public override string ToString() => Volatile.Read(ref m_value).ToString();
     }
 
-    // Raises OnAlarm once a day when the clock reaches SetTime ("HH:mm"); on the UI thread when a form is open.
+    // Raises OnAlarm each time the clock reaches SetTime ("HH:mm"), once per matching minute; on the UI thread when a form is open.
     public class AlarmClock
     {
         private string m_time = "00:00";
@@ -160,7 +160,7 @@ namespace LotusAPI
         private void Check()
         {
             DateTime now = DateTime.Now;
-            if (now.ToString("HH:mm") != m_time || m_lastFired.Date == now.Date) return;
+            if (now.ToString("HH:mm") != m_time || now - m_lastFired < TimeSpan.FromMinutes(1)) return;
             m_lastFired = now;
             Logger.Info("Alarm " + m_time);
             Action handler = OnAlarm;
@@ -189,11 +189,24 @@ namespace LotusAPI.Utils
             c.Invalidate();
         }
 
+        // What the control shows, its children drawn over it back to front (DrawToBitmap alone draws no
+        // children under Mono).
         public static Bitmap GetScreenCrop(Control c)
         {
             var bmp = new Bitmap(System.Math.Max(1, c.Width), System.Math.Max(1, c.Height));
-            c.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+            Draw(c, bmp, Point.Empty);
             return bmp;
+        }
+
+        private static void Draw(Control c, Bitmap bmp, Point at)
+        {
+            c.DrawToBitmap(bmp, new Rectangle(at, c.Size));
+            for (int i = c.Controls.Count - 1; i >= 0; i--)
+            {
+                var k = c.Controls[i];
+                if (k.Visible)
+                    Draw(k, bmp, new Point(at.X + k.Left, at.Y + k.Top));
+            }
         }
     }
 }
