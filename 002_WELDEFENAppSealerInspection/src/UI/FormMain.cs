@@ -376,6 +376,10 @@ namespace WELDEFEN.App.SealerInspection.UI
                             return;
                     }
 
+                    // At start-up the cameras can connect before the window exists to invoke on.
+                    while (!IsHandleCreated && !IsDisposed)
+                        Thread.Sleep(100);
+
                     if (Global.CaptureThread.Cameras.Length > 0)
                     {
                         BInvoke(() =>
