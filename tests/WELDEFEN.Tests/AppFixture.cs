@@ -155,7 +155,7 @@ namespace WELDEFEN.Tests
             return Task.Run(() =>
             {
                 Form f = null;
-                App.Wait(() => (f = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(x => x.Name == dialog && x.Visible)) != null, ms);
+                App.Wait(() => (f = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(x => x.Name == dialog && x.Visible && x.IsHandleCreated)) != null, ms);
                 return (string)f.Invoke((Func<string>)(() =>
                 {
                     var tb = f.Controls.Find("tbPassword", true).FirstOrDefault();
