@@ -274,11 +274,11 @@ namespace WELDEFEN.App.SealerInspection
             {
                 if(this.ROIs!=null && this.ROIs.Count > 0)
                 {
-                    if (SampleImageFiles1.Length == 0)
+                    if ((SampleImageFiles1?.Length ?? 0) == 0)
                     {
                         DialogUtils.ShowErrMsg("[" + ModelName + "] Camera1 폴더가 비어 있습니다.");
                     }
-                    if (SampleImageFiles2.Length == 0)
+                    if ((SampleImageFiles2?.Length ?? 0) == 0)
                     {
                         DialogUtils.ShowErrMsg("[" + ModelName + "] Camera2 폴더가 비어 있습니다.");
                     }

@@ -1,4 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Threading;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -50,6 +55,34 @@ namespace WELDEFEN.Tests
             App.Wait(() => m_app.Invoke(() => main.Location) == new Point(start.X + 20, start.Y + 15));
 
             m_app.Invoke(() => main.Location = start);
+        }
+
+        [Fact]
+        public void LoadModels_WithRoisButNoSampleFolders_ReportsEmptyFoldersAndStillLoadsModelImage()
+        {
+            string dir = Global.GetModelDataPath() + "/NoSamples", file = Global.GetModelSettingPath();
+            Directory.CreateDirectory(dir);
+            using (var bmp = new Bitmap(8, 8)) bmp.Save(dir + "/model.png", ImageFormat.Png);
+            File.WriteAllText(dir + "/timing.json", "[[100]]");
+            var savedModels = Global.Models;
+            var savedFile = File.ReadAllText(file);
+            File.WriteAllText(file, "[{\"ModelName\":\"NoSamples\",\"CarNumber\":91,\"ROIs\":[{}]}]");
+            try
+            {
+                m_app.Invoke(() => Global.Models = new List<ModelConfig>());
+                var loaded = new ManualResetEventSlim();
+                m_app.Main.BeginInvoke((Action)(() => { Global.LoadModelConfig(); loaded.Set(); }));
+                Assert.Contains("Camera1", User.Answer("DialogUtilsMessage").Result);
+                Assert.Contains("Camera2", User.Answer("DialogUtilsMessage").Result);
+                Assert.True(loaded.Wait(10000));
+                Assert.False(Global.Models.Single().ModelImage.IsEmpty);
+            }
+            finally
+            {
+                File.WriteAllText(file, savedFile);
+                m_app.Invoke(() => Global.Models = savedModels);
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
