@@ -39,20 +39,8 @@ namespace WELDEFEN.App.SealerInspection.UI
             {
                 new ColorMap() { ColumnName = DbUtils.COL_RESULT, Value = "NG", ForeColor = PageStyle.Back, BackColor = PageStyle.NG }
             };
-            m_lvRecords.ItemDoubleClickEvent += (data) =>
-            {
-                try
-                {
-                    // Like Home's history: the row is looked up again by its Date value.
-                    var tb = DbUtils.GetRecordByDate(data[DbUtils.COL_DATE]);
-                    if (tb == null || tb.Rows.Count == 0) throw new Exception("No record found!");
-                    Global.ShowResult(tb);
-                }
-                catch (Exception ex)
-                {
-                    DialogUtils.ShowErrMsg(ex.Message);
-                }
-            };
+            // Like Home's history: the row is looked up again by its Date value.
+            m_lvRecords.ItemDoubleClickEvent += HomeUI.OpenResult;
 
             Controls.Add(m_lvRecords);
             Controls.Add(PageStyle.Toolbar(PageStyle.Caption("기간"), m_cbPeriod, m_dtDay,

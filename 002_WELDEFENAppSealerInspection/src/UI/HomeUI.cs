@@ -206,6 +206,30 @@ namespace WELDEFEN.App.SealerInspection.UI
             }
         }
 
+        /// <summary>
+        /// Opens the result of a record row (history, database page) in the result viewer.
+        /// </summary>
+        internal static void OpenResult(Dictionary<string, string> data)
+        {
+            try
+            {
+                // History rows are looked up again by their Date value. An empty result is
+                // raised as an error so the user sees a message instead of an empty result
+                // view.
+                var tb = DbUtils.GetRecordByDate(data["Date"]);
+                if (tb.Rows == null || tb.Rows.Count == 0)
+                {
+                    throw new Exception("No record found!");
+                }
+                Global.ShowResult(tb);
+            }
+            catch (Exception ex)
+            {
+                DialogUtils.ShowErrMsg(ex.Message);
+
+            }
+        }
+
         public delegate void CommandInfoDoubleClickEventHandler(CommandInfo cmd);
         public event CommandInfoDoubleClickEventHandler CommandInfoDoubleClickEvent;
 		
@@ -232,26 +256,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                     BackColor = Color.FromArgb(229, 59, 39)
                 }
             };
-            lvHistory.ItemDoubleClickEvent += (data) =>
-            {
-                try
-                {
-                    // History rows are looked up again by their Date value. An empty result is
-                    // raised as an error so the user sees a message instead of an empty result
-                    // view.
-                    var tb = DbUtils.GetRecordByDate(data["Date"]);
-                    if (tb.Rows == null || tb.Rows.Count == 0)
-                    {
-                        throw new Exception("No record found!");
-                    }
-                    Global.ShowResult(tb);
-                }
-                catch (Exception ex)
-                {
-                    DialogUtils.ShowErrMsg(ex.Message);
-
-                }
-            };
+            lvHistory.ItemDoubleClickEvent += OpenResult;
 
             lvSignalMap.View.MouseDoubleClick += lvSignalMap_MouseDoubleClick;
         }
