@@ -67,6 +67,14 @@ namespace WELDEFEN.Tests
         /// <summary>Runs the UI thread's queued work, then returns a field of FormMain.</summary>
         public T Field<T>(object o, string name) => Invoke(() => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o));
 
+        /// <summary>A field (On or Text) of the status bar item of the given name, e.g. CTL or CAM1.</summary>
+        public T Status<T>(string item, string field = "On") => Invoke(() =>
+        {
+            var items = Field<System.Collections.IEnumerable>(Field<Abeo.Controls.ZeroCode.FlatStatusBar>(Main, "statusbar").StatusItems, "m_items");
+            var x = items.Cast<object>().First(i => (string)i.GetType().GetField("Name").GetValue(i) == item);
+            return (T)x.GetType().GetField(field).GetValue(x);
+        });
+
         public static void Wait(Func<bool> cond, int ms = 10000)
         {
             var end = DateTime.Now.AddMilliseconds(ms);

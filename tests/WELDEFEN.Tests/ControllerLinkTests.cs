@@ -26,14 +26,6 @@ namespace WELDEFEN.Tests
         void ILogger.Log(LogLevel level, DateTime time, string message) { lock (m_log) m_log.Add(level + " " + message); }
         bool Logged(string text) { lock (m_log) return m_log.Any(x => x.Contains(text)); }
 
-        // A field (Text or On) of the status bar's CTL item.
-        T Ctl<T>(string field) => m_app.Invoke(() =>
-        {
-            var items = m_app.Field<Abeo.Controls.ZeroCode.FlatStatusBar>(m_app.Main, "statusbar").StatusItems;
-            var item = m_app.Field<System.Collections.IEnumerable>(items, "m_items").Cast<object>().First(x => (string)x.GetType().GetField("Name").GetValue(x) == "CTL");
-            return (T)item.GetType().GetField(field).GetValue(item);
-        });
-
         void Call(string method) => m_app.Invoke(() => m_app.Main.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
             .Invoke(m_app.Main, method == "EndCycle" ? null : new object[] { null, EventArgs.Empty }));
 
@@ -43,7 +35,7 @@ namespace WELDEFEN.Tests
             var timeout = m_app.Field<ThreadSafeFlag>(Server, "m_keepAliveTimeout");
             int old = (int)timeout;
             timeout.Set(1);
-            try { App.Wait(() => !Ctl<bool>("On")); }
+            try { App.Wait(() => !m_app.Status<bool>("CTL")); }
             finally { timeout.Set(old); }
         }
 
@@ -54,7 +46,7 @@ namespace WELDEFEN.Tests
             {
                 line.Send("RY");
                 Assert.Equal("RY1", line.Reply());
-                App.Wait(() => Ctl<bool>("On") && Ctl<string>("Text") == line.Client.Client.LocalEndPoint.ToString());
+                App.Wait(() => m_app.Status<bool>("CTL") && m_app.Status<string>("CTL", "Text") == line.Client.Client.LocalEndPoint.ToString());
                 Call("autoManual_DoubleClick");
                 try
                 {
@@ -96,7 +88,7 @@ namespace WELDEFEN.Tests
 
                 send("\u0002VRY57\u0003");
                 Assert.Equal("\u0002VRY1DC\u0003", read());
-                Assert.Equal(dir + "/A@19200", Ctl<string>("Text"));
+                Assert.Equal(dir + "/A@19200", m_app.Status<string>("CTL", "Text"));
 
                 send("\u0002VRY58\u0003");
                 App.Wait(() => Logged("expected 0x57, but received 0x58") && Logged("Hex dump:\n00000000: 02 56 52 59 35 38 03"));
@@ -107,7 +99,7 @@ namespace WELDEFEN.Tests
                 TimeOut();
                 send("\u0002VRY57\u0003");
                 Assert.Equal("\u0002VRY1DC\u0003", read());
-                App.Wait(() => Ctl<bool>("On"));
+                App.Wait(() => m_app.Status<bool>("CTL"));
             }
             finally
             {
@@ -120,8 +112,8 @@ namespace WELDEFEN.Tests
             }
             App.Wait(() => Logged("Waiting for connection"), 20000);
             Assert.False(m_app.Field<SerialPort>(Server, "m_sp").IsOpen);
-            Assert.Equal("ETH", Ctl<string>("Text"));
-            Assert.False(Ctl<bool>("On"));
+            Assert.Equal("ETH", m_app.Status<string>("CTL", "Text"));
+            Assert.False(m_app.Status<bool>("CTL"));
         }
 
         void SetLink(ControllerServer.LinkType type)

@@ -40,7 +40,7 @@ namespace WELDEFEN.Tests
             File.WriteAllText(Global.GetCameraSettingPath(), "[" + string.Join(",", new[] { 1, 2 }.Select(i =>
                 $"{{\"Name\":\"Cam{i}\",\"SerialNumber\":\"{i}\",\"ImageFolder\":\"{app.Root}/cam{i}\",\"PixelFormat\":\"MONO_8\"}}")) + "]");
             app.Invoke(() => app.Main.InitCameras());
-            App.Wait(() => On("CAM1") && On("CAM2") && On("CAP"), 20000);
+            App.Wait(() => app.Status<bool>("CAM1") && app.Status<bool>("CAM2") && app.Status<bool>("CAP"), 20000);
 
             string roi(int cam, int sec) => $"[{{\"CameraIndex\":{cam},\"Timing\":100,\"SectionID\":{sec},\"Region\":{{\"P1\":{{\"X\":160,\"Y\":40}},\"P2\":{{\"X\":160,\"Y\":200}},\"Width\":80}},"
                 + "\"VizRegion\":{\"P1\":{\"X\":160,\"Y\":40},\"P2\":{\"X\":160,\"Y\":200},\"Width\":10},\"Detector\":{\"Step\":10}}]";
@@ -72,13 +72,6 @@ namespace WELDEFEN.Tests
                     g.FillRectangle(b, 160 - width / 2, 0, width, 240);
                 bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
             }
-        }
-
-        public bool On(string item)
-        {
-            var bar = App.Field<Abeo.Controls.ZeroCode.FlatStatusBar>(App.Main, "statusbar");
-            return App.Field<IList>(bar.StatusItems, "m_items").Cast<object>()
-                .Any(x => (string)x.GetType().GetField("Name").GetValue(x) == item && (bool)x.GetType().GetField("On").GetValue(x));
         }
 
         /// <summary>

@@ -33,13 +33,6 @@ namespace WELDEFEN.Tests
                 return r.ReadToEnd();
         }
 
-        bool Status(string item)
-        {
-            var items = m_app.Field<IList>(m_app.Field<Abeo.Controls.ZeroCode.FlatStatusBar>(Main, "statusbar").StatusItems, "m_items");
-            var x = items.Cast<object>().First(i => (string)i.GetType().GetField("Name").GetValue(i) == item);
-            return (bool)x.GetType().GetField("On").GetValue(x);
-        }
-
         // A folder holding one solid-colour image of 64x96.
         string Folder(string name, string file = "a.png")
         {
@@ -166,7 +159,7 @@ namespace WELDEFEN.Tests
                 Assert.False(Global.CaptureThread.Started);
                 Assert.False(Global.CaptureThread.Cameras[0].IsConnected);
                 Assert.Throws<SocketException>(() => new TcpClient().Connect("127.0.0.1", m_app.Port));
-                App.Wait(() => !Status("CAP"));
+                App.Wait(() => !m_app.Status<bool>("CAP"));
             }
             finally
             {
@@ -194,7 +187,7 @@ namespace WELDEFEN.Tests
                 // The failed attempt must not use the one camera that did connect.
                 bool partial = Global.CaptureThread.Started || Global.CaptureThread.Cameras.Any(c => c.IsConnected);
                 Folder(Path.GetFileName(late));
-                App.Wait(() => Global.CaptureThread.Started && Status("CAM1") && Status("CAM2") && Status("CAP") && LiveIs(64, 96), 20000);
+                App.Wait(() => Global.CaptureThread.Started && m_app.Status<bool>("CAM1") && m_app.Status<bool>("CAM2") && m_app.Status<bool>("CAP") && LiveIs(64, 96), 20000);
                 Assert.False(partial);
             }
             finally
@@ -233,7 +226,7 @@ namespace WELDEFEN.Tests
                 var cam = Global.CaptureThread.Cameras[0];
                 File.Delete(dir + "/b.png");
                 App.Wait(() => Global.CaptureThread.Cameras[0] != cam && Global.CaptureThread.Cameras[0].IsConnected
-                    && Global.CaptureThread.Started && Status("CAM1") && Status("CAP"));
+                    && Global.CaptureThread.Started && m_app.Status<bool>("CAM1") && m_app.Status<bool>("CAP"));
                 Assert.False(cam.IsConnected);
                 Assert.Contains(cam.DeviceInfo.Signature + " lost", ReadLog());
             }
