@@ -12,7 +12,8 @@ namespace LotusAPI.MV
     public enum PixelType
     {
         Gray8,
-        BGR24
+        BGR24,
+        Point3f
     }
 
     // 8-bit RGBA colour for the drawing calls.
@@ -41,7 +42,9 @@ namespace LotusAPI.MV
         public int Width { get; private set; }
         public int Height { get; private set; }
         internal PixelType Type { get; private set; }
-        internal int Channels => Type == PixelType.Gray8 ? 1 : 3;
+        internal int Channels => Type == PixelType.Gray8 ? 1 : Type == PixelType.Point3f ? 12 : 3;
+        internal byte[] Data => m_data;
+        private GCHandle m_pin;
         internal int Stride => Width * Channels;
         public bool IsEmpty => m_data == null || Width == 0 || Height == 0;
 
@@ -65,8 +68,25 @@ namespace LotusAPI.MV
             return img;
         }
 
+        ~Image()
+        {
+            if (m_pin.IsAllocated) m_pin.Free();
+        }
+
+        // Row access through raw pointers; the buffer stays pinned until the image is disposed.
+        public PixelAccessor GetBytePixelAccessor() => new PixelAccessor(this, Pin());
+        public PixelAccessor GetBGRPixelAccessor() => new PixelAccessor(this, Pin());
+        public PixelAccessor GetPoint3fPixelAccessor() => new PixelAccessor(this, Pin());
+
+        private IntPtr Pin()
+        {
+            if (!m_pin.IsAllocated) m_pin = GCHandle.Alloc(m_data, GCHandleType.Pinned);
+            return m_pin.AddrOfPinnedObject();
+        }
+
         public void Dispose()
         {
+            if (m_pin.IsAllocated) m_pin.Free();
             m_data = null;
             Width = Height = 0;
         }
@@ -328,5 +348,23 @@ namespace LotusAPI.MV
                 new PointF(b.X + ux + uy, b.Y + uy - ux), new PointF(a.X - ux + uy, a.Y - uy - ux)
             }, c, alpha);
         }
+    }
+
+    public class PixelAccessor
+    {
+        private readonly IntPtr m_base;
+        private readonly int m_stride;
+
+        internal PixelAccessor(Image img, IntPtr basePtr)
+        {
+            Width = img.Width;
+            Height = img.Height;
+            m_stride = img.Stride;
+            m_base = basePtr;
+        }
+
+        public int Width { get; }
+        public int Height { get; }
+        public IntPtr Ptr(int row) => m_base + row * m_stride;
     }
 }

@@ -19,6 +19,13 @@ namespace LotusAPI.Math
         public static Point2f operator -(Point2f a, Point2f b) => new Point2f(a.X - b.X, a.Y - b.Y);
         public static Point2f operator /(Point2f a, double d) => new Point2f((float)(a.X / d), (float)(a.Y / d));
         public static implicit operator PointF(Point2f p) => new PointF(p.X, p.Y);
+        public static Point2f operator -(Point2f a) => new Point2f(-a.X, -a.Y);
+        public static Point2f operator *(double s, Point2f a) => new Point2f((float)(s * a.X), (float)(s * a.Y));
+        public float Dot(Point2f p) => X * p.X + Y * p.Y;
+        public float Norm() => (float)System.Math.Sqrt(X * X + Y * Y);
+        public double Distance(Point2f p) => (this - p).Norm();
+        public Vector2f ToVector2f() => new Vector2f(X, Y);
+        public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0:F3}, {1:F3}]", X, Y);
     }
 
     // 2-D vector, float components.
@@ -34,6 +41,19 @@ namespace LotusAPI.Math
         }
 
         public static Vector2f operator *(double s, Vector2f v) => new Vector2f((float)(s * v.X), (float)(s * v.Y));
+        public static Vector2f operator -(Vector2f v) => new Vector2f(-v.X, -v.Y);
+        public static implicit operator Vector2d(Vector2f v) => new Vector2d(v.X, v.Y);
+        public float Norm() => (float)System.Math.Sqrt(X * X + Y * Y);
+        public Vector2f Unit
+        {
+            get
+            {
+                float n = Norm();
+                return n > 0 ? new Vector2f(X / n, Y / n) : this;
+            }
+        }
+        public float Dot(Vector2f v) => X * v.X + Y * v.Y;
+        public Vector2f Rotate90() => new Vector2f(-Y, X);
         public Point2f ToPoint2f() => new Point2f(X, Y);
         public Vector2d ToVector2d() => new Vector2d(X, Y);
     }
@@ -51,6 +71,7 @@ namespace LotusAPI.Math
         }
 
         public Vector2f ToVector2f() => new Vector2f((float)X, (float)Y);
+        public double Dot(Vector2d v) => X * v.X + Y * v.Y;
     }
 
     // 2x2 matrix (row major), e.g. a rotation from MV.Utils.Rot2_Deg.

@@ -2,6 +2,7 @@
 // homogeneous matrices), written from this project's callers.
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace LotusAPI.Math
 {
@@ -371,5 +372,82 @@ namespace LotusAPI.Math
         public static Matrix44d CreateTransform(Matrix33d r, Vector3d t) => new Matrix44d(r, t);
         public static Vector3d ToVector3d(Point3f p) => p.ToVector3d();
         public static Vector3d ToVector3d(Point3d p) => p.ToVector3d();
+    }
+
+    // Eigen decomposition of symmetric 3x3 matrices (Jacobi) and the SVD built on it.
+    internal static class SvdUtils
+    {
+        // a = V diag(values) V^T; the eigenvectors are the columns of V.
+        public static void SymmetricEigen(Matrix33d a, out double[] values, out Matrix33d v)
+        {
+            var m = new Matrix33d(a.Data);
+            v = Matrix33d.Eye();
+            for (int sweep = 0; sweep < 50; sweep++)
+            {
+                double off = m[0, 1] * m[0, 1] + m[0, 2] * m[0, 2] + m[1, 2] * m[1, 2];
+                if (off < 1e-30) break;
+                for (int p = 0; p < 2; p++)
+                    for (int q = p + 1; q < 3; q++)
+                    {
+                        if (System.Math.Abs(m[p, q]) < 1e-300) continue;
+                        double theta = (m[q, q] - m[p, p]) / (2 * m[p, q]);
+                        double t = System.Math.Sign(theta) / (System.Math.Abs(theta) + System.Math.Sqrt(theta * theta + 1));
+                        if (theta == 0) t = 1;
+                        double c = 1 / System.Math.Sqrt(t * t + 1), s = t * c;
+                        var j = Matrix33d.Eye();
+                        j[p, p] = c;
+                        j[q, q] = c;
+                        j[p, q] = s;
+                        j[q, p] = -s;
+                        m = j.T() * m * j;
+                        v = v * j;
+                    }
+            }
+            values = new[] { m[0, 0], m[1, 1], m[2, 2] };
+        }
+
+        // Rotation R minimising sum |R p_i - q_i|^2 for the cross-covariance h = sum p_i q_i^T
+        // (Kabsch): h = U S V^T, R = V diag(1, 1, det(V U^T)) U^T.
+        public static Matrix33d KabschRotation(Matrix33d h)
+        {
+            SymmetricEigen(h.T() * h, out var values, out var v);
+            // sort singular values descending
+            var order = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).ToArray();
+            var vs = new Matrix33d();
+            for (int c = 0; c < 3; c++)
+                for (int r = 0; r < 3; r++)
+                    vs[r, c] = v[r, order[c]];
+            var u = new Matrix33d();
+            var cols = new Vector3d[3];
+            for (int c = 0; c < 3; c++)
+            {
+                var vc = new Vector3d(vs[0, c], vs[1, c], vs[2, c]);
+                var hv = h * vc;
+                double sigma = System.Math.Sqrt(System.Math.Max(0, values[order[c]]));
+                cols[c] = sigma > 1e-9 * System.Math.Max(1, System.Math.Sqrt(System.Math.Max(0, values[order[0]]))) ? hv / sigma : new Vector3d();
+            }
+            if (cols[1].Norm() < 0.5) cols[1] = Perpendicular(cols[0]);
+            if (cols[2].Norm() < 0.5) cols[2] = cols[0].Cross(cols[1]);
+            for (int c = 0; c < 3; c++)
+            {
+                u[0, c] = cols[c].X;
+                u[1, c] = cols[c].Y;
+                u[2, c] = cols[c].Z;
+            }
+            var r0 = vs * u.T();
+            if (r0.Det() < 0)
+            {
+                var d = Matrix33d.Eye();
+                d[2, 2] = -1;
+                r0 = vs * d * u.T();
+            }
+            return r0;
+        }
+
+        private static Vector3d Perpendicular(Vector3d a)
+        {
+            var t = System.Math.Abs(a.X) < 0.9 ? new Vector3d(1, 0, 0) : new Vector3d(0, 1, 0);
+            return a.Cross(t).Unit();
+        }
     }
 }
