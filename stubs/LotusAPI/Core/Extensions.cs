@@ -22,13 +22,6 @@ namespace LotusAPI
             return res;
         }
 
-        public static T Clamp<T>(this T value, T min, T max) where T : IComparable<T>
-        {
-            if (value.CompareTo(min) < 0) return min;
-            if (value.CompareTo(max) > 0) return max;
-            return value;
-        }
-
         // Indices of the items that match.
         public static List<int> FindAllIndex_<T>(this IEnumerable<T> items, Func<T, bool> match)
         {
