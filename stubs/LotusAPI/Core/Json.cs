@@ -21,18 +21,91 @@ namespace LotusAPI
     {
     }
 
-    // A JSON document (object, array or value).
+    // A JSON document (object, array or value). An empty document becomes an object when a key is set
+    // and an array when an index is set; an entry read before it exists joins its parent when set.
     public class Json
     {
-        internal JToken Token { get; }
+        private JToken m_token;
+        private readonly Action<JToken> m_attach;
 
-        public Json() : this(new JObject())
+        internal JToken Token => m_token ?? (m_attach == null ? (JToken)new JObject() : JValue.CreateNull());
+
+        public Json() : this(null)
         {
         }
 
-        internal Json(JToken token)
+        internal Json(JToken token, Action<JToken> attach = null)
         {
-            Token = token;
+            m_token = token;
+            m_attach = attach;
+        }
+
+        private T Become<T>() where T : JToken, new()
+        {
+            if (m_token is T t) return t;
+            t = new T();
+            m_token = t;
+            m_attach?.Invoke(t);
+            return t;
+        }
+
+        private static JToken Of(Json j)
+        {
+            return j == null ? JValue.CreateNull() : j.Token;
+        }
+
+        public Json this[string key]
+        {
+            get
+            {
+                var o = Become<JObject>();
+                return new Json(o[key], t => o[key] = t);
+            }
+            set { Become<JObject>()[key] = Of(value); }
+        }
+
+        public Json this[int index]
+        {
+            get
+            {
+                var a = Become<JArray>();
+                return new Json(index < a.Count ? a[index] : null, t => { while (a.Count <= index) a.Add(JValue.CreateNull()); a[index] = t; });
+            }
+            set
+            {
+                var a = Become<JArray>();
+                while (a.Count <= index) a.Add(JValue.CreateNull());
+                a[index] = Of(value);
+            }
+        }
+
+        public static implicit operator Json(bool v) => new Json(new JValue(v));
+        public static implicit operator Json(int v) => new Json(new JValue(v));
+        public static implicit operator Json(float v) => new Json(new JValue(v));
+        public static implicit operator Json(double v) => new Json(new JValue(v));
+        public static implicit operator Json(string v) => new Json(new JValue(v));
+        public static implicit operator Json(bool[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(int[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(float[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(double[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(string[] v) => v == null ? null : new Json(new JArray(v));
+
+        public static Json FromString(string text)
+        {
+            return new Json(JToken.Parse(text));
+        }
+
+        // indent 0 writes the document on one line; otherwise each level is indented by that many spaces.
+        public string ToString(int indent)
+        {
+            if (indent <= 0) return Token.ToString(Formatting.None);
+            using (var sw = new StringWriter())
+            using (var w = new JsonTextWriter(sw) { Formatting = Formatting.Indented, Indentation = indent })
+            {
+                Token.WriteTo(w);
+                w.Flush();
+                return sw.ToString();
+            }
         }
 
         public static Json ReadFromFile(string path)

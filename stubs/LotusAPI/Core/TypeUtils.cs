@@ -86,6 +86,19 @@ namespace LotusAPI
             TypeDescriptor.Refresh(t);
         }
 
+        // A string resource class: each public string field takes the display name loaded for it
+        // (by LoadTypeInfo), else keeps its default text.
+        public static T GetStringResource_<T>() where T : new()
+        {
+            T res = new T();
+            foreach (var f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(x => x.FieldType == typeof(string)))
+            {
+                string text = Find(typeof(T).FullName, f.Name)?.DisplayName;
+                if (!string.IsNullOrEmpty(text)) f.SetValue(res, text);
+            }
+            return res;
+        }
+
         private static PropInfo Find(string type, string prop)
         {
             lock (m_types)
