@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LotusAPI;
-using LotusAPI.UI;
-using LotusAPI.IO;
 using LotusAPI.Controls;
 using LotusAPI.HW;
 using LotusAPI.MV;

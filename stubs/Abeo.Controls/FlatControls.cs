@@ -1,5 +1,6 @@
 // Stand-in for the outside control library Abeo.Controls (flat label, button and panel), written from
 // this project's callers. The designer files set only standard properties, so the plain controls serve.
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Abeo.Controls
@@ -14,6 +15,11 @@ namespace Abeo.Controls
         {
             FlatStyle = FlatStyle.Flat;
         }
+
+        public Color BorderColor { get => FlatAppearance.BorderColor; set => FlatAppearance.BorderColor = value; }
+        public int BorderSize { get => FlatAppearance.BorderSize; set => FlatAppearance.BorderSize = value; }
+        public Color MouseDownBackColor { get => FlatAppearance.MouseDownBackColor; set => FlatAppearance.MouseDownBackColor = value; }
+        public Color MouseOverBackColor { get => FlatAppearance.MouseOverBackColor; set => FlatAppearance.MouseOverBackColor = value; }
     }
 
     public class FlatPanel : Panel

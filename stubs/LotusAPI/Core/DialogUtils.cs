@@ -39,6 +39,12 @@ namespace LotusAPI
             Show("Error", msg, false);
         }
 
+        // The exception's message, with its stack trace when showTrace is set.
+        public static void ShowErr(Exception ex, bool showTrace = false)
+        {
+            ShowErrMsg(showTrace ? ex.Message + "\n" + ex.StackTrace : ex.Message);
+        }
+
         public static void ShowInfoMsg(string msg)
         {
             Logger.Info(msg);

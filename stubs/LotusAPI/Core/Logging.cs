@@ -29,6 +29,8 @@ namespace LotusAPI
         }
 
         public static void Debug(string m) { Write(LogLevel.Debug, m); }
+        // Details such as stack traces, written at debug level.
+        public static void Trace(string m) { Write(LogLevel.Debug, m); }
         public static void Info(string m) { Write(LogLevel.Info, m); }
         public static void Warn(string m) { Write(LogLevel.Warn, m); }
         public static void Error(string m) { Write(LogLevel.Error, m); }

@@ -1,0 +1,222 @@
+using System;
+using System.Data.SQLite;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using LotusAPI;
+using LotusAPI.Data;
+using WELDEFEN.Common;
+using Xunit;
+
+namespace WELDEFEN.Tests
+{
+    /// <summary>003 part 1: reports, result views, web panels, result saving (jobs L1, L2, L3, L9).</summary>
+    public class CommonResultTests
+    {
+        static readonly string Tmp = Path.Combine(Path.GetTempPath(), "weldefen-common-" + Guid.NewGuid().ToString("N"));
+
+        static T Child<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
+
+        static Bitmap Draw(Control c)
+        {
+            var bmp = new Bitmap(c.Width, c.Height);
+            c.DrawToBitmap(bmp, new Rectangle(0, 0, c.Width, c.Height));
+            return bmp;
+        }
+
+        /// <summary>A RESULT table (ID, DATE, MODEL, BODY_NO, SEQ_NO, RESULT) holding the given (date, result) rows.</summary>
+        static DbEngine ResultDb(params (string date, string res)[] rows)
+        {
+            Directory.CreateDirectory(Tmp);
+            string file = Path.Combine(Tmp, Guid.NewGuid().ToString("N") + ".db");
+            using (var conn = new SQLiteConnection("Data Source=" + file))
+            {
+                conn.Open();
+                new SQLiteCommand("CREATE TABLE RESULT (ID INTEGER PRIMARY KEY, DATE TEXT, MODEL TEXT, BODY_NO TEXT, SEQ_NO TEXT, RESULT TEXT)", conn).ExecuteNonQuery();
+                int i = 0;
+                foreach (var r in rows)
+                {
+                    var cmd = new SQLiteCommand("INSERT INTO RESULT (DATE, MODEL, BODY_NO, SEQ_NO, RESULT) VALUES (@d, 'M1', @b, @s, @r)", conn);
+                    cmd.Parameters.AddWithValue("@d", r.date);
+                    cmd.Parameters.AddWithValue("@b", "B" + i);
+                    cmd.Parameters.AddWithValue("@s", (i++).ToString());
+                    cmd.Parameters.AddWithValue("@r", r.res);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            return new DbEngine(file);
+        }
+
+        // ---- L1 HTML and JSON building ----
+
+        [Fact]
+        public void ResultBuilder_BuildsPageWithHeadingAndLimitColouredCells()
+        {
+            var wb = new WebBuilder();
+            var rb = new ResultBuilder().SetNumberFormat("F1");
+            rb.Begin(wb).Text(wb, "Gap");
+            wb.Table(t =>
+            {
+                rb.InitTable(t).SetHeaders("Item", "Value", "Res").Begin();
+                t.Text("P1").Num(1.26, s => rb.FormatValue(s, true)).Text("OK", s => rb.FormatResult(s, true));
+                t.Text("P2").Num(9.04, s => rb.FormatValue(s, false)).Text("NG", s => rb.FormatResult(s, false));
+            });
+            string html = wb.Build();
+
+            Assert.StartsWith("<!doctype html>", html);
+            Assert.Contains("<style>body{background-color:#003344;}</style>", html);
+            Assert.Contains(">Gap</span>", html);
+            Assert.Contains("<th style=\"border:1px solid #006677;background-color:#04455;color:#9aa;font-weight:700;font-size:14px;padding:3px;\">Value</th>", html);
+            // the wrong value keeps the cell background and turns its text NG red; the verdict cell is filled
+            Assert.Matches("<td style=\"[^\"]*color:#e74c3c\">9.0</td>", html);
+            Assert.Matches("<td style=\"[^\"]*color:#eed\">1.3</td>", html);
+            Assert.Matches("<td style=\"[^\"]*background-color:#e74c3c;[^\"]*\">NG</td>", html);
+            Assert.Matches("<td style=\"[^\"]*background-color:#2ecc71;[^\"]*\">OK</td>", html);
+            Assert.Equal(3, html.Split(new[] { "<tr>" }, StringSplitOptions.None).Length - 1);   // header and two rows
+        }
+
+        [Fact]
+        public void MessageBuilder_BuildsNestedJsonMessages()
+        {
+            var msg = new MessageBuilder().Type("set_counters")
+                .Set("value", m => m.Set("ok", 3).Set("ng", 1))
+                .Set("rows", new Action<MessageBuilder>[] { m => m.Set("res", "OK"), null })
+                .Set("names", new[] { "a", "b" })
+                .Set("none", (Json[])null);
+            Assert.Equal("{\"type\":\"set_counters\",\"value\":{\"ok\":3,\"ng\":1},\"rows\":[{\"res\":\"OK\"},{}],\"names\":[\"a\",\"b\"],\"none\":null}", msg.ToString());
+        }
+
+        [Fact]
+        public void Resource_LocalizesMessageTexts()
+        {
+            string dir = Path.Combine(Tmp, "lang");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "WELDEFEN.Common.MsgText.json"), "{\"Msg_UpdatingCounter\":{\"DisplayName\":\"카운터 갱신 중...\"}}");
+            var before = Resource.Txt;
+            try
+            {
+                TypeUtils.LoadTypeInfo(dir);
+                Resource.Localize();
+                Assert.Equal("카운터 갱신 중...", Resource.Txt.Msg_UpdatingCounter);
+                Assert.Equal("Invalid camera setting file", Resource.Txt.Err_InvalidCameraSettingFile);
+            }
+            finally
+            {
+                Resource.Txt = before;
+            }
+        }
+
+        // ---- L2 result controls ----
+
+        [Fact]
+        public void ResultCounterView_CountsResultsSinceResetWithPercentages()
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            var db = ResultDb((today + " 05:59:00", "OK"), (today + " 06:00:00", "OK"), (today + " 07:00:00", "OK"),
+                (today + " 08:00:00", "OK"), (today + " 09:00:00", "NG"));
+            using (var view = new ResultCounterView())
+            {
+                view.UpdateCounters(new CommonQuery(db), "06:00");
+                Assert.Equal(new[] { "3", "1", "4" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Child<Label>(view, n).Text));
+                Assert.Equal("OK [75.000%]", Child<Label>(view, "lbl_OK").Text);
+                Assert.Equal("NG [25.000%]", Child<Label>(view, "lbl_NG").Text);
+
+                view.UpdateCounters(0, 0);
+                Assert.Equal("OK [100%]", Child<Label>(view, "lbl_OK").Text);
+            }
+        }
+
+        [Fact]
+        public void BiStackCounterChart_DrawsStackedOkNgBars()
+        {
+            using (var chart = new BiStackCounterChart { Size = new Size(300, 300), Margin = new Padding(4), ColumnWidth = 40 })
+            {
+                chart.AddItem("A", 3, 1);
+                chart.AddItem("B", 0, 2);
+                using (var bmp = Draw(chart))
+                {
+                    int yAxis = chart.Height - chart.Font.Height - 4;
+                    int height = chart.Height - 5 * chart.Font.Height - 8 - chart.TitleFont.Height;
+                    // slot width 146: column A centred at 4 + 73, B at 150 + 73; the largest total (4) fills the bar height
+                    Func<int, int, int> at = (x, y) => bmp.GetPixel(x, y).ToArgb();
+                    Assert.Equal(NiceColorArgb("Alizarin"), at(77, yAxis - 2));
+                    Assert.Equal(NiceColorArgb("Alizarin"), at(77, yAxis - height / 4 + 2));
+                    Assert.Equal(NiceColorArgb("Emerald"), at(77, yAxis - height / 4 - 2));
+                    Assert.Equal(NiceColorArgb("Emerald"), at(77, yAxis - height + 2));
+                    Assert.NotEqual(NiceColorArgb("Emerald"), at(77, yAxis - height - 2));
+                    Assert.Equal(NiceColorArgb("Alizarin"), at(223, yAxis - height / 2 + 2));
+                    Assert.NotEqual(NiceColorArgb("Alizarin"), at(223, yAxis - height / 2 - 2));
+                }
+            }
+        }
+
+        static int NiceColorArgb(string name) => ((Color)typeof(Abeo.Controls.NiceColor).GetField(name).GetValue(null)).ToArgb();
+
+        [Fact]
+        public void CycleInfoView_DrawsLabelColumnAndValues()
+        {
+            using (var view = new CycleInfoView { Size = new Size(200, 60), Items = "MODEL|Model\nBODY" })
+            {
+                view.SetValue("BODY", "1234");
+                view.SetValue("NONE", "x");
+                using (var bmp = Draw(view))
+                {
+                    // two rows of 30 px; the label column is as wide as the longest name plus 6 px
+                    Assert.Equal(SolarizedArgb("Base1"), bmp.GetPixel(2, 15).ToArgb());
+                    Assert.Equal(SolarizedArgb("Base01"), bmp.GetPixel(150, 30).ToArgb());
+                    Assert.Contains(Enumerable.Range(100, 100).SelectMany(x => Enumerable.Range(31, 28).Select(y => bmp.GetPixel(x, y).ToArgb())),
+                        c => c == SolarizedArgb("Base03"));
+                    Assert.DoesNotContain(Enumerable.Range(100, 100).SelectMany(x => Enumerable.Range(1, 28).Select(y => bmp.GetPixel(x, y).ToArgb())),
+                        c => c == SolarizedArgb("Base03"));
+                }
+            }
+        }
+
+        static int SolarizedArgb(string name) => ((Color)typeof(Abeo.Controls.SolarizedColor).GetField(name).GetValue(null)).ToArgb();
+
+        [Fact]
+        public void VideoViewer_OpensFrameSequenceAndSeeksThroughErrorIndicator()
+        {
+            string dir = Path.Combine(Tmp, "video");
+            Directory.CreateDirectory(dir);
+            for (int i = 0; i < 11; i++)
+            {
+                using (var bmp = new Bitmap(8, 8))
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.FromArgb(i * 20, 0, 0));
+                    bmp.Save(Path.Combine(dir, $"f_{i:000}.png"));
+                }
+            }
+            using (var form = new Form { Size = new Size(700, 500) })
+            {
+                var viewer = new VideoViewer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.OpenVideo(Path.Combine(dir, "f_%03d.png"));
+                Assert.Equal(11, viewer.FrameCount);
+                Assert.Equal("0/11", Child<Label>(viewer, "lbl_FramePos").Text);
+
+                var bar = Child<ErrorIndicator>(viewer, "errIndicator");
+                bar.Intervals.Add(new ErrorIndicator.Interval(ErrorIndicator.Interval.IntervalType.NG, 0.4f, 0.6f));
+                typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(bar, new object[] { new MouseEventArgs(MouseButtons.Left, 1, bar.Width / 2, 5, 0) });
+                Assert.Equal("5/11", Child<Label>(viewer, "lbl_FramePos").Text);
+                Assert.Equal("00:00:00.200", Child<Label>(viewer, "lbl_Time").Text);
+                var shown = (Bitmap)Child<PictureBox>(viewer, "iv").Image;
+                Assert.Equal(100, shown.GetPixel(4, 4).R);
+                using (var bmp = Draw(bar))
+                {
+                    int y = bar.Height - 3;
+                    Assert.Equal(NiceColorArgb("Alizarin"), bmp.GetPixel(bar.Width / 2 + 10, y).ToArgb());
+                    Assert.NotEqual(NiceColorArgb("Alizarin"), bmp.GetPixel(bar.Width / 5, y).ToArgb());
+                }
+
+                viewer.SetPosition(1.0);
+                Assert.Equal("10/11", Child<Label>(viewer, "lbl_FramePos").Text);
+            }
+        }
+    }
+}
