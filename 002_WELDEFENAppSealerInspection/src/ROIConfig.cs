@@ -4,6 +4,7 @@ using System.Drawing;
 using LotusAPI;
 using LotusAPI.MV;
 using LotusAPI.Math;
+using Utils = LotusAPI.MV.Utils;
 
 namespace WELDEFEN.App.SealerInspection
 {
