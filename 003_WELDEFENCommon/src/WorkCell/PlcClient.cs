@@ -1,4 +1,3 @@
-using WELDEFEN.Common.Data;
 using LotusAPI;
 using LotusAPI.HW;
 using LotusAPI.OS;

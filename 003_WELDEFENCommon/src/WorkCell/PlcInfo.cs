@@ -1,6 +1,6 @@
 using LotusAPI;
 using LotusAPI.HW;
-using LotusAPI.HW.IPLC;
+using static LotusAPI.HW.IPLC;
 using LotusAPI.HW.PLC;
 using LotusAPI.OS;
 using LotusAPI.Robotics;

@@ -10,6 +10,9 @@ using LotusAPI;
 using LotusAPI.HW;
 using LotusAPI.HW.PLC;
 using LotusAPI.OS;
+using HW = LotusAPI.HW;
+using OS = LotusAPI.OS;
+using Settings = LotusAPI.Settings;
 
 namespace WELDEFEN.Common.WorkCell
 {

@@ -24,7 +24,11 @@ namespace LotusAPI
     // A JSON document (object, array or value).
     public class Json
     {
-        internal JToken Token { get; }
+        internal JToken Token { get; private set; }
+
+        // A member read through the indexer remembers where it hangs, so that setting it creates it.
+        private readonly Json m_parent;
+        private readonly string m_key;
 
         public Json() : this(new JObject())
         {
@@ -33,6 +37,82 @@ namespace LotusAPI
         internal Json(JToken token)
         {
             Token = token;
+        }
+
+        private Json(JToken token, Json parent, string key)
+        {
+            Token = token;
+            m_parent = parent;
+            m_key = key;
+        }
+
+        // A member of this object: a missing one reads as null and is made when it is set.
+        public Json this[string key]
+        {
+            get { return new Json((Token as JObject)?[key], this, key); }
+            set { AsObject()[key] = value?.Token ?? JValue.CreateNull(); }
+        }
+
+        public bool IsNull => Token == null || Token.Type == JTokenType.Null;
+
+        public static implicit operator Json(string v) => new Json(v == null ? JValue.CreateNull() : new JValue(v));
+        public static implicit operator Json(bool v) => new Json(new JValue(v));
+        public static implicit operator Json(int v) => new Json(new JValue(v));
+        public static implicit operator Json(long v) => new Json(new JValue(v));
+        public static implicit operator Json(double v) => new Json(new JValue(v));
+        public static implicit operator Json(int[] v) => new Json(v == null ? (JToken)JValue.CreateNull() : new JArray(v));
+
+        public string GetString(string def = "")
+        {
+            if (IsNull) return def;
+            return Token.Type == JTokenType.String ? (string)Token : Token.ToString(Formatting.None);
+        }
+
+        public bool GetBool(bool def = false) => Value(def);
+        public int GetInt(int def = 0) => Value(def);
+        public long GetInt64(long def = 0) => Value(def);
+        public double GetDouble(double def = 0) => Value(def);
+
+        public void SetInt64(long v)
+        {
+            Replace(new JValue(v));
+        }
+
+        private T Value<T>(T def)
+        {
+            if (IsNull) return def;
+            try
+            {
+                return Token.ToObject<T>();
+            }
+            catch (Exception)
+            {
+                return def;
+            }
+        }
+
+        // The object node this stands for, made (and hung on the parent) when it is missing or not an object.
+        private JObject AsObject()
+        {
+            if (!(Token is JObject)) Replace(new JObject());
+            return (JObject)Token;
+        }
+
+        private void Replace(JToken token)
+        {
+            if (m_parent != null)
+            {
+                JObject parent = m_parent.AsObject();
+                parent[m_key] = token;
+                token = parent[m_key];
+            }
+            Token = token;
+        }
+
+        // The text of the document; an indent of 0 writes it on one line.
+        public string ToString(int indent)
+        {
+            return Token == null ? "null" : Token.ToString(indent == 0 ? Formatting.None : Formatting.Indented);
         }
 
         public static Json ReadFromFile(string path)
@@ -67,9 +147,14 @@ namespace LotusAPI
             return new Json(ToToken(obj, flags));
         }
 
-        public static T Read<T>(Json json, BindingFlags flags)
+        public static T Read<T>(Json json, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return (T)FromToken(json.Token, typeof(T), flags);
+        }
+
+        public static T ReadFromFile_<T>(string path, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
+        {
+            return Read<T>(Json.ReadFromFile(path), flags);
         }
 
         private static bool IsValue(Type t)
@@ -141,7 +226,13 @@ namespace LotusAPI
                 foreach (var x in token) list.Add(FromToken(x, item, flags));
                 return obj;
             }
-            var jo = (JObject)token;
+            return Fill((JObject)token, obj, flags);
+        }
+
+        // Sets the members of obj that the JSON object holds; the others keep their values.
+        internal static object Fill(JObject jo, object obj, BindingFlags flags)
+        {
+            Type t = obj.GetType();
             foreach (var p in Properties(t, flags))
             {
                 if (jo[p.Name] == null) continue;

@@ -32,6 +32,8 @@ namespace LotusAPI
         public static void Info(string m) { Write(LogLevel.Info, m); }
         public static void Warn(string m) { Write(LogLevel.Warn, m); }
         public static void Error(string m) { Write(LogLevel.Error, m); }
+        public static void Log(string m) { Write(LogLevel.Info, m); }
+        public static void Trace(string m) { Write(LogLevel.Debug, m); }
 
         internal static string Format(LogLevel level, DateTime time, string message)
         {
