@@ -21,46 +21,78 @@ namespace LotusAPI
     {
     }
 
-    // A JSON document (object, array or value).
+    // A JSON document (object, array or value). An empty document becomes an object when a key is set
+    // and an array when an index is set; an entry read before it exists joins its parent when set.
     public class Json
     {
-        internal JToken Token { get; private set; }
+        private JToken m_token;
+        private readonly Action<JToken> m_attach;
 
-        // A member read through the indexer remembers where it hangs, so that setting it creates it.
-        private readonly Json m_parent;
-        private readonly string m_key;
+        internal JToken Token => m_token ?? (m_attach == null ? (JToken)new JObject() : JValue.CreateNull());
 
-        public Json() : this(new JObject())
+        public Json() : this(null)
         {
         }
 
-        internal Json(JToken token)
+        internal Json(JToken token, Action<JToken> attach = null)
         {
-            Token = token;
+            m_token = token;
+            m_attach = attach;
         }
 
-        private Json(JToken token, Json parent, string key)
+        private T Become<T>() where T : JToken, new()
         {
-            Token = token;
-            m_parent = parent;
-            m_key = key;
+            if (m_token is T t) return t;
+            t = new T();
+            m_token = t;
+            m_attach?.Invoke(t);
+            return t;
         }
 
-        // A member of this object: a missing one reads as null and is made when it is set.
+        private static JToken Of(Json j)
+        {
+            return j == null ? JValue.CreateNull() : j.Token;
+        }
+
         public Json this[string key]
         {
-            get { return new Json((Token as JObject)?[key], this, key); }
-            set { AsObject()[key] = value?.Token ?? JValue.CreateNull(); }
+            get
+            {
+                var o = Become<JObject>();
+                return new Json(o[key], t => o[key] = t);
+            }
+            set { Become<JObject>()[key] = Of(value); }
         }
 
-        public bool IsNull => Token == null || Token.Type == JTokenType.Null;
+        public Json this[int index]
+        {
+            get
+            {
+                var a = Become<JArray>();
+                return new Json(index < a.Count ? a[index] : null, t => { while (a.Count <= index) a.Add(JValue.CreateNull()); a[index] = t; });
+            }
+            set
+            {
+                var a = Become<JArray>();
+                while (a.Count <= index) a.Add(JValue.CreateNull());
+                a[index] = Of(value);
+            }
+        }
 
-        public static implicit operator Json(string v) => new Json(v == null ? JValue.CreateNull() : new JValue(v));
         public static implicit operator Json(bool v) => new Json(new JValue(v));
         public static implicit operator Json(int v) => new Json(new JValue(v));
-        public static implicit operator Json(long v) => new Json(new JValue(v));
+        public static implicit operator Json(float v) => new Json(new JValue(v));
         public static implicit operator Json(double v) => new Json(new JValue(v));
-        public static implicit operator Json(int[] v) => new Json(v == null ? (JToken)JValue.CreateNull() : new JArray(v));
+        public static implicit operator Json(string v) => new Json(new JValue(v));
+        public static implicit operator Json(bool[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(int[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(float[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(double[] v) => v == null ? null : new Json(new JArray(v));
+        public static implicit operator Json(string[] v) => v == null ? null : new Json(new JArray(v));
+
+        public static implicit operator Json(long v) => new Json(new JValue(v));
+
+        public bool IsNull => Token.Type == JTokenType.Null;
 
         public string GetString(string def = "")
         {
@@ -75,7 +107,8 @@ namespace LotusAPI
 
         public void SetInt64(long v)
         {
-            Replace(new JValue(v));
+            m_token = new JValue(v);
+            m_attach?.Invoke(m_token);
         }
 
         private T Value<T>(T def)
@@ -91,28 +124,22 @@ namespace LotusAPI
             }
         }
 
-        // The object node this stands for, made (and hung on the parent) when it is missing or not an object.
-        private JObject AsObject()
+        public static Json FromString(string text)
         {
-            if (!(Token is JObject)) Replace(new JObject());
-            return (JObject)Token;
+            return new Json(JToken.Parse(text));
         }
 
-        private void Replace(JToken token)
-        {
-            if (m_parent != null)
-            {
-                JObject parent = m_parent.AsObject();
-                parent[m_key] = token;
-                token = parent[m_key];
-            }
-            Token = token;
-        }
-
-        // The text of the document; an indent of 0 writes it on one line.
+        // indent 0 writes the document on one line; otherwise each level is indented by that many spaces.
         public string ToString(int indent)
         {
-            return Token == null ? "null" : Token.ToString(indent == 0 ? Formatting.None : Formatting.Indented);
+            if (indent <= 0) return Token.ToString(Formatting.None);
+            using (var sw = new StringWriter())
+            using (var w = new JsonTextWriter(sw) { Formatting = Formatting.Indented, Indentation = indent })
+            {
+                Token.WriteTo(w);
+                w.Flush();
+                return sw.ToString();
+            }
         }
 
         public static Json ReadFromFile(string path)
