@@ -20,7 +20,8 @@ namespace Abeo.Controls.Roundable
     {
         Normal,
         Stretch,
-        Contain
+        Contain,
+        Zoom
     }
 
     public enum TagLocation
