@@ -21,7 +21,7 @@ namespace WELDEFEN.Common.WorkCell {
         public PlcClient(string name) : base(name) {
         }
         public async Task SetDOBit(int index, bool value, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.SetDOBit({index},{value})");
                 // Connecting inside the semaphore keeps concurrent callers from opening the
@@ -48,7 +48,7 @@ namespace WELDEFEN.Common.WorkCell {
             await SetDOBit(name.ToString(), value, timeout_ms);
         }
         public async Task SetDOBit(string name, bool value, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.SetDOBit({name},{value})");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -68,7 +68,7 @@ namespace WELDEFEN.Common.WorkCell {
         /// PulseWidth is sent in milliseconds.
         /// </summary>
         public async Task PulseDOBit(int index, int pulse_width_ms, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.PulseDOBit({index},{pulse_width_ms})");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -87,7 +87,7 @@ namespace WELDEFEN.Common.WorkCell {
             await PulseDOBit(name.ToString(), pulse_width_ms, timeout_ms);
         }
         public async Task PulseDOBit(string name, int pulse_width_ms, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.PulseDOBit({name},{pulse_width_ms})");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -106,7 +106,7 @@ namespace WELDEFEN.Common.WorkCell {
         /// Value is a bit mask for the whole output word, one bit per output index.
         /// </summary>
         public async Task SetDO(uint value, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 // X8 prints the full 32-bit output word as eight hex digits, e.g. 5 logs as
                 // 0x00000005.
@@ -123,7 +123,7 @@ namespace WELDEFEN.Common.WorkCell {
         }
 
         public async Task ClearDO(int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.ClearDO()");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -144,7 +144,7 @@ namespace WELDEFEN.Common.WorkCell {
             await ClearDOBits(names.Select(x => x.ToString()).ToList(), timeout_ms);
         }
         public async Task ClearDOBits(List<string> names, int timeout_ms = 3000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
                 var request = new JsonRequest("ClearDOBits");
@@ -163,7 +163,7 @@ namespace WELDEFEN.Common.WorkCell {
         /// Returns the output state the service reports after the toggle.
         /// </summary>
         public async Task<bool> ToggleDOBit(int index, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
                 var request = new JsonRequest("ToggleDOBit");
@@ -185,7 +185,7 @@ namespace WELDEFEN.Common.WorkCell {
             await ToggleDOBit(name.ToString(), timeout_ms);
         }
         public async Task<bool> ToggleDOBit(string name, int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
                 var request = new JsonRequest("ToggleDOBit");
@@ -209,7 +209,7 @@ namespace WELDEFEN.Common.WorkCell {
             return await ReadBlock(name.ToString(), timeout_ms);
         }
         public async Task<byte[]> ReadBlock(string name, int timeout_ms = 3000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.ReadBlock(" + name + ")");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -231,7 +231,7 @@ namespace WELDEFEN.Common.WorkCell {
             return await ReadBlockInt16(name.ToString(), timeout_ms);
         }
         public async Task<short> ReadBlockInt16(string name, int timeout_ms = 3000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.ReadBlock(" + name + ")");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -251,7 +251,7 @@ namespace WELDEFEN.Common.WorkCell {
             return await ReadBlockUserString(name.ToString(), timeout_ms);
         }
         public async Task<string> ReadBlockUserString(string name, int timeout_ms = 3000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.ReadBlock(" + name + ")");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -271,7 +271,7 @@ namespace WELDEFEN.Common.WorkCell {
             await WriteBlock(name.ToString(), data, timeout_ms);
         }
         public async Task WriteBlock(string name, byte[] data, int timeout_ms = 3000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 Logger.Log($"{Name}.WriteBlock({name},byte[{data.Length}])");
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -289,7 +289,7 @@ namespace WELDEFEN.Common.WorkCell {
         }
 
         public async Task<PinMap> GetPinMap(int timeout_ms = 1000) {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
                 var request = new JsonRequest("GetPinMap");

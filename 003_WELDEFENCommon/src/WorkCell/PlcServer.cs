@@ -459,7 +459,7 @@ namespace WELDEFEN.Common.WorkCell
                 Publisher?.Dispose();
                 Server?.Dispose();
                 Logger.Log($"{Name} stopped");
-                if (Status >= ServerStatusEnum.Error)
+                if (Status >= ServerStatusEnum.Initialized)
                     Status = ServerStatusEnum.Stopped;
             }
             catch (Exception e)

@@ -21,9 +21,9 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task<RobotPoseEx> GetCurrentPose(int timeout_ms = 3000)
         {
-            // The result of WaitAsync is ignored, so after timeout_ms the call goes on without the
-            // lock and the finally block still calls Release.
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            // A call that does not get the lock within timeout_ms throws before the try, so it
+            // releases nothing.
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 // Connecting happens inside the lock, so two callers never start a connection at
@@ -44,7 +44,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task<string> GetRobotType(int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -66,7 +66,7 @@ namespace WELDEFEN.Common.WorkCell
         /// </summary>
         public async Task SetInt(int index, int value, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -87,7 +87,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task SetInt(string name, int value, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -106,7 +106,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task<int> GetInt(int index, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -126,7 +126,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task<int> GetInt(string name, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -144,7 +144,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task SetReal(int index, double value, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -163,7 +163,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task SetReal(string name, double value, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -182,7 +182,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task<double> GetReal(int index, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -200,7 +200,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task<double> GetReal(string name, int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -221,7 +221,7 @@ namespace WELDEFEN.Common.WorkCell
         /// </summary>
         public async Task SetPose(int index, RobotPoseEx value, int timeout_ms = 5000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -242,7 +242,7 @@ namespace WELDEFEN.Common.WorkCell
 
         public async Task SetFrame(int index, Matrix44d H, int timeout_ms = 5000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 await TryConnectAsync(timeout_ms).ConfigureAwait(false);
@@ -267,7 +267,7 @@ namespace WELDEFEN.Common.WorkCell
         /// </summary>
         public async Task ForceReconnect(int timeout_ms = 3000)
         {
-            await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false);
+            if (!await _semaphore.WaitAsync(timeout_ms).ConfigureAwait(false)) throw new TimeoutException($"{Name} is busy");
             try
             {
                 // The client must already be connected to the service to pass the reconnect
