@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using LotusAPI;
@@ -67,6 +68,48 @@ namespace WELDEFEN.Tests
             }
             }
             finally { server.Dispose(); }
+        }
+
+        // The in-process manager: settings file, connect, heartbeat, bits and blocks.
+        [Fact]
+        public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "plcman_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, @"{""Pins"":[{""Function"":""OUTPUT"",""Index"":0,""Name"":""LAMP""},{""Function"":""OUTPUT"",""Index"":5,""Name"":""PCRUN""},
+                {""Function"":""INPUT"",""Index"":0,""Name"":""START""}],""Blocks"":[{""Name"":""CARNO"",""Address"":10,""Size"":8},{""Name"":""PCRUN"",""Address"":20,""Size"":2}]}");
+            var man = new WELDEFEN.Common.PLCManager(WELDEFEN.Common.PlcTypeEnum.Melsec, file);
+            try
+            {
+                var beats = new System.Collections.Generic.List<bool>();
+                man.PCRUNChangedEvent += (s, v) => { lock (beats) beats.Add(v); };
+                man.PCRUNToggleInterval = 50;
+                man.EnablePCRUN = true;
+                man.Connect();
+                Assert.True(man.IsConnected);
+                App.Wait(() => { lock (beats) return beats.Count >= 3; });
+                lock (beats) Assert.True(beats[0] != beats[1] && beats[1] != beats[2]);
+
+                man.WriteDOBit("PCRUN", true);
+                man.WriteDOBit("LAMP", true);
+                Assert.True(man.GetDOBit("LAMP"));
+                man.WriteBlockInt16("CARNO", 1234, 2);
+                man.WriteBlockAscii("CARNO", "AB", 4);
+                Assert.Equal(1234, man.ReadBlockInt16("CARNO", 2));
+                Assert.Equal("AB", man.ReadBlockAscii("CARNO").Substring(4, 2));
+                Assert.Throws<Exception>(() => man.GetDOPin("NOPE"));
+
+                man.EnablePCRUN = false;
+                man.PCRUNMethod = WELDEFEN.Common.PCRUNMethod.MemoryBlock;
+                lock (beats) beats.Clear();
+                man.EnablePCRUN = true;
+                App.Wait(() => { lock (beats) return beats.Count >= 2; });
+                lock (beats) Assert.True(beats[0] != beats[1]);
+            }
+            finally
+            {
+                man.Terminate();
+                File.Delete(file);
+            }
         }
 
         // A call that waits in vain for a busy client gives up with a timeout and leaves the lock to
