@@ -68,7 +68,7 @@ namespace WELDEFEN.Common
                         // Applies the settings set above to the device.
                         cam.Invalidate();
                     }
-                    Utils.OptimizeBandwidth(_cams);
+                    LotusAPI.HW.Utils.OptimizeBandwidth(_cams);
                 }
             }
             catch (Exception err)

@@ -112,6 +112,40 @@ namespace WELDEFEN.Tests
             }
         }
 
+        // A folder with one small gray image: what a file camera serves.
+        internal static string CameraFolder(int gray)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cam_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            using (var bmp = new System.Drawing.Bitmap(32, 24))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bmp)) g.Clear(System.Drawing.Color.FromArgb(gray, gray, gray));
+                bmp.Save(Path.Combine(dir, "f.png"));
+            }
+            return dir;
+        }
+
+        [Fact]
+        public void CameraManager_ConnectsCamerasOfSettingFileAndTerminates()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "cams_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, "[{\"Name\":\"C0\",\"ImageFolder\":\"" + CameraFolder(50) + "\"},{\"Name\":\"C1\",\"ImageFolder\":\"/nonexistent\"}]");
+            var man = new WELDEFEN.Common.CameraManager();
+            try
+            {
+                man.Init(file);
+                Assert.True(man.IsConnected(0));
+                Assert.False(man.IsConnected(1));
+                Assert.False(man.IsConnected(2));
+                Assert.Equal("C0", man[0].Name);
+                man.Terminate();
+                Assert.Empty(man.CameraArray);
+                man.Init(file + ".missing");
+                Assert.Empty(man.CameraArray);
+            }
+            finally { File.Delete(file); }
+        }
+
         // A call that waits in vain for a busy client gives up with a timeout and leaves the lock to
         // the call that holds it.
         [Fact]

@@ -15,6 +15,10 @@ namespace LotusAPI.HW
 {
     public enum CameraType { DEFAULT }
 
+    public enum Camera_TriggerSource { Software, Line1, Line2 }
+
+    public enum Camera_TriggerEdge { RisingEdge, FallingEdge }
+
     public enum Camera_PixelFormat { MONO_8, BAYER_BGGR8, BAYER_GBRG8, BAYER_GRBG8, BAYER_BG8 }
 
     public delegate void DeviceStatusChangedHandler(IDevice sender, string event_name, string[] args);
@@ -70,6 +74,57 @@ namespace LotusAPI.HW
         public int DecimationVertical { get; set; } = 1;
         public int BufferCount { get; set; } = 1;
         public bool EnableAutoReconnect { get; set; } = true;
+
+        // Exposure and trigger delay in microseconds. With EnableTrigger a capture takes the frame of a
+        // trigger pulse: the "pulse_low <ms>" command of a camera whose Output1 is on fires the trigger
+        // line (Line1) of every camera.
+        public double ExposureTime { get; set; } = 10000;
+        public bool EnableGamma { get; set; }
+        public double Gamma { get; set; } = 1;
+        public bool Output1 { get; set; }
+        public Camera_TriggerSource TriggerSource { get; set; } = Camera_TriggerSource.Software;
+        public Camera_TriggerEdge TriggerEdge { get; set; } = Camera_TriggerEdge.RisingEdge;
+        public double TriggerDelay { get; set; }
+        public bool EnableTrigger { get; set; }
+
+        private static int m_line1Pulses = 0;
+        private int m_seenPulses;
+        private bool m_acquiring;
+
+        public void StartAcquisition()
+        {
+            if (!m_connected) throw new Exception("Camera " + DeviceInfo.Signature + " is not connected");
+            m_seenPulses = m_line1Pulses;
+            m_acquiring = true;
+        }
+
+        public void StopAcquisition()
+        {
+            m_acquiring = false;
+        }
+
+        public void ExecuteCommand(string command)
+        {
+            string[] tk = command.Split(' ');
+            if (tk[0] != "pulse_low" || tk.Length != 2 || !int.TryParse(tk[1], out int ms) || ms <= 0)
+                throw new Exception("Camera " + DeviceInfo.Signature + ": unknown command '" + command + "'");
+            if (!Output1) throw new Exception("Camera " + DeviceInfo.Signature + ": output 1 is off");
+            System.Threading.Thread.Sleep(ms);
+            System.Threading.Interlocked.Increment(ref m_line1Pulses);
+        }
+
+        // One frame of a started acquisition; a triggered camera needs a pulse on its line since the start.
+        public Image Capture()
+        {
+            if (!m_acquiring) throw new Exception("Camera " + DeviceInfo.Signature + ": acquisition is not started");
+            if (EnableTrigger)
+            {
+                if (TriggerSource != Camera_TriggerSource.Line1 || m_line1Pulses == m_seenPulses)
+                    throw new TimeoutException("Camera " + DeviceInfo.Signature + ": no trigger");
+                m_seenPulses = m_line1Pulses;
+            }
+            return Grab();
+        }
 
         public bool IsConnected { get { return m_connected; } }
         public DeviceInfo DeviceInfo { get { return new DeviceInfo { Name = Name, SerialNumber = SerialNumber }; } }

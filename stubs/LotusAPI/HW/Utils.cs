@@ -15,5 +15,11 @@ namespace LotusAPI.HW
                 cam.Connect();
             return cameras.ToArray();
         }
+
+        // Shares the link bandwidth among cameras on one network; file cameras share nothing.
+        public static void OptimizeBandwidth(CameraDevice[] cameras)
+        {
+            Logger.Debug("Bandwidth shared by " + cameras.Length + " cameras");
+        }
     }
 }

@@ -69,4 +69,28 @@ namespace LotusAPI.HW.Dialogs
             if (m_list.SelectedIndex < 0) m_grid.SelectedObject = null;
         }
     }
+
+    // Connects to the cameras of a camera setting file (or those added here): on OK the list is saved to
+    // the file, when one is named, and each camera is connected.
+    public class FormMultiCamEx : FormMultiCamera
+    {
+        private readonly string m_settingFile;
+
+        public FormMultiCamEx(string settingFile) : base(settingFile)
+        {
+            m_settingFile = settingFile;
+            Text = "Connect cameras";
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK)
+            {
+                if (!string.IsNullOrEmpty(m_settingFile))
+                    JsonUtils.ToJson(Cameras, BindingFlags.Instance | BindingFlags.Public).Save(m_settingFile);
+                foreach (var cam in Cameras) cam.Connect();
+            }
+            base.OnFormClosing(e);
+        }
+    }
 }
