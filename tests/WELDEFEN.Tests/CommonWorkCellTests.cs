@@ -146,6 +146,41 @@ namespace WELDEFEN.Tests
             finally { File.Delete(file); }
         }
 
+        // The user adds two cameras in the connect dialog, points them at their folders and presses OK;
+        // one triggered shot then takes a frame from each.
+        [Fact]
+        public void ToolCorrector_ConnectsTwoCamerasThroughDialogAndCapturesTriggeredPair()
+        {
+            string dark = CameraFolder(40), bright = CameraFolder(200);
+            var tc = new WELDEFEN.Common.ToolCorrector();
+            var user = Task.Run(() =>
+            {
+                System.Windows.Forms.Form f = null;
+                App.Wait(() => (f = System.Windows.Forms.Application.OpenForms.OfType<LotusAPI.HW.Dialogs.FormMultiCamEx>().FirstOrDefault(x => x.Visible && x.IsHandleCreated)) != null);
+                f.Invoke((Action)(() =>
+                {
+                    var buttons = f.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => c.Controls.OfType<System.Windows.Forms.Button>()).ToList();
+                    buttons.First(b => b.Text == "Add").PerformClick();
+                    buttons.First(b => b.Text == "Add").PerformClick();
+                    var cams = ((LotusAPI.HW.Dialogs.FormMultiCamEx)f).Cameras;
+                    cams[0].ImageFolder = dark;
+                    cams[1].ImageFolder = bright;
+                    buttons.First(b => b.Text == "OK").PerformClick();
+                }));
+            });
+            tc.Connect();
+            user.Wait();
+            try
+            {
+                Assert.True(tc.IsConnected);
+                var shot = tc.Capture();
+                Assert.Equal(40, shot[0].ToBitmap().GetPixel(3, 3).R);
+                Assert.Equal(200, shot[1].ToBitmap().GetPixel(3, 3).R);
+            }
+            finally { tc.Disconnect(); }
+            Assert.Equal(new LotusAPI.MV.Image[2], tc.Capture());
+        }
+
         // A call that waits in vain for a busy client gives up with a timeout and leaves the lock to
         // the call that holds it.
         [Fact]
