@@ -90,6 +90,40 @@ namespace LotusAPI
         public static implicit operator Json(double[] v) => v == null ? null : new Json(new JArray(v));
         public static implicit operator Json(string[] v) => v == null ? null : new Json(new JArray(v));
 
+        public static implicit operator Json(long v) => new Json(new JValue(v));
+
+        public bool IsNull => Token.Type == JTokenType.Null;
+
+        public string GetString(string def = "")
+        {
+            if (IsNull) return def;
+            return Token.Type == JTokenType.String ? (string)Token : Token.ToString(Formatting.None);
+        }
+
+        public bool GetBool(bool def = false) => Value(def);
+        public int GetInt(int def = 0) => Value(def);
+        public long GetInt64(long def = 0) => Value(def);
+        public double GetDouble(double def = 0) => Value(def);
+
+        public void SetInt64(long v)
+        {
+            m_token = new JValue(v);
+            m_attach?.Invoke(m_token);
+        }
+
+        private T Value<T>(T def)
+        {
+            if (IsNull) return def;
+            try
+            {
+                return Token.ToObject<T>();
+            }
+            catch (Exception)
+            {
+                return def;
+            }
+        }
+
         public static Json FromString(string text)
         {
             return new Json(JToken.Parse(text));
@@ -140,9 +174,14 @@ namespace LotusAPI
             return new Json(ToToken(obj, flags));
         }
 
-        public static T Read<T>(Json json, BindingFlags flags)
+        public static T Read<T>(Json json, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return (T)FromToken(json.Token, typeof(T), flags);
+        }
+
+        public static T ReadFromFile_<T>(string path, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
+        {
+            return Read<T>(Json.ReadFromFile(path), flags);
         }
 
         private static bool IsValue(Type t)
@@ -214,7 +253,13 @@ namespace LotusAPI
                 foreach (var x in token) list.Add(FromToken(x, item, flags));
                 return obj;
             }
-            var jo = (JObject)token;
+            return Fill((JObject)token, obj, flags);
+        }
+
+        // Sets the members of obj that the JSON object holds; the others keep their values.
+        internal static object Fill(JObject jo, object obj, BindingFlags flags)
+        {
+            Type t = obj.GetType();
             foreach (var p in Properties(t, flags))
             {
                 if (jo[p.Name] == null) continue;
