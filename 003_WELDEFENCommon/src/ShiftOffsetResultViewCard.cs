@@ -1,5 +1,4 @@
 using Abeo.Controls;
-using LotusAPI.Misc;
 using LotusAPI.Robotics;
 using LotusAPI.Settings;
 using System;

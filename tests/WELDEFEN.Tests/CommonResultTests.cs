@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using LotusAPI;
 using LotusAPI.Data;
+using LotusAPI.Robotics;
 using WELDEFEN.Common;
 using Xunit;
 
@@ -175,6 +176,33 @@ namespace WELDEFEN.Tests
         }
 
         static int SolarizedArgb(string name) => ((Color)typeof(Abeo.Controls.SolarizedColor).GetField(name).GetValue(null)).ToArgb();
+
+        [Fact]
+        public void ShiftOffsetResultViewCard_ColoursShiftAgainstLimitAndShowsVerdict()
+        {
+            using (var card = new ShiftOffsetResultViewCard())
+            {
+                var limit = new ShiftLimit(-5, 5, -5, 5, -5, 5, -1, 1, -1, 1, -1, 1);
+                card.SetShift(new RobotPose(12, 1, 0, 0, 0, 3).Matrix, limit);
+                card.SetFitness(0.2, true);
+                card.SetOffset(new ShiftOffset { Z = 2.5 });
+                card.SetResult(false);
+
+                Func<string, Label> cell = n => Child<Label>(card, n);
+                Color ng = card.ShiftOffset.ItemColor_NG, ok = card.ShiftOffset.ItemColor_OK;
+                Assert.Equal(new[] { "12.000", "1.000", "0.000", "0.000", "0.000", "3.000" },
+                    new[] { "X", "Y", "Z", "Rx", "Ry", "Rz" }.Select(a => cell("shift" + a).Text));
+                Assert.Equal(new[] { ng, ok, ok, ok, ok, ng }, new[] { "X", "Y", "Z", "Rx", "Ry", "Rz" }.Select(a => cell("shift" + a).BackColor));
+                Assert.Equal("2.500", cell("offsetZ").Text);
+                Assert.Equal(ok, cell("fit").BackColor);
+                Assert.Equal("NG", card.ResultLabel.Text);
+                Assert.Equal(card.ColorNG, card.ResultLabel.BackColor);
+
+                card.Reset();
+                Assert.Equal("--", card.ResultLabel.Text);
+                Assert.Equal("--", cell("shiftX").Text);
+            }
+        }
 
         [Fact]
         public void VideoViewer_OpensFrameSequenceAndSeeksThroughErrorIndicator()
