@@ -204,6 +204,64 @@ namespace WELDEFEN.Tests
             }
         }
 
+        static void Pump(Func<bool> cond)
+        {
+            var end = DateTime.Now.AddSeconds(10);
+            while (!cond() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(cond());
+        }
+
+        [Fact]
+        public void ResultSignalLogView_ShowsCountersRecentResultsLogAndPins()
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            var db = ResultDb(("2000-01-01 10:00:00", "OK"), (today + " 10:00:00", "OK"), (today + " 10:01:00", "NG"), (today + " 10:02:00", "OK"));
+            using (var form = new Form { Size = new Size(1200, 400) })
+            {
+                var view = new ResultSignalLogView();
+                form.Controls.Add(view);
+                form.Show();
+                view.SetResultColorMap(new System.Collections.Generic.List<ColorMap> { new ColorMap { ColumnName = "RESULT", Value = "NG", BackColor = Color.Red, ForeColor = Color.White } });
+                var pins = new LotusAPI.HW.PinMap();
+                pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.INPUT, 0, "START"));
+                pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.OUTPUT, 0, "OK"));
+                view.SetPinMap(pins);
+                view.SetPinColorMap(new System.Collections.Generic.Dictionary<string, Color> { { "OK", Color.Blue } });
+                view.InitLogView();
+
+                view.UpdateDataViewAsync(db, new[] { "ID", "MODEL", "RESULT" }, 2).Wait();
+                var dgv = Child<DataGridView>(view, "dgv");
+                Pump(() => dgv.RowCount == 2);
+                Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Child<Label>(view, n).Text));
+                Assert.Equal(new[] { "4", "3" }, new[] { 0, 1 }.Select(r => dgv.Rows[r].Cells["ID"].Value.ToString()));
+
+                Logger.Info("shown in the log view");
+                Logger.Error("left out of the log view");
+                var log = Child<ListBox>(view, "logview");
+                Pump(() => log.Items.Count > 0);
+                Application.DoEvents();
+                Assert.Contains(log.Items.Cast<object>(), x => x.ToString().EndsWith("shown in the log view"));
+                Assert.DoesNotContain(log.Items.Cast<object>(), x => x.ToString().Contains("left out"));
+
+                var cell = dgv.GetCellDisplayRectangle(dgv.Columns["RESULT"].Index, 1, false);
+                using (var bmp = Draw(dgv))
+                {
+                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y + 3).ToArgb());
+                    Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y - 3).ToArgb());
+                }
+                var io = Child<Control>(view, "ioview");
+                using (var bmp = Draw(io))
+                {
+                    Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(io.Width - 4, io.Font.Height + 10).ToArgb());
+                    Assert.NotEqual(Color.Blue.ToArgb(), bmp.GetPixel(4, io.Font.Height + 10).ToArgb());
+                }
+            }
+        }
+
         [Fact]
         public void VideoViewer_OpensFrameSequenceAndSeeksThroughErrorIndicator()
         {

@@ -5,10 +5,25 @@ using System.Windows.Forms;
 
 namespace LotusAPI.Controls
 {
-    // List of log lines, newest at the bottom, coloured by level; keeps the last MaxLines lines.
+    public enum LogDateTimeFormat { Time, TimeOnly }
+
+    // List of log lines, newest at the bottom, coloured by level; keeps the last LineBuffer lines.
     public class LogView : ListBox
     {
-        private const int MaxLines = 2000;
+        public int LineBuffer { get; set; } = 2000;
+        public bool ShowDateTime { get; set; } = true;
+        public LogDateTimeFormat DateTimeFormat { get; set; } = LogDateTimeFormat.Time;
+        public bool ReadOnly { get; set; } = true;
+        public int UpdateInterval { get; set; } = 100;
+        public Color ColorNormal { get; set; } = Color.Gainsboro;
+        public Color ColorDateTime { get; set; } = Color.Gray;
+        public Color ColorDebug { get; set; } = Color.Gray;
+        public Color ColorTrace { get; set; } = Color.Gray;
+        public Color ColorInfo { get; set; } = Color.Gainsboro;
+        public Color ColorSuccess { get; set; } = Color.LimeGreen;
+        public Color ColorWarning { get; set; } = Color.Orange;
+        public Color ColorError { get; set; } = Color.Tomato;
+        public Color ColorFatal { get; set; } = Color.Magenta;
 
         private class Entry
         {
@@ -29,14 +44,14 @@ namespace LotusAPI.Controls
 
         public void Add(LogLevel level, DateTime time, string message)
         {
-            string head = time.ToString("HH:mm:ss.fff") + " [" + level.ToString().ToUpper() + "] ";
+            string head = (ShowDateTime ? time.ToString("HH:mm:ss.fff") + " " : "") + "[" + level.ToString().ToUpper() + "] ";
             BeginUpdate();
             foreach (var line in (message ?? "").Replace("\r", "").Split('\n'))
             {
                 Items.Add(new Entry { Level = level, Text = head + line });
                 head = new string(' ', 4);
             }
-            while (Items.Count > MaxLines) Items.RemoveAt(0);
+            while (Items.Count > LineBuffer) Items.RemoveAt(0);
             EndUpdate();
             if (Items.Count > 0) TopIndex = Items.Count - 1;
         }
@@ -58,12 +73,13 @@ namespace LotusAPI.Controls
             e.DrawBackground();
             if (e.Index < 0 || e.Index >= Items.Count) return;
             var entry = (Entry)Items[e.Index];
-            Color c = ForeColor;
+            Color c = ColorNormal;
             switch (entry.Level)
             {
-                case LogLevel.Debug: c = Color.Gray; break;
-                case LogLevel.Warn: c = Color.Orange; break;
-                case LogLevel.Error: c = Color.Tomato; break;
+                case LogLevel.Debug: c = ColorDebug; break;
+                case LogLevel.Info: c = ColorInfo; break;
+                case LogLevel.Warn: c = ColorWarning; break;
+                case LogLevel.Error: c = ColorError; break;
             }
             using (var brush = new SolidBrush(c))
                 e.Graphics.DrawString(entry.Text, Font, brush, e.Bounds.Location);

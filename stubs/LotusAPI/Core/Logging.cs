@@ -2,10 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace LotusAPI
 {
-    public enum LogLevel { Debug, Info, Warn, Error }
+    // Bit values, so that a logger can be added for a set of levels; Warning in such a set stands
+    // for Warn.
+    public enum LogLevel { Debug = 1, Info = 2, Warn = 4, Error = 8, Audit = 16, Warning = 32 }
 
     public interface ILogger
     {
@@ -16,6 +19,7 @@ namespace LotusAPI
     public static class Logger
     {
         private static readonly List<ILogger> m_loggers = new List<ILogger>();
+        private static readonly Dictionary<ILogger, LogLevel> m_levels = new Dictionary<ILogger, LogLevel>();
 
         public static void Add(ILogger l)
         {
@@ -23,9 +27,20 @@ namespace LotusAPI
             lock (m_loggers) { m_loggers.Add(l); }
         }
 
+        // A logger that gets only the messages of the given levels.
+        public static void Add(ILogger l, LogLevel levels)
+        {
+            if (l == null) return;
+            lock (m_loggers)
+            {
+                m_loggers.Add(l);
+                m_levels[l] = (levels & LogLevel.Warning) != 0 ? levels | LogLevel.Warn : levels;
+            }
+        }
+
         public static void Remove(ILogger l)
         {
-            lock (m_loggers) { m_loggers.Remove(l); }
+            lock (m_loggers) { m_loggers.Remove(l); m_levels.Remove(l); }
         }
 
         public static void Debug(string m) { Write(LogLevel.Debug, m); }
@@ -48,7 +63,7 @@ namespace LotusAPI
             lock (m_loggers)
             {
                 Console.WriteLine(Format(level, now, message));
-                loggers = m_loggers.ToArray();
+                loggers = m_loggers.Where(l => !m_levels.ContainsKey(l) || (m_levels[l] & level) != 0).ToArray();
             }
             foreach (var l in loggers)
             {
