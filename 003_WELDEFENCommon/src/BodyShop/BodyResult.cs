@@ -1,4 +1,3 @@
-using WELDEFEN.Common.Robot;
 using LotusAPI;
 using LotusAPI.Controls.TypeConverter;
 using LotusAPI.Math;

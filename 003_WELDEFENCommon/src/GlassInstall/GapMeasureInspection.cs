@@ -1,7 +1,7 @@
 using LotusAPI;
 using LotusAPI.Controls;
 using LotusAPI.Data;
-using LotusAPI.Extentions;
+using LotusAPI.Extensions;
 using LotusAPI.HW.LaserProfiler;
 using LotusAPI.Math;
 using System;
@@ -103,7 +103,7 @@ namespace WELDEFEN.Common.GlassInstall
             int indx_end;
             int indx_maxcurv;
             // A MaxAngleError of zero or below means no limit, so 180 degrees is passed instead.
-            var circle = Utils.FindCircle(ps, CircleRadius, ConfidentAngle, CenterDirection.ToVector2f(), MaxAngleError <= 0 ? 180 : MaxAngleError, out indx_start, out indx_end, out indx_maxcurv);
+            var circle = LotusAPI.Math.Utils.FindCircle(ps, CircleRadius, ConfidentAngle, CenterDirection.ToVector2f(), MaxAngleError <= 0 ? 180 : MaxAngleError, out indx_start, out indx_end, out indx_maxcurv);
             if (circle != null)
             {
                 // Each returned index is range-checked against ps. An out-of-range index leaves

@@ -38,7 +38,7 @@ namespace WELDEFEN.Common.LaserSealer
             this.flatPanel7 = new Abeo.Controls.FlatPanel();
             this.gvSurf = new LotusAPI.Controls.Graph.GraphView();
             this.gvOK = new LotusAPI.Controls.Graph.GraphView();
-            this.vv = new WELDEFEN.Common.LaserSealer.VideoViewer();
+            this.vv = new WELDEFEN.Common.VideoViewer();
             this.pcv = new LotusAPI.Controls.PointcloudView();
             this.flatPanel8 = new Abeo.Controls.FlatPanel();
             this.bt_DistGraph = new Abeo.Controls.FlatExclusiveCheckedButton();

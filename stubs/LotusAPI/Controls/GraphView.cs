@@ -11,7 +11,7 @@ namespace LotusAPI.Controls.Graph
     public enum Symbol { None, Circle, Square, Cross }
 
     // One data series, drawn as a line and/or symbols.
-    public class Series
+    public partial class Series
     {
         private readonly List<PointF> m_points = new List<PointF>();
         internal GraphView Owner;
@@ -94,7 +94,7 @@ namespace LotusAPI.Controls.Graph
     }
 
     // Line/point graph with axes, grid, title and legend.
-    public class GraphView : Control
+    public partial class GraphView : Control
     {
         public GraphView()
         {
@@ -201,6 +201,7 @@ namespace LotusAPI.Controls.Graph
                 g.SetClip(plot);
                 foreach (var s in Series)
                     DrawSeries(g, s, mx, my);
+                DrawEntities(g, mx, my);
                 g.Restore(state);
 
                 using (var pen = new Pen(Color, BorderWidth))
