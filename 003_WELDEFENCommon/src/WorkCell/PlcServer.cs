@@ -10,6 +10,9 @@ using LotusAPI;
 using LotusAPI.HW;
 using LotusAPI.HW.PLC;
 using LotusAPI.OS;
+using HW = LotusAPI.HW;
+using OS = LotusAPI.OS;
+using Settings = LotusAPI.Settings;
 
 namespace WELDEFEN.Common.WorkCell
 {
@@ -456,7 +459,7 @@ namespace WELDEFEN.Common.WorkCell
                 Publisher?.Dispose();
                 Server?.Dispose();
                 Logger.Log($"{Name} stopped");
-                if (Status >= ServerStatusEnum.Error)
+                if (Status >= ServerStatusEnum.Initialized)
                     Status = ServerStatusEnum.Stopped;
             }
             catch (Exception e)
