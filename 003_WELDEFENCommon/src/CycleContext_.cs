@@ -94,6 +94,7 @@ namespace WELDEFEN.Common
             // Calling End twice throws, because the first call stops the timer.
             if (Started == false) throw new System.Exception("Cycle has not started yet!");
             var ts = CycleTimer.Elapsed.TotalSeconds;
+            CycleTimeSec = ts;
             Logger.Log($"Cycle Time = {ts:F3} s");
             CycleTimer.Stop();
             Logger.Log("Cycle END");

@@ -109,6 +109,92 @@ namespace WELDEFEN.Tests
             }
         }
 
+        static RegistrationResult Stage(string name, double x, double fit, double ovl)
+        {
+            var r = new RegistrationResult { Name = name, Matrix = new RobotPose(x, -1, 0.5, 0, 0, 0.2).Matrix, Fitness = fit, Overlap = ovl };
+            r.Limit = new ShiftLimit(-5, 5, -5, 5, -5, 5, -1, 1, -1, 1, -1, 1);
+            return r;
+        }
+
+        [Fact]
+        public void WebResultBuilder_TagsEachAxisAndStageAgainstItsLimits()
+        {
+            var stages = new[] { Stage("coarse", 1.234, 0.3, 0.9), null, Stage("fine", 7.5, 0.9, 0.9) };
+            var tab = WebResultBuilder.GetResultTable("Body", stages);
+            Assert.Equal("{\"name\":\"Body\",\"cols\":[\"Name\",\"X\",\"Y\",\"Z\",\"Rx\",\"Ry\",\"Rz\",\"Fit\",\"Ovl\"],\"rows\":["
+                + "{\"Name\":\"coarse\",\"X\":\"1.23\",\"X_ok\":true,\"Y\":\"-1.00\",\"Y_ok\":true,\"Z\":\"0.50\",\"Z_ok\":true,"
+                + "\"Rx\":\"0.00\",\"Rx_ok\":true,\"Ry\":\"0.00\",\"Ry_ok\":true,\"Rz\":\"0.20\",\"Rz_ok\":true,\"Fit\":\"0.30\",\"Fit_ok\":true,\"Ovl\":\"0.90\",\"Ovl_ok\":true,\"ok\":true},"
+                + "null,"
+                + "{\"Name\":\"fine\",\"X\":\"7.50\",\"X_ok\":false,\"Y\":\"-1.00\",\"Y_ok\":true,\"Z\":\"0.50\",\"Z_ok\":true,"
+                + "\"Rx\":\"0.00\",\"Rx_ok\":true,\"Ry\":\"0.00\",\"Ry_ok\":true,\"Rz\":\"0.20\",\"Rz_ok\":true,\"Fit\":\"0.90\",\"Fit_ok\":false,\"Ovl\":\"0.90\",\"Ovl_ok\":true,\"ok\":false}]}",
+                tab.ToString(0));
+            Assert.False(stages[2].LimitOK);
+
+            // the older builder gives the same rows inside a one-entry list
+            var old = WebResuiltBuilder.GetResultTable("Body", stages);
+            Assert.Equal("fine", old[0]["rows"][2]["Name"].GetString());
+            Assert.False(old[0]["rows"][2]["X_ok"].GetBool(true));
+            Assert.True(old[0]["rows"][1].IsNull);
+        }
+
+        // ---- L9 result saving ----
+
+        class BodyModel : ModelConfigBase
+        {
+            public override void Init()
+            {
+            }
+        }
+
+        class BodyResult : ResultBase
+        {
+            public BodyResult(ModelConfigBase model, string dir) : base(model, dir)
+            {
+            }
+
+            public override void SaveDB()
+            {
+            }
+        }
+
+        [Fact]
+        public void ResultBase_SavesIntoOkNgDateModelFolders_AndCycleContextTimesTheCycle()
+        {
+            string root = Path.Combine(Tmp, "results");
+            var model = new BodyModel { Name = "SEDAN" };
+            var result = new BodyResult(model, root) { BodyNo = "ab-12", SeqNo = "7", OK = false, Date = new DateTime(2026, 12, 13, 8, 30, 5) };
+            result.ScreenShot = new Bitmap(4, 4);
+            var cloud = new LotusAPI.MV.Pointcloud(new[] { new LotusAPI.Math.Point3f(0, 0, 1), new LotusAPI.Math.Point3f(1, 0, 1) });
+            result.Clouds["front"] = cloud;
+            result.RegResults["front"] = Stage("front", 1, 0.3, 0.9);
+            result.RegResults["front"].Scene = cloud;
+
+            var ctx = new CycleContext_<BodyModel, BodyResult>();
+            Assert.Throws<Exception>(() => ctx.GetResult());
+            ctx.Init(result);
+            ctx.Start();
+            System.Threading.SpinWait.SpinUntil(() => ctx.CycleTimer.ElapsedMilliseconds >= 50);
+            Assert.True(ctx.ShouldSave);
+            ctx.End();
+            Assert.InRange(ctx.CycleTimeSec, 0.04, 5);
+            Assert.Throws<Exception>(() => ctx.End());
+            Assert.Same(model, ctx.GetModel());
+
+            ctx.GetResult().Save();
+            string dir = root + "/NG/20261213/SEDAN/20261213_083005_7_AB12";
+            Assert.True(File.Exists(dir + "/SEDAN_20261213_083005_7_AB12.jpg"));
+            Assert.True(File.Exists(root + "/TOTAL_NG/20261213/SEDAN_20261213_083005_7_AB12.jpg"));
+            Assert.True(File.Exists(dir + "/front_wc.ply"));
+            Assert.True(File.Exists(dir + "/front.jpg"));
+            Assert.True(File.Exists(dir + "/front_scene.ply"));
+            var saved = Json.ReadFromFile(dir + "/result.cbor");
+            Assert.Equal("ab-12", saved["BodyNo"].GetString());
+            Assert.Equal(0.3, saved["RegResults"]["front"]["Fitness"].GetDouble());
+
+            ctx.Reset();
+            Assert.False(ctx.ShouldSave);
+        }
+
         // ---- L2 result controls ----
 
         [Fact]

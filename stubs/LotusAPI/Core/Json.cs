@@ -22,7 +22,7 @@ namespace LotusAPI
     }
 
     // A JSON document (object, array or value). An empty document becomes an object when a key is set
-    // and an array when an index is set; an entry read before it exists joins its parent when set.
+    // and an array when an index is used; a key read before it exists joins its parent when set.
     public class Json
     {
         private JToken m_token;
@@ -68,8 +68,10 @@ namespace LotusAPI
         {
             get
             {
+                // Reading an index makes the array that long (new entries are null).
                 var a = Become<JArray>();
-                return new Json(index < a.Count ? a[index] : null, t => { while (a.Count <= index) a.Add(JValue.CreateNull()); a[index] = t; });
+                while (a.Count <= index) a.Add(JValue.CreateNull());
+                return new Json(a[index].Type == JTokenType.Null ? null : a[index], t => a[index] = t);
             }
             set
             {
@@ -124,6 +126,12 @@ namespace LotusAPI
             }
         }
 
+        // The document read into a T through its public properties.
+        public T Read<T>()
+        {
+            return JsonUtils.Read<T>(this, BindingFlags.Public | BindingFlags.Instance);
+        }
+
         public static Json FromString(string text)
         {
             return new Json(JToken.Parse(text));
@@ -169,6 +177,11 @@ namespace LotusAPI
     // (as selected by the binding flags), skipping members marked [JsonSkip]; enums are written by name.
     public static class JsonUtils
     {
+        public static Json ToJson(object obj)
+        {
+            return ToJson(obj, BindingFlags.Public | BindingFlags.Instance);
+        }
+
         public static Json ToJson(object obj, BindingFlags flags)
         {
             return new Json(ToToken(obj, flags));
@@ -210,6 +223,12 @@ namespace LotusAPI
             Type t = obj.GetType();
             if (t.IsEnum) return new JValue(obj.ToString());
             if (IsValue(t)) return new JValue(obj);
+            if (obj is IDictionary dict)
+            {
+                var jd = new JObject();
+                foreach (DictionaryEntry e in dict) jd[e.Key.ToString()] = ToToken(e.Value, flags);
+                return jd;
+            }
             if (obj is IEnumerable list)
             {
                 var arr = new JArray();

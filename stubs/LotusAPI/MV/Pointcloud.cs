@@ -271,7 +271,7 @@ namespace LotusAPI.MV
         }
     }
 
-    public class Pointcloud : GObject
+    public partial class Pointcloud : GObject
     {
         public Pointcloud()
         {
