@@ -114,13 +114,7 @@ namespace WELDEFEN.Common
 			shiftoffset.SetOverlap(Overlap, OverlapOK);
 		}
 
-		public void SetView(Vision3DResultView view, RegistrationConfig reg_config)
-		{
-			SetView(view.ShiftOffset, reg_config);
-			view.SetResult(OK);
-		}
-
-		public void SetView(ViewCard3D view, RegistrationConfig reg_config)
+		public void SetView(ShiftOffsetResultViewCard view, RegistrationConfig reg_config)
 		{
 			SetView(view.ShiftOffset, reg_config);
 			view.SetResult(OK);

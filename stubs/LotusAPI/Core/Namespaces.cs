@@ -6,3 +6,5 @@ namespace LotusAPI.Detail { internal static class NamespaceMarker { } }
 namespace LotusAPI.Config { internal static class NamespaceMarker { } }
 namespace LotusAPI.Algorithm { internal static class NamespaceMarker { } }
 namespace LotusAPI.MV.Algorithm { internal static class NamespaceMarker { } }
+namespace LotusAPI.Robotics.ABB { internal static class NamespaceMarker { } }
+namespace LotusAPI.Robotics.Fanuc { internal static class NamespaceMarker { } }

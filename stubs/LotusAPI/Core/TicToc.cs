@@ -10,6 +10,12 @@ namespace LotusAPI
 
         public double ElapsedMilliseconds => m_watch.Elapsed.TotalMilliseconds;
 
+        // Restarts the timer.
+        public void Tic() => m_watch.Restart();
+
+        // Milliseconds since the last Tic (or since the timer was made).
+        public double Toc() => ElapsedMilliseconds;
+
         public override string ToString()
         {
             return ElapsedMilliseconds.ToString("F1") + " ms";

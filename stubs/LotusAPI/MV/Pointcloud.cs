@@ -463,6 +463,34 @@ namespace LotusAPI.MV
             return Keep(keep);
         }
 
+        // The grid drawn as a grey image lit from +Z (brighter where the surface faces up); missing
+        // points are black. Null for an empty cloud.
+        public Image ShadeImage
+        {
+            get
+            {
+                if (Width == 0 || Height == 0) return null;
+                var img = new Image(new Size2i(Width, Height), PixelType.BGR24);
+                for (int y = 0; y < Height; y++)
+                    for (int x = 0; x < Width; x++)
+                    {
+                        int i = y * Width + x;
+                        if (!IsValid(i)) continue;
+                        int xr = x + 1 < Width && IsValid(i + 1) ? i + 1 : x > 0 && IsValid(i - 1) ? i - 1 : -1;
+                        int yd = y + 1 < Height && IsValid(i + Width) ? i + Width : y > 0 && IsValid(i - Width) ? i - Width : -1;
+                        byte v = 200;
+                        if (xr >= 0 && yd >= 0)
+                        {
+                            var p = GetVertex(i).ToVector3f();
+                            var n = (GetVertex(xr).ToVector3f() - p).Cross(GetVertex(yd).ToVector3f() - p).Unit();
+                            v = (byte)(40 + 215 * System.Math.Abs(n.Z));
+                        }
+                        img.Data[i * 3] = img.Data[i * 3 + 1] = img.Data[i * 3 + 2] = v;
+                    }
+                return img;
+            }
+        }
+
         // Every step-th grid cell along both axes.
         public Pointcloud Decimate(int step)
         {

@@ -59,6 +59,7 @@ namespace LotusAPI.Math
         public Point3f Transform(Matrix44d m) => m.Transform(ToPoint3d()).ToPoint3f();
         public float Norm() => (float)System.Math.Sqrt(X * X + Y * Y + Z * Z);
         public float DistanceTo(Point3f p) => (this - p).Norm();
+        public double Distance(Point3f p) => (this - p).Norm();
         public Vector3d ToVector3d() => new Vector3d(X, Y, Z);
         public Vector3f ToVector3f() => new Vector3f(X, Y, Z);
         public Point3d ToPoint3d() => new Point3d(X, Y, Z);
