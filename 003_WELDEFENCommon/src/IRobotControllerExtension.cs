@@ -197,9 +197,9 @@ namespace WELDEFEN.Common
                 RobotCoordinate rc_uf = (RobotCoordinate)Enum.Parse(typeof(RobotCoordinate), $"User{uf_num}");
                 // The points lie 1000 along the frame's own X and Y axes. Example: H_uf is a pure
                 // translation (10,20,0), giving (10,20,0), (1010,20,0) and (10,1020,0).
-                Matrix44d _uf_org = H_uf * Utils.Trans4(0, 0, 0);
-                Matrix44d _uf_xx = H_uf * Utils.Trans4(1000, 0, 0);
-                Matrix44d _uf_xy = H_uf * Utils.Trans4(0, 1000, 0);
+                Matrix44d _uf_org = H_uf * LotusAPI.Math.Utils.Trans4(0, 0, 0);
+                Matrix44d _uf_xx = H_uf * LotusAPI.Math.Utils.Trans4(1000, 0, 0);
+                Matrix44d _uf_xy = H_uf * LotusAPI.Math.Utils.Trans4(0, 1000, 0);
                 var UF_org = new RobotPoseEx(new RobotPose(_uf_org), 0, 0, 0, rc_uf);
                 var UF_xx = new RobotPoseEx(new RobotPose(_uf_xx), 0, 0, 0, rc_uf);
                 var UF_xy = new RobotPoseEx(new RobotPose(_uf_xy), 0, 0, 0, rc_uf);

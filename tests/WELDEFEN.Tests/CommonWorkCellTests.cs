@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using LotusAPI;
 using LotusAPI.OS;
+using LotusAPI.Robotics;
 using WELDEFEN.Common.WorkCell;
 using Xunit;
 
@@ -68,6 +69,123 @@ namespace WELDEFEN.Tests
             }
             }
             finally { server.Dispose(); }
+        }
+
+        internal static RobotServer StartRobotServer(string name, string type)
+        {
+            var server = new RobotServer();
+            server.Read(Json.FromString(@"{""Name"":""" + name + @""",""Type"":""" + type + @""",""PoseReadRate"":20,""Robot"":{}}"));
+            server.Start();
+            return server;
+        }
+
+        // Pose, frame and int/real variables through the robot service; every write is read back, and a
+        // value the controller cannot hold (its REALs are 32-bit) is reported.
+        [Fact]
+        public async Task RobotService_ClientWritesAndReadsBackPoseFrameAndVariables_MismatchIsReported()
+        {
+            var server = StartRobotServer("RBT", "Kawasaki");
+            RobotPoseEx published = null;
+            try
+            {
+                using (var client = new RobotClient("RBT"))
+                using (var sub = new Subscriber_<RobotPoseEx>("test.sub", "/RBT/pose"))
+                {
+                    sub.SetOnDataReceived(p => published = p);
+                    sub.Start();
+                    Assert.Equal("Kawasaki", await client.GetRobotType());
+                    await client.SetInt(3, 42);
+                    Assert.Equal(42, await client.GetInt(3));
+                    await client.SetInt("cnt", 7);
+                    Assert.Equal(7, await client.GetInt("cnt"));
+                    await client.SetReal(5, 1.25);
+                    Assert.Equal(1.25, await client.GetReal(5));
+                    await client.SetReal("gap", 0.5);
+                    Assert.Equal(0.5, await client.GetReal("gap"));
+
+                    var pose = new RobotPoseEx(new RobotPose(100, 200, 300, 10, 20, 30), 0, 0, 0, RobotCoordinate.User1);
+                    await client.SetPose(1, pose);
+                    Assert.Equal(pose.Pose.ToSimpleString(3), ((LotusAPI.Robotics.Kawasaki.KawasakiRobotClient)server.Robot).GetPoseValue(1).Pose.ToSimpleString(3));
+                    var frame = LotusAPI.Math.Utils.Trans4(10, 20, 30);
+                    await client.SetFrame(2, frame);
+                    var b = ((LotusAPI.Robotics.Kawasaki.KawasakiRobotClient)server.Robot).GetPoseList("b.*[2]");
+                    Assert.Equal(new[] { 1010.0, 20, 30 }, b.Find(x => x.Key == "b.xx_[2]").Value.Take(3));
+                    App.Wait(() => published != null);
+                    Assert.Equal((await client.GetCurrentPose()).SimpleString, published.SimpleString);
+
+                    var err = await Assert.ThrowsAsync<Exception>(() => client.SetReal(6, 123456.789));
+                    Assert.Contains("Failed to write REAL value V[6] (write: 123456.789", err.Message);
+                    Assert.False(server.Robot.IsConnected);
+                    Assert.Equal(42, await client.GetInt(3));
+                }
+            }
+            finally { server.Dispose(); }
+        }
+
+        // Controllers without named variables refuse them; a frame goes to nine REALs from its index.
+        [Fact]
+        public async Task RobotService_GenericControllerRefusesNamedVariablesAndTakesFrameAsNineReals()
+        {
+            var server = StartRobotServer("RBF", "Fanuc");
+            try
+            {
+                using (var client = new RobotClient("RBF"))
+                {
+                    var err = await Assert.ThrowsAsync<Exception>(() => client.SetInt("cnt", 1));
+                    Assert.Contains("Robot does not support named variable", err.Message);
+                    await client.SetFrame(10, LotusAPI.Math.Utils.Trans4(1, 2, 3));
+                    var values = new double[9];
+                    for (int i = 0; i < 9; i++) values[i] = await client.GetReal(10 + i);
+                    Assert.Equal(new double[] { 1, 2, 3, 1001, 2, 3, 1, 1002, 3 }, values);
+                }
+            }
+            finally { server.Dispose(); }
+        }
+
+        // A work cell from its file: clients for its robot and PLC, connection, pose and data events, and a
+        // PLC helper that loads the pin map, follows the bits and toggles PCRUN.
+        [Fact]
+        public async Task WorkCell_FromFileConnectsClientsRaisesEventsAndPlcHelperTogglesPcrun()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "cell_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, @"{""Name"":""Cell"",""Nodes"":[{""Name"":""BASE"",""Type"":""Base""},{""Name"":""RWC"",""Type"":""Robot"",""Parent"":""BASE""},
+                {""Name"":""EYE"",""Type"":""Eye"",""Parent"":""RWC""},{""Name"":""RWC2.SIM"",""Type"":""Robot"",""Parent"":""BASE""}]}");
+            var plc = StartPlcServer("PLC");
+            var robot = StartRobotServer("RWC", "Yaskawa");
+            var connected = new System.Collections.Concurrent.ConcurrentDictionary<string, bool>();
+            var bits = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            RobotPoseEx pose = null;
+            Json data = null;
+            var wc = new WELDEFEN.Common.WorkCell.WorkCell(file, WELDEFEN.Common.WorkCell.WorkCell.PlcSystemEnum.OnePLC);
+            try
+            {
+                Assert.Equal(new[] { "PLC", "EYE", "RWC" }, wc.GetNodeNames());
+                wc.HwConnectionStatusChangedEvent += (n, c) => connected[n] = c;
+                wc.RobotPoseChangedEvent += (n, p) => { if (n == "RWC") pose = p; };
+                wc.PlcDataReceivedEvent += (n, d) => data = d;
+                using (var helper = wc.GetPlc("PLC"))
+                {
+                    helper.BitChangedEvent += (pin, o, n) => bits.Enqueue(pin.Name + "=" + n);
+                    App.Wait(() => connected.TryGetValue("PLC", out bool c) && c && connected.TryGetValue("RWC", out c) && c);
+                    App.Wait(() => pose != null && data != null);
+                    App.Wait(() => helper.PinMap != null);
+                    App.Wait(() => bits.Contains("PCRUN=True"));
+                    App.Wait(() => bits.Contains("PCRUN=False"));
+                    await wc.GetPlcClient("PLC").SetDOBit("LAMP", true);
+                    App.Wait(() => bits.Contains("LAMP=True"));
+                    await wc.GetRobotClient("RWC").SetInt(1, 5);
+                    Assert.Equal(5, robot.Robot.GetInt32Value(1));
+                }
+                robot.Stop();
+                App.Wait(() => connected["RWC"] == false);
+            }
+            finally
+            {
+                wc.Dispose();
+                plc.Dispose();
+                robot.Dispose();
+                File.Delete(file);
+            }
         }
 
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.

@@ -200,6 +200,7 @@ namespace WELDEFEN.Common.WorkCell
                             }
                             break;
                         case "GetCurrentPose":
+                            {
                             TicToc latency = new TicToc(); // start to timer
                             RobotPoseEx pose = null;
                             lock (_sync)
@@ -211,6 +212,7 @@ namespace WELDEFEN.Common.WorkCell
                                 Logger.Debug($"{Name}.Pose ={pose?.SimpleString}, latency: {latency}");
                             latency = null;
                             pose = null;
+                            }
                             break;
                         case "SetInt":
                             {

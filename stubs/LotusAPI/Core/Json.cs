@@ -129,6 +129,11 @@ namespace LotusAPI
             return new Json(JToken.Parse(text));
         }
 
+        public T Read<T>(BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
+        {
+            return JsonUtils.Read<T>(this, flags);
+        }
+
         // indent 0 writes the document on one line; otherwise each level is indented by that many spaces.
         public string ToString(int indent)
         {
@@ -165,11 +170,20 @@ namespace LotusAPI
         }
     }
 
+    public static class JsonExtensions
+    {
+        // The object's public properties and fields as Json.
+        public static Json ToJson(this object obj)
+        {
+            return JsonUtils.ToJson(obj);
+        }
+    }
+
     // Converts objects to and from Json through their public get/set properties and public fields
     // (as selected by the binding flags), skipping members marked [JsonSkip]; enums are written by name.
     public static class JsonUtils
     {
-        public static Json ToJson(object obj, BindingFlags flags)
+        public static Json ToJson(object obj, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return new Json(ToToken(obj, flags));
         }

@@ -30,6 +30,7 @@ namespace LotusAPI.Math
         public Point3d Transform(Matrix44d m) => m.Transform(this);
         public double Norm() => System.Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DistanceTo(Point3d p) => (this - p).Norm();
+        public double Distance(Point3d p) => DistanceTo(p);
         public Vector3d ToVector3d() => new Vector3d(X, Y, Z);
         public Point3f ToPoint3f() => new Point3f((float)X, (float)Y, (float)Z);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "[{0:F3}, {1:F3}, {2:F3}]", X, Y, Z);
