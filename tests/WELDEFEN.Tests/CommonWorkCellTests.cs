@@ -188,6 +188,56 @@ namespace WELDEFEN.Tests
             }
         }
 
+        // Calibration data sent to the controllers and verified by reading it back; a controller that cannot
+        // hold the values (32-bit REALs far from the origin), or of another make, makes the sender fail.
+        [Fact]
+        public void CalibrationSenders_WriteAndVerifyFramesAndToolData()
+        {
+            var kawa = new LotusAPI.Robotics.Kawasaki.KawasakiRobotClient("K");
+            var hyundai = new LotusAPI.Robotics.Hyundai.HyundaiHi6RobotClient("H");
+            var fanuc = new LotusAPI.Robotics.Fanuc.FanucRobotClient("F");
+            kawa.Connect();
+            hyundai.Connect();
+            fanuc.Connect();
+            var uf2base = LotusAPI.Math.Utils.Trans4(500, 0, 100);
+            var ufs = new System.Collections.Generic.List<WELDEFEN.Common.KawasakiUF> { new WELDEFEN.Common.KawasakiUF { UFid = 3, UFMatrix = LotusAPI.Math.Utils.Trans4(0, 50, 0) } };
+            Assert.True(WELDEFEN.Common.IRobotControllerExtension.SendUFData_Kawasaki(kawa, uf2base, ufs));
+            Assert.Equal(new[] { 1500.0, 50, 100 }, kawa.GetPoseList("uf.xx_[3]")[0].Value.Take(3));
+            Assert.True(WELDEFEN.Common.IRobotControllerExtension.SendBaseShiftData_Kawasaki(kawa, uf2base, 1));
+#pragma warning disable 618
+            Assert.True(WELDEFEN.Common.IRobotControllerExtension.SendGaugeData_Kawasaki(kawa, 2, new LotusAPI.Math.Point3d(1, 2, 3), new LotusAPI.Math.Point3d(1001, 2, 3),
+                new LotusAPI.Math.Point3d(1, 1002, 3), new LotusAPI.Math.Point3d(4, 5, 6), new LotusAPI.Math.Point3d(1004, 5, 6), new LotusAPI.Math.Point3d(4, 1005, 6)));
+#pragma warning restore 618
+            Assert.True(WELDEFEN.Common.IRobotControllerExtension.SendUFData_Hyundai(hyundai, uf2base, 20));
+            Assert.Equal(1500, hyundai.GetRealValue(23));
+            Assert.True(WELDEFEN.Common.IRobotControllerExtension.SendToolData_Hyundai(hyundai, new RobotPose(1, 2, 300, 0, 90, 12.5), 40));
+            Assert.True(WELDEFEN.Common.IRobotControllerExtension.SendBaseShift_Fanuc(fanuc, new RobotPose(10, 20, 30, 1, 2, 3).Matrix, 7));
+
+            Assert.False(WELDEFEN.Common.IRobotControllerExtension.SendUFData_Hyundai(hyundai, LotusAPI.Math.Utils.Trans4(2000000.3, 0, 0), 20));
+            Assert.False(WELDEFEN.Common.IRobotControllerExtension.SendUFData_Kawasaki(fanuc, uf2base, ufs));
+            kawa.Disconnect();
+            Assert.False(WELDEFEN.Common.IRobotControllerExtension.SendBaseShiftData_Kawasaki(kawa, uf2base, 1));
+        }
+
+        [Fact]
+        public void RobotManager_MakesConnectsAndTerminatesRobotsWithSettingFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "robots_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var man = new WELDEFEN.Common.RobotManager();
+            man.Init(WELDEFEN.Common.RobotTypeEnum.Fanuc, 2, dir);
+            Assert.True(man.IsConnected(1));
+            Assert.False(man.IsConnected(2));
+            Assert.IsType<LotusAPI.Robotics.Fanuc.FanucRobotClient>(man.GetDict()["R1"]);
+            Assert.True(File.Exists(Path.Combine(dir, "robot1.json")));
+            man.Init(new[] { WELDEFEN.Common.RobotTypeEnum.Kawasaki, WELDEFEN.Common.RobotTypeEnum.TM }, dir);
+            Assert.Equal(WELDEFEN.Common.RobotTypeEnum.Mix, man.Type);
+            Assert.IsType<LotusAPI.Robotics.TMRobot.TMRobotClient>(man[1]);
+            man.Terminate();
+            Assert.False(man.IsConnected(0));
+            Assert.Throws<Exception>(() => man.AssertRobotConnected(0));
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
