@@ -1,7 +1,5 @@
-// Stand-in for the outside library LotusAPI (namespace LotusAPI.Robotics: robot poses), written from
-// this project's callers. Branch p1 owns these types: this copy of p1's work in progress, with the
-// members the work-cell files use (T, X/Y/Z, settable Rx/Ry/Rz, SimpleString, RxRyRzDeg), stands in until
-// p1's file is merged. Angles are in degrees; a pose's rotation is
+// Stand-in for the outside library LotusAPI (namespace LotusAPI.Robotics: robot poses, shift limits
+// and offsets), written from this project's callers. Angles are in degrees; a pose's rotation is
 // Rz(Rz) * Ry(Ry) * Rx(Rx) (fixed X, Y, Z axes).
 using System;
 using System.ComponentModel;
@@ -134,4 +132,77 @@ namespace LotusAPI.Robotics
         public override string ToString() => Pose + " " + Coordinate;
     }
 
+    // Allowed range of each component of a shift pose.
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class ShiftLimit
+    {
+        public double X_min { get; set; }
+        public double X_max { get; set; }
+        public double Y_min { get; set; }
+        public double Y_max { get; set; }
+        public double Z_min { get; set; }
+        public double Z_max { get; set; }
+        public double Rx_min { get; set; }
+        public double Rx_max { get; set; }
+        public double Ry_min { get; set; }
+        public double Ry_max { get; set; }
+        public double Rz_min { get; set; }
+        public double Rz_max { get; set; }
+
+        public ShiftLimit()
+        {
+        }
+
+        public ShiftLimit(double x_min, double x_max, double y_min, double y_max, double z_min, double z_max,
+            double rx_min, double rx_max, double ry_min, double ry_max, double rz_min, double rz_max)
+        {
+            X_min = x_min; X_max = x_max; Y_min = y_min; Y_max = y_max; Z_min = z_min; Z_max = z_max;
+            Rx_min = rx_min; Rx_max = rx_max; Ry_min = ry_min; Ry_max = ry_max; Rz_min = rz_min; Rz_max = rz_max;
+        }
+
+        // Every component within its [min, max], bounds included.
+        public bool IsInLimit(RobotPose p)
+        {
+            return p.X >= X_min && p.X <= X_max && p.Y >= Y_min && p.Y <= Y_max && p.Z >= Z_min && p.Z <= Z_max
+                && p.Rx >= Rx_min && p.Rx <= Rx_max && p.Ry >= Ry_min && p.Ry <= Ry_max && p.Rz >= Rz_min && p.Rz <= Rz_max;
+        }
+
+        public bool IsInLimit(Matrix44d m) => IsInLimit(new RobotPose(m));
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture,
+            "X[{0},{1}] Y[{2},{3}] Z[{4},{5}] Rx[{6},{7}] Ry[{8},{9}] Rz[{10},{11}]",
+            X_min, X_max, Y_min, Y_max, Z_min, Z_max, Rx_min, Rx_max, Ry_min, Ry_max, Rz_min, Rz_max);
+    }
+
+    // A fixed offset pose added to the measured shift.
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class ShiftOffset : RobotPose
+    {
+    }
+
+    // Property-grid editors: the value is edited in a small dialog holding a property grid.
+    public class ShiftLimitEditor : PoseObjectEditor
+    {
+    }
+
+    public class ShiftOffsetEditor : PoseObjectEditor
+    {
+    }
+
+    public class PoseObjectEditor : UITypeEditor
+    {
+        public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context) => UITypeEditorEditStyle.Modal;
+
+        public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            if (value == null) return value;
+            var svc = (IWindowsFormsEditorService)provider?.GetService(typeof(IWindowsFormsEditorService));
+            using (var form = new Form { Text = value.GetType().Name, Width = 360, Height = 420, StartPosition = FormStartPosition.CenterParent })
+            {
+                form.Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = value, ToolbarVisible = false });
+                if (svc != null) svc.ShowDialog(form); else form.ShowDialog();
+            }
+            return value;
+        }
+    }
 }
