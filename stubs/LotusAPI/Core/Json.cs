@@ -126,15 +126,14 @@ namespace LotusAPI
             }
         }
 
-        // The document read into a T through its public properties.
-        public T Read<T>()
-        {
-            return JsonUtils.Read<T>(this, BindingFlags.Public | BindingFlags.Instance);
-        }
-
         public static Json FromString(string text)
         {
             return new Json(JToken.Parse(text));
+        }
+
+        public T Read<T>(BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
+        {
+            return JsonUtils.Read<T>(this, flags);
         }
 
         // indent 0 writes the document on one line; otherwise each level is indented by that many spaces.
@@ -173,16 +172,20 @@ namespace LotusAPI
         }
     }
 
+    public static class JsonExtensions
+    {
+        // The object's public properties and fields as Json.
+        public static Json ToJson(this object obj)
+        {
+            return JsonUtils.ToJson(obj);
+        }
+    }
+
     // Converts objects to and from Json through their public get/set properties and public fields
     // (as selected by the binding flags), skipping members marked [JsonSkip]; enums are written by name.
     public static class JsonUtils
     {
-        public static Json ToJson(object obj)
-        {
-            return ToJson(obj, BindingFlags.Public | BindingFlags.Instance);
-        }
-
-        public static Json ToJson(object obj, BindingFlags flags)
+        public static Json ToJson(object obj, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return new Json(ToToken(obj, flags));
         }

@@ -30,6 +30,7 @@ namespace LotusAPI.Math
         public Point3d Transform(Matrix44d m) => m.Transform(this);
         public double Norm() => System.Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DistanceTo(Point3d p) => (this - p).Norm();
+        public double Distance(Point3d p) => DistanceTo(p);
         public Vector3d ToVector3d() => new Vector3d(X, Y, Z);
         public Point3f ToPoint3f() => new Point3f((float)X, (float)Y, (float)Z);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "[{0:F3}, {1:F3}, {2:F3}]", X, Y, Z);
@@ -59,6 +60,7 @@ namespace LotusAPI.Math
         public Point3f Transform(Matrix44d m) => m.Transform(ToPoint3d()).ToPoint3f();
         public float Norm() => (float)System.Math.Sqrt(X * X + Y * Y + Z * Z);
         public float DistanceTo(Point3f p) => (this - p).Norm();
+        public double Distance(Point3f p) => (this - p).Norm();
         public Vector3d ToVector3d() => new Vector3d(X, Y, Z);
         public Vector3f ToVector3f() => new Vector3f(X, Y, Z);
         public Point3d ToPoint3d() => new Point3d(X, Y, Z);

@@ -69,6 +69,11 @@ namespace LotusAPI.Robotics
             }
         }
 
+        [Browsable(false)]
+        public Vector3d T => new Vector3d(X, Y, Z);
+        [Browsable(false)]
+        public Vector3d RxRyRzDeg => new Vector3d(Rx, Ry, Rz);
+
         public string ToSimpleString(int digits)
         {
             string f = "F" + digits;
@@ -108,11 +113,21 @@ namespace LotusAPI.Robotics
         [Browsable(false)]
         public Matrix44d Matrix => Pose.Matrix;
         [Browsable(false)]
-        public double Rx => Pose.Rx;
+        public Vector3d T => Pose.T;
         [Browsable(false)]
-        public double Ry => Pose.Ry;
+        public double X => Pose.X;
         [Browsable(false)]
-        public double Rz => Pose.Rz;
+        public double Y => Pose.Y;
+        [Browsable(false)]
+        public double Z => Pose.Z;
+        [Browsable(false), JsonSkip]
+        public double Rx { get => Pose.Rx; set => Pose.Rx = value; }
+        [Browsable(false), JsonSkip]
+        public double Ry { get => Pose.Ry; set => Pose.Ry = value; }
+        [Browsable(false), JsonSkip]
+        public double Rz { get => Pose.Rz; set => Pose.Rz = value; }
+        [Browsable(false)]
+        public string SimpleString => Pose.ToSimpleString(3);
 
         public override string ToString() => Pose + " " + Coordinate;
     }
