@@ -40,6 +40,7 @@ namespace LotusAPI
 
         public static void Remove(ILogger l)
         {
+            if (l == null) return;
             lock (m_loggers) { m_loggers.Remove(l); m_levels.Remove(l); }
         }
 
