@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Abeo.Controls;
 using LotusAPI.Controls;
-using WELDEFEN.Common.Controls;
 using System.Drawing.Design;
 using Abeo.Controls.Design;
 

@@ -1,4 +1,3 @@
-using WELDEFEN.Common.Controls;
 using Abeo.Controls;
 using LotusAPI.Utils;
 using System.ComponentModel;

@@ -7,6 +7,8 @@ namespace Abeo.Controls
 {
     public class FlatLabel : Label
     {
+        // Whether the operator may edit the text at run time.
+        public bool RuntimeEditable { get; set; }
     }
 
     public class FlatButton : Button

@@ -348,6 +348,52 @@ namespace WELDEFEN.Tests
             }
         }
 
+        static int Count(Bitmap bmp, Color c) => Enumerable.Range(0, bmp.Width).Sum(x => Enumerable.Range(0, bmp.Height).Count(y => bmp.GetPixel(x, y).ToArgb() == c.ToArgb()));
+
+        [Fact]
+        public void ViewCards_ShowImagesCloudsGraphsAndScenes()
+        {
+            using (var form = new Form { Size = new Size(1400, 500) })
+            {
+                var image = new ImageViewCard { Dock = DockStyle.Left, Width = 300 };
+                var cloud = new ViewCard3DSimple { Dock = DockStyle.Left, Width = 300 };
+                var lz = new ViewCardLZ { Dock = DockStyle.Left, Width = 400 };
+                var scene = new ViewCardSceneViewer { Dock = DockStyle.Left, Width = 300 };
+                form.Controls.AddRange(new Control[] { image, cloud, lz, scene });
+                form.Show();
+
+                using (var bmp = new Bitmap(40, 30))
+                {
+                    using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Lime);
+                    image.SetImage(LotusAPI.MV.Image.FromBitmap(bmp));
+                }
+                Assert.Equal(Color.Lime.ToArgb(), ((Bitmap)Child<PictureBox>(image, "iv").Image).GetPixel(20, 15).ToArgb());
+
+                cloud.Init("card");
+                cloud.GetPCV().Add(new LotusAPI.MV.Pointcloud(Enumerable.Range(0, 50).Select(i => new LotusAPI.Math.Point3f(i, i % 7, 0)).ToArray()), Color.Red);
+                cloud.GetPCV().AddPoint(new LotusAPI.Math.Point3f(25, 3, 0), Color.Yellow);
+                var pcv = Child<Control>(cloud, "pcv");
+                using (var bmp = Draw(pcv))
+                {
+                    Assert.InRange(Count(bmp, Color.Red), 40, 50);
+                    Assert.True(Count(bmp, Color.Yellow) > 4);
+                }
+                cloud.Reset();
+                using (var bmp = Draw(pcv)) Assert.Equal(0, Count(bmp, Color.Red));
+
+                Assert.Equal("X-Axis", lz.Graph.Xaxis.Text);
+                lz.Graph.Series.Add(new LotusAPI.Controls.Graph.Series { Name = "height", Color = Color.Red, LineWidth = 3 });
+                lz.Graph.Series[0].Add(-0.5, -0.5);
+                lz.Graph.Series[0].Add(0.5, 0.5);
+                using (var bmp = Draw(lz.Graph)) Assert.True(Count(bmp, Color.Red) > 20);
+
+                scene.Render();   // no viewer before Init: nothing happens
+                scene.Init("scene");
+                Assert.Equal("scene", scene.GetViewer().Key);
+                scene.Render();
+            }
+        }
+
         [Fact]
         public void VideoViewer_OpensFrameSequenceAndSeeksThroughErrorIndicator()
         {

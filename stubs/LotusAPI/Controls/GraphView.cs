@@ -176,7 +176,7 @@ namespace LotusAPI.Controls.Graph
             float top = 4;
             using (var fore = new SolidBrush(ForeColor))
             {
-                if (!string.IsNullOrEmpty(Text))
+                if (ShowTitle && !string.IsNullOrEmpty(Text))
                 {
                     g.DrawString(Text, TitleFont, fore, 4, top);
                     top += TitleFont.GetHeight(g) + 2;
@@ -186,7 +186,7 @@ namespace LotusAPI.Controls.Graph
 
                 float left = g.MeasureString("-00000", Yaxis.NumberFont).Width + Yaxis.Font.GetHeight(g) + 6;
                 float bottom = Height - Xaxis.NumberFont.GetHeight(g) - Xaxis.Font.GetHeight(g) - 6;
-                var plot = new RectangleF(left, top + 4, Width - left - 12, bottom - top - 4);
+                var plot = new RectangleF(left, top + 4, Width - left - MarginRight, bottom - top - 4);
                 if (plot.Width < 10 || plot.Height < 10) return;
 
                 float sx = plot.Width / Xaxis.Range, sy = plot.Height / Yaxis.Range;
