@@ -4,9 +4,9 @@ using System.Windows.Forms;
 
 namespace LotusAPI.Controls
 {
-    public class FastImageView : ImageView
+    public partial class FastImageView : ImageView
     {
-        public enum SelectionMode { Rectangle }
+        public enum SelectionMode { Rectangle, RECTANGLE, NO_SELCTION }
 
         public bool DrawFPS { get; set; }
         public bool EnablePanZoom { get; set; }
@@ -22,13 +22,13 @@ namespace LotusAPI.Controls
         public bool UseCustomMouseEvent { get; set; }
         public Keys ZoomPanModifierKey { get; set; }
 
-        // Shows img (null clears the view); autoScale fits it to the view at once.
-        public void SetImage(MV.Image img, bool autoScale)
+        // Shows img (null clears the view); fitToPB fits it to the view at once.
+        public void SetImage(MV.Image img, bool fitToPB)
         {
             var old = Image;
             Image = img?.ToBitmap();
             old?.Dispose();
-            if (autoScale) AutoScale();
+            if (fitToPB) AutoScale();
         }
 
         // Fits the whole image into the view.
