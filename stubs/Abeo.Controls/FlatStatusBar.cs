@@ -23,6 +23,12 @@ namespace Abeo.Controls.ZeroCode
         }
 
         public FlatStatusItems StatusItems { get; }
+
+        // Turns the status item of the given name on or off.
+        public void SetStatus(string name, bool on)
+        {
+            StatusItems.SetStatus(name, on);
+        }
         public Color ClockColor { get; set; }
         public Color FreeColor { get; set; }
         public Color LowUseColor { get; set; }

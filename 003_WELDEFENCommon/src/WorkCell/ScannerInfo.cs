@@ -137,7 +137,7 @@ namespace WELDEFEN.Common.WorkCell
             Init();
             // Replaces the scanner created by Init with one connected from the stored device info
             // and the chosen profile.
-            Scanner = Utils.ConnectScanner(node, Profile);
+            Scanner = LotusAPI.MV.Utils.ConnectScanner(node, Profile);
         }
 
         public override void Write(Json node)

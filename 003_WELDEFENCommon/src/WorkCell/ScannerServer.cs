@@ -200,7 +200,7 @@ namespace WELDEFEN.Common.WorkCell
                     // 相机配置
             ROI = JsonUtils.Read<LotusAPI.Math.Rect2i>(node["ROI"]);
             Profile = node["Profile"].GetString("Default");
-            Scanner = Utils.ConnectScanner(node, Profile); // create 3d sensor object
+            Scanner = LotusAPI.MV.Utils.ConnectScanner(node, Profile); // create 3d sensor object
         }
         /// <summary>
         /// 配置信息 -写入

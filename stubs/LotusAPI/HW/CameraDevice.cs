@@ -41,6 +41,12 @@ namespace LotusAPI.HW
         {
             return "Name: " + Name + "\nSerial: " + SerialNumber;
         }
+
+        public void Write(Json node)
+        {
+            node["Name"] = Name;
+            node["SerialNumber"] = SerialNumber;
+        }
     }
 
     // File-backed camera: each grab returns the next image file of ImageFolder (name order, cycling),

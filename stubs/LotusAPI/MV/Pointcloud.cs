@@ -92,7 +92,7 @@ namespace LotusAPI.MV
         public bool HasInfo(string key) => m_info.ContainsKey(key);
 
         // ---- grid access ----
-        internal int Count => Width * Height;
+        public int Count => Width * Height;
         internal bool IsValid(int i) => StateMat.Data[i] == 0;
 
         internal Point3f GetVertex(int i)
@@ -159,6 +159,15 @@ namespace LotusAPI.MV
                 w.Flush();
                 return ms.ToArray();
             }
+        }
+
+        // Encodes into a reusable buffer, grown when too small; length is the count of bytes written.
+        public void Encode(ref byte[] buffer, out int length)
+        {
+            byte[] data = Encode();
+            if (buffer == null || buffer.Length < data.Length) buffer = new byte[data.Length];
+            Buffer.BlockCopy(data, 0, buffer, 0, data.Length);
+            length = data.Length;
         }
 
         public static GObject Decode(byte[] data)

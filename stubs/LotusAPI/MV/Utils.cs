@@ -4,7 +4,7 @@ using LotusAPI.Math;
 namespace LotusAPI.MV
 {
     // Small geometry helpers.
-    public static class Utils
+    public static partial class Utils
     {
         // Rotation by deg degrees (counter-clockwise in x-right/y-up axes; clockwise on screen, where y points down).
         public static Matrix2d Rot2_Deg(double deg)

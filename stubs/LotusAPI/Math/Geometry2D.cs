@@ -86,6 +86,14 @@ namespace LotusAPI.Math
         public static implicit operator Rectangle(Rect2i r) => new Rectangle(r.X, r.Y, r.Width, r.Height);
         public static implicit operator Rect2i(Rectangle r) => new Rect2i(r.X, r.Y, r.Width, r.Height);
         public override string ToString() => $"[{X}, {Y}, {Width}, {Height}]";
+
+        public void Write(Json node)
+        {
+            node["X"] = X;
+            node["Y"] = Y;
+            node["Width"] = Width;
+            node["Height"] = Height;
+        }
     }
 
     // Closed value range [Min, Max].

@@ -64,10 +64,10 @@ namespace LotusAPI.OS
         }
 
         public bool Contains(string key) => !Body[key].IsNull;
-        public int GetInt(string key, int def) => Body[key].GetInt(def);
+        public int GetInt(string key, int def = 0) => Body[key].GetInt(def);
         public string GetString(string key, string def) => Body[key].GetString(def);
         public bool GetBool(string key, bool def) => Body[key].GetBool(def);
-        public double GetDouble(string key, double def) => Body[key].GetDouble(def);
+        public double GetDouble(string key, double def = 0) => Body[key].GetDouble(def);
 
         public override string ToString() => Body.ToString(0);
     }
@@ -173,6 +173,11 @@ namespace LotusAPI.OS
         public void SetOnDataReceivedAsync(Func<JsonRequest, CancellationToken, Task<JsonResponse>> handler)
         {
             m_handler = handler;
+        }
+
+        public void SetOnDataReceived(Func<JsonRequest, JsonResponse> handler)
+        {
+            m_handler = (request, ct) => Task.FromResult(handler(request));
         }
 
         public void Start()
