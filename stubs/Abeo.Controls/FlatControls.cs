@@ -7,6 +7,7 @@ namespace Abeo.Controls
 {
     public class FlatLabel : Label
     {
+        public bool RuntimeEditable { get; set; }
     }
 
     public class FlatButton : Button

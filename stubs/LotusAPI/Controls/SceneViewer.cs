@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace LotusAPI.Controls
 {
-    public class SceneViewer : Control
+    public partial class SceneViewer : Control
     {
         // Draws the scene again.
         public void Render()

@@ -84,6 +84,29 @@ namespace LotusAPI
             return false;
         }
 
+        // Asks for a folder ("DialogFolder": path box tbPath, "..." opens the system folder browser);
+        // "" when cancelled.
+        public static string ShowFolderBrowserDialog(string title)
+        {
+            return UiThread.Run(() =>
+            {
+                using (var form = MakeForm("DialogFolder", title, true))
+                {
+                    var tb = new TextBox { Name = "tbPath", Location = new Point(12, 40), Width = 256 };
+                    var browse = new Button { Name = "btBrowse", Text = "...", Location = new Point(272, 39), Width = 36 };
+                    browse.Click += (s, e) =>
+                    {
+                        using (var dlg = new FolderBrowserDialog { SelectedPath = tb.Text })
+                            if (dlg.ShowDialog(form) == DialogResult.OK) tb.Text = dlg.SelectedPath;
+                    };
+                    form.Controls.Add(new Label { Text = title, Location = new Point(12, 12), AutoSize = true });
+                    form.Controls.Add(tb);
+                    form.Controls.Add(browse);
+                    return form.ShowDialog() == DialogResult.OK ? tb.Text : "";
+                }
+            });
+        }
+
         private static bool Show(string title, string msg, bool ask)
         {
             return UiThread.Run(() =>

@@ -195,6 +195,12 @@ namespace LotusAPI
             return (T)FromToken(json.Token, typeof(T), flags);
         }
 
+        // obj written as a JSON file.
+        public static void WriteToFile<T>(string path, T obj, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
+        {
+            ToJson(obj, flags).Save(path);
+        }
+
         public static T ReadFromFile_<T>(string path, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return Read<T>(Json.ReadFromFile(path), flags);
