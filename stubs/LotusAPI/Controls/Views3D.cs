@@ -48,7 +48,7 @@ namespace LotusAPI.Controls
     }
 
     // The scene of a work cell, shown in an OpenGL view.
-    public class SceneViewer
+    public partial class SceneViewer
     {
         private readonly OpenGLView m_view;
 
