@@ -137,6 +137,35 @@ namespace WELDEFEN.Tests
             Assert.True(old[0]["rows"][1].IsNull);
         }
 
+        // ---- L3 web panels ----
+
+        [Fact]
+        public void WebPanels_ResultTableJsonAndPagesAskedFor()
+        {
+            var table = WebUtils.GetResultTable("Registration", new (string, RegistrationResult)[] { ("front", Stage("front", 7.5, 0.3, 0.9)), ("rear", null) });
+            Assert.Equal("{\"title\":\"Registration\",\"cols\":[\"name\",\"fit\",\"ovl\",\"x\",\"y\",\"z\",\"rx\",\"ry\",\"rz\"],\"rows\":[{"
+                + "\"name\":{\"value\":\"front\",\"tag\":\"ng\"},\"fit\":{\"value\":\"0.30\",\"tag\":\"ok\"},\"ovl\":{\"value\":\"0.90\",\"tag\":\"ok\"},"
+                + "\"x\":{\"value\":\"7.5\",\"tag\":\"ng\"},\"y\":{\"value\":\"-1.0\",\"tag\":\"ok\"},\"z\":{\"value\":\"0.5\",\"tag\":\"ok\"},"
+                + "\"rx\":{\"value\":\"0.0\",\"tag\":\"ok\"},\"ry\":{\"value\":\"0.0\",\"tag\":\"ok\"},\"rz\":{\"value\":\"0.2\",\"tag\":\"ok\"}},"
+                + "{\"name\":{\"value\":\"rear\",\"tag\":\"\"},\"fit\":{\"value\":\"-\",\"tag\":\"\"},\"ovl\":{\"value\":\"-\",\"tag\":\"\"},"
+                + "\"x\":{\"value\":\"-\",\"tag\":\"\"},\"y\":{\"value\":\"-\",\"tag\":\"\"},\"z\":{\"value\":\"-\",\"tag\":\"\"},"
+                + "\"rx\":{\"value\":\"-\",\"tag\":\"\"},\"ry\":{\"value\":\"-\",\"tag\":\"\"},\"rz\":{\"value\":\"-\",\"tag\":\"\"}}]}",
+                table.ToString(0));
+            Assert.Equal("{\"L\":{\"value\":\"1.2\",\"tag\":\"ok\"}}", WebUtils.ResultRow(("L", "1.2", true)).ToString(0));
+
+            var page = new WebBuilder();
+            page.AddText("NG", s => s.Fg("#e74c3c"));
+            using (var dock = new WELDEFEN.Common.WorkCell.DockContentWebView2())
+            using (var card = new ViewCardWebView2())
+            {
+                dock.Navigate(page);
+                card.Navigate(page);
+                var view = (Microsoft.Web.WebView2.WinForms.WebView2)dock.Controls[0];
+                Assert.Equal(new Uri("about:blank"), view.Source);
+                Assert.Equal(new Uri("about:blank"), Child<Microsoft.Web.WebView2.WinForms.WebView2>(card, "webview").Source);
+            }
+        }
+
         // ---- L9 result saving ----
 
         class BodyModel : ModelConfigBase

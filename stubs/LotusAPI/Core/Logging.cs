@@ -10,6 +10,9 @@ namespace LotusAPI
     // for Warn.
     public enum LogLevel { Debug = 1, Info = 2, Warn = 4, Error = 8, Audit = 16, Warning = 32 }
 
+    // How a log display writes the time of a line.
+    public enum LogTimeFormat { Time }
+
     public interface ILogger
     {
         void Log(LogLevel level, DateTime time, string message);
