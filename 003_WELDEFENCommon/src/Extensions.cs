@@ -8,6 +8,11 @@ namespace WELDEFEN.Common
 {
     public static class Extensions
     {
+        public static void CopyToClipboard(string text)
+        {
+            Clipboard.SetText(text);
+        }
+
         /// <summary>
         /// This adds a draggable divider in front of the last column. The chosen width is saved in
         /// the Registry under the panel Name, so panels that share a name also share the stored

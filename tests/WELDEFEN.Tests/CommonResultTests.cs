@@ -137,6 +137,50 @@ namespace WELDEFEN.Tests
             Assert.True(old[0]["rows"][1].IsNull);
         }
 
+        [Fact]
+        public void ResultBuilderExtensions_AddRegistrationResultWithShiftVerdict()
+        {
+            var wb = new WebBuilder();
+            var rb = new ResultBuilder();
+            var stage = Stage("front", 7.5, 0.3, 0.9);
+            stage.CheckLimit();
+            wb.Begin(rb).AddResult(rb, stage);
+            string html = wb.Build();
+
+            Assert.Contains(">FRONT</span>", html);
+            // fitness and overlap pass; the shift fails on X only
+            Assert.Matches("<td style=\"[^\"]*background-color:#2ecc71;[^\"]*\">OK</td></tr></tbody></table>\\s*<table", html);
+            Assert.Matches("<td style=\"[^\"]*color:#e74c3c\">7.50</td>", html);
+            Assert.Matches("<td style=\"[^\"]*color:#eed\">-1.00</td>", html);
+            Assert.Matches("<td style=\"[^\"]*background-color:#e74c3c;[^\"]*\">NG</td></tr></tbody></table>\\s*$", html.Replace("</body>", "").Replace("</html>", "").TrimEnd());
+        }
+
+        [Fact]
+        public void ResultRenderer_DrawsShiftTableColouredByLimits()
+        {
+            using (var canvas = new Abeo.Controls.Canvas { Size = new Size(900, 300), BackColor = Color.Black })
+            {
+                var renderer = new ResultRenderer { Canvas = canvas, FontTable = new Font(FontFamily.GenericSansSerif, 12) };
+                var limit = new ShiftLimit(-5, 5, -5, 5, -5, 5, -1, 1, -1, 1, -1, 1);
+                renderer.Clear();
+                renderer.AddTable("Shift", new System.Collections.Generic.List<ResultRenderer.ShiftItem>
+                {
+                    new ResultRenderer.ShiftItem("in", new RobotPose(1, 1, 1, 0, 0, 0).Matrix, limit),
+                });
+                using (var bmp = Draw(canvas))
+                {
+                    Assert.True(Count(bmp, renderer.ColorCellBackOK) > 50);
+                    Assert.Equal(0, Count(bmp, renderer.ColorCellBackNG));
+                    Assert.True(Count(bmp, Color.Magenta) > 50);   // the table's refresh outline
+                }
+                renderer.AddTable("Shift", new System.Collections.Generic.List<ResultRenderer.ShiftItem>
+                {
+                    new ResultRenderer.ShiftItem("out", new RobotPose(9, 1, 1, 0, 0, 0).Matrix, limit),
+                });
+                using (var bmp = Draw(canvas)) Assert.True(Count(bmp, renderer.ColorCellBackNG) > 50);
+            }
+        }
+
         // ---- L3 web panels ----
 
         [Fact]
@@ -300,7 +344,7 @@ namespace WELDEFEN.Tests
                 var limit = new ShiftLimit(-5, 5, -5, 5, -5, 5, -1, 1, -1, 1, -1, 1);
                 card.SetShift(new RobotPose(12, 1, 0, 0, 0, 3).Matrix, limit);
                 card.SetFitness(0.2, true);
-                card.SetOffset(new ShiftOffset { Z = 2.5 });
+                card.SetOffset(new ShiftOffset { DZ = 2.5 });
                 card.SetResult(false);
 
                 Func<string, Label> cell = n => Child<Label>(card, n);

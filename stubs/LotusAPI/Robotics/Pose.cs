@@ -176,8 +176,16 @@ namespace LotusAPI.Robotics
 
     // A fixed offset pose added to the measured shift.
     [TypeConverter(typeof(ExpandableObjectConverter))]
-    public class ShiftOffset : RobotPose
+    public class ShiftOffset
     {
+        public double DX { get; set; }
+        public double DY { get; set; }
+        public double DZ { get; set; }
+        public double DRx { get; set; }
+        public double DRy { get; set; }
+        public double DRz { get; set; }
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "[{0:F3}, {1:F3}, {2:F3}, {3:F3}, {4:F3}, {5:F3}]", DX, DY, DZ, DRx, DRy, DRz);
     }
 
     // Property-grid editors: the value is edited in a small dialog holding a property grid.

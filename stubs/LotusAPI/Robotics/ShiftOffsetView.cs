@@ -96,7 +96,7 @@ namespace LotusAPI.Robotics
         public void SetOffset(ShiftOffset offset)
         {
             if (offset == null) return;
-            double[] v = { offset.X, offset.Y, offset.Z, offset.Rx, offset.Ry, offset.Rz };
+            double[] v = { offset.DX, offset.DY, offset.DZ, offset.DRx, offset.DRy, offset.DRz };
             for (int i = 0; i < 6; i++) Show(m_offset[i], Num(v[i]), m_itemBack);
         }
 
