@@ -258,7 +258,7 @@ namespace WELDEFEN.Common
                 {
                     // The stream statistics are copied from the capture right after opening.
                     FPS = vc.FPS;
-                    TotalTimeMs = vc.FrameCount * (1.0 / FPS);
+                    TotalTimeMs = vc.FrameCount * (1000.0 / FPS);
                     FrameCount = vc.FrameCount;
                 }                
 

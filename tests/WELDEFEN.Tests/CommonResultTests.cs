@@ -197,6 +197,15 @@ namespace WELDEFEN.Tests
                 table.ToString(0));
             Assert.Equal("{\"L\":{\"value\":\"1.2\",\"tag\":\"ok\"}}", WebUtils.ResultRow(("L", "1.2", true)).ToString(0));
 
+            var batches = new System.Collections.Generic.List<string>();
+            using (var web = new WebLogger(20))
+            {
+                web.LogEvent += logs => { lock (batches) batches.AddRange(logs.Select(l => l.level + " " + l.message)); };
+                web.Log(LogLevel.Warn, DateTime.Now, "pin stuck");
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (batches) return batches.Count > 0; }, 5000));
+                Assert.Equal("Warn pin stuck", batches[0]);
+            }
+
             var page = new WebBuilder();
             page.AddText("NG", s => s.Fg("#e74c3c"));
             using (var dock = new WELDEFEN.Common.WorkCell.DockContentWebView2())
@@ -488,6 +497,7 @@ namespace WELDEFEN.Tests
                 form.Show();
                 viewer.OpenVideo(Path.Combine(dir, "f_%03d.png"));
                 Assert.Equal(11, viewer.FrameCount);
+                Assert.Equal(440, viewer.TotalTimeMs, 6);   // 11 frames at 25 fps
                 Assert.Equal("0/11", Child<Label>(viewer, "lbl_FramePos").Text);
 
                 var bar = Child<ErrorIndicator>(viewer, "errIndicator");
