@@ -238,6 +238,83 @@ namespace WELDEFEN.Tests
             Assert.Throws<Exception>(() => man.AssertRobotConnected(0));
         }
 
+        // A scanner's cloud file: 20 points in a row, reference point (1, 2, 3), tagged "Part".
+        internal static string CloudFile()
+        {
+            var pc = new LotusAPI.MV.Pointcloud(Enumerable.Range(0, 20).Select(i => new LotusAPI.Math.Point3f(i, 2 * i, 3)).ToArray());
+            pc.SetRefPoint(new LotusAPI.Math.Point3f(1, 2, 3));
+            pc.SetInfo("Part", "door");
+            string file = Path.Combine(Path.GetTempPath(), "cloud_" + Guid.NewGuid().ToString("N") + ".asd");
+            pc.WriteASD(file);
+            return file;
+        }
+
+        internal static ScannerServer StartScannerServer(string name, string cloud)
+        {
+            var server = new ScannerServer();
+            server.Read(Json.FromString(@"{""Name"":""" + name + @""",""CloudFile"":""" + cloud + @"""}"));
+            server.Start();
+            return server;
+        }
+
+        [Fact]
+        public async Task ScannerService_ClientGetsTheCloudStampedWithRobotPose()
+        {
+            var scanner = StartScannerServer("SCN", CloudFile());
+            var robot = StartRobotServer("SCNR", "Doosan");
+            try
+            {
+                using (var client = new ScannerClient("SCN"))
+                using (var rc = new RobotClient("SCNR"))
+                {
+                    var pc = await client.Scan(5000);
+                    Assert.Equal(20, pc.Count);
+                    Assert.Equal("door", pc.GetInfo("Part"));
+                    pc = await client.Scan(rc, 5000);
+                    Assert.Equal((await rc.GetCurrentPose()).SimpleString, pc.GetJsonInfo<RobotPoseEx>("RobotPose").SimpleString);
+                    scanner.Scanner.Disconnect();
+                    var err = await Assert.ThrowsAsync<Exception>(() => client.Scan(5000));
+                    Assert.Contains("Scanner is not connected!", err.Message);
+                }
+            }
+            finally
+            {
+                scanner.Dispose();
+                robot.Dispose();
+            }
+        }
+
+        // One scan action through the work cell: the eye on the robot's flange scans, the robot's pose is
+        // read, and the cloud comes back in the target frame.
+        [Fact]
+        public async Task ScanUtils_ScanActionThroughWorkCellMovesCloudIntoTargetFrame()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "cell_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, @"{""Name"":""Cell"",""Nodes"":[{""Name"":""BASE"",""Type"":""Base""},
+                {""Name"":""RSU"",""Type"":""Robot"",""Parent"":""BASE"",""Frame"":{""Data"":[1,0,0,1000, 0,1,0,0, 0,0,1,0, 0,0,0,1]}},
+                {""Name"":""ESU"",""Type"":""Eye"",""Parent"":""RSU"",""Frame"":{""Data"":[1,0,0,0, 0,1,0,0, 0,0,1,100, 0,0,0,1]}}]}");
+            var scanner = StartScannerServer("ESU", CloudFile());
+            var robot = StartRobotServer("RSU", "Hyundai_Hi6");
+            var wc = new WELDEFEN.Common.WorkCell.WorkCell(file, WELDEFEN.Common.WorkCell.WorkCell.PlcSystemEnum.NoPLC);
+            try
+            {
+                var act = new ScanAction { Name = "door", ScanDef = new ScanDef { ScannerName = "ESU", RobotName = "RSU", TargetFrame = "BASE" } };
+                var pc = await WELDEFEN.Common.ScanUtils.Scan(wc, act, 1, 10);
+                var p = pc.GetRefPoint3f();
+                Assert.Equal(new[] { 1001f, 2, 103 }, new[] { p.X, p.Y, p.Z });
+                Assert.NotEmpty(pc.GetInfo("RobotPose_door"));
+                var err = await Assert.ThrowsAsync<Exception>(() => WELDEFEN.Common.ScanUtils.Scan(wc, act, 1, 21));
+                Assert.Contains("Failed to scan door", err.Message);
+            }
+            finally
+            {
+                wc.Dispose();
+                scanner.Dispose();
+                robot.Dispose();
+                File.Delete(file);
+            }
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
