@@ -315,6 +315,68 @@ namespace WELDEFEN.Tests
             }
         }
 
+        // The hardware status of the managers goes to the status bar, the alarm window and the PLC's HW_ERR
+        // bit and HW_ERRCODE block (one bit per device: robots, scanners, cameras, in that order).
+        [Fact]
+        public void UpdateHwStatus_ShowsDevicesRaisesAlarmAndWritesHwErrToPlc()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "hw_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "plc.json"), @"{""Pins"":[{""Function"":""OUTPUT"",""Index"":4,""Name"":""HW_ERR""}],""Blocks"":[{""Name"":""HW_ERRCODE"",""Address"":0,""Size"":2}]}");
+            File.WriteAllText(Path.Combine(dir, "cams.json"), "[{\"Name\":\"C0\",\"ImageFolder\":\"" + CameraFolder(9) + "\"}]");
+            var plc = new WELDEFEN.Common.PLCManager(WELDEFEN.Common.PlcTypeEnum.Siemens, Path.Combine(dir, "plc.json"));
+            var robots = new WELDEFEN.Common.RobotManager();
+            var cams = new WELDEFEN.Common.CameraManager();
+            var scanner = new LotusAPI.MV.AbeoScan { Name = "S0", CloudFile = CloudFile() };
+            var bar = new Abeo.Controls.ZeroCode.FlatStatusBar();
+            bar.StatusItems.Items = "PLC\nROBOT0\nROBOT1\nSCANNER0\nCAMERA0";
+            bool On(string item)
+            {
+                var items = (System.Collections.IEnumerable)bar.StatusItems.GetType().GetField("m_items", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar.StatusItems);
+                var x = items.Cast<object>().First(i => (string)i.GetType().GetField("Name").GetValue(i) == item);
+                return (bool)x.GetType().GetField("On").GetValue(x);
+            }
+            var alarm = typeof(LotusAPI.Controls.Dialogs.AlarmDialog);
+            try
+            {
+                plc.Connect();
+                robots.Init(WELDEFEN.Common.RobotTypeEnum.Yaskawa, 2, dir);
+                cams.Init(Path.Combine(dir, "cams.json"));
+                scanner.Connect();
+                var scanners = new LotusAPI.MV.AbeoScanManager(scanner);
+                robots[1].Disconnect();
+
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, plc, robots, scanners, cams);
+                Assert.True(On("PLC") && On("ROBOT0") && !On("ROBOT1") && On("SCANNER0") && On("CAMERA0"));
+                Assert.True(plc.GetDOBit("HW_ERR"));
+                Assert.Equal(new byte[] { 0b10, 0 }, plc.ReadBlock("HW_ERRCODE"));
+                var shown = System.Windows.Forms.Application.OpenForms.OfType<LotusAPI.Controls.Dialogs.AlarmDialog>().Single(f => f.Visible);
+                Assert.Equal("ROBOT[1] is not connected", shown.Message.Trim());
+
+                // A skipped device keeps its bit position but raises nothing.
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, new object[] { robots[1] }, plc, robots, scanners, cams);
+                Assert.False(plc.GetDOBit("HW_ERR"));
+                Assert.Equal(new byte[] { 0, 0 }, plc.ReadBlock("HW_ERRCODE"));
+                scanner.Disconnect();
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, new object[] { robots[1] }, plc, robots, scanners, cams);
+                Assert.Equal(new byte[] { 0b100, 0 }, plc.ReadBlock("HW_ERRCODE"));
+
+                robots[1].Connect();
+                scanner.Connect();
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, plc, robots, scanners, cams);
+                Assert.True(On("ROBOT1"));
+                Assert.False(plc.GetDOBit("HW_ERR"));
+                Assert.False(shown.Visible);
+            }
+            finally
+            {
+                LotusAPI.Controls.Dialogs.AlarmDialog.HideAlarm();
+                plc.Terminate();
+                robots.Terminate();
+                cams.Terminate();
+            }
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
