@@ -377,6 +377,52 @@ namespace WELDEFEN.Tests
             }
         }
 
+        // The older services (PlcInfo, RobotInfo, ScannerInfo) answer the same clients, and WorkCellData
+        // builds its clients and subscribers from a graph.
+        [Fact]
+        public async Task OlderServices_AnswerClientsAndWorkCellDataFollowsThem()
+        {
+            var plc = new PlcInfo();
+            plc.Read(Json.FromString(@"{""Name"":""OPLC"",""Type"":""PlcSimulator"",""Plc"":{""Pins"":[{""Function"":""OUTPUT"",""Index"":1,""Name"":""LAMP""}],
+                ""Blocks"":[{""Name"":""CARNO"",""Address"":5,""Size"":2}]}}"));
+            var robot = new RobotInfo();
+            robot.Read(Json.FromString(@"{""Name"":""ORB"",""Type"":""Kawasaki"",""PoseReadRate"":20,""Robot"":{}}"));
+            var scanner = new ScannerInfo();
+            scanner.Read(Json.FromString(@"{""Name"":""OEYE"",""CloudFile"":""" + CloudFile() + @"""}"));
+            var graph = JsonUtils.Read<LotusAPI.Robotics.Graph.WorkCellGraph>(Json.FromString(@"{""Nodes"":[{""Name"":""ORB"",""Type"":""Robot""},{""Name"":""OEYE"",""Type"":""Eye"",""Parent"":""ORB""}]}"));
+            var data = new WorkCellData(graph, WorkCellData.PlcSystemEnum.OneSinglePLC);
+            var connected = new System.Collections.Concurrent.ConcurrentDictionary<string, bool>();
+            data.HwConnectionStatusChangedEvent += (n, c) => connected[n] = c;
+            try
+            {
+                plc.Start();
+                robot.Start();
+                scanner.Start();
+                data.Init();
+                Assert.Null(data.GetPlcClient("PLC"));
+                Assert.NotNull(data.GetPlcClient("ORB_PLC"));
+                var pc = new PlcClient("OPLC");
+                await pc.SetDOBit("LAMP", true);
+                Assert.True(plc.Plc.DObits[1]);
+                Assert.False(await pc.ToggleDOBit("LAMP"));
+                await pc.WriteBlock("CARNO", new byte[] { 7, 0 });
+                Assert.Equal(7, await pc.ReadBlockInt16("CARNO"));
+                pc.Dispose();
+
+                await data.GetRobotClient("ORB").SetReal(4, 2.5);
+                Assert.Equal(2.5, robot.Robot.GetRealValue(4));
+                Assert.Equal(20, (await data.GetScannerClient("OEYE").Scan(5000)).Count);
+                App.Wait(() => connected.TryGetValue("ORB", out bool c) && c && connected.TryGetValue("OEYE", out c) && c);
+            }
+            finally
+            {
+                data.Dispose();
+                plc.Stop();
+                robot.Stop();
+                scanner.Stop();
+            }
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
