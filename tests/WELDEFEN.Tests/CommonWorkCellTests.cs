@@ -423,6 +423,84 @@ namespace WELDEFEN.Tests
             }
         }
 
+        // A work process whose tools are dock windows.
+        class ToolProcess : WorkProcessBase
+        {
+            public ToolProcess(WELDEFEN.Common.WorkCell.WorkCell wc) : base(wc) { }
+            public readonly System.Collections.Generic.List<string> Signals = new System.Collections.Generic.List<string>();
+            public override System.Collections.Generic.List<string> ToolNames => new System.Collections.Generic.List<string> { "Jog" };
+            public override void ProcessInputSignal(string signalName) => Signals.Add(signalName);
+            public override void ShowTool(WinFormsUI.Docking.DockPanel dockPanel, string toolName)
+            {
+                var tool = new DockContentFlowPanel { Text = toolName };
+                tool.Header("Robot");
+                tool.Button("Home", (s, e) => ProcessInputSignal("HOME"));
+                tool.Show(dockPanel);
+            }
+        }
+
+        // Raises a control's Click or DoubleClick as a user's click does.
+        static void Raise(System.Windows.Forms.Control c, string method) => typeof(System.Windows.Forms.Control)
+            .GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+
+        // Each dock window shows in a dock panel and works there: the flow panel's controls, the model
+        // list's double-click and save, a view window, a work process's tools.
+        [Fact]
+        public void DockWindows_ShowInDockPanelAndWork()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dock_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "cell.json"), @"{""Nodes"":[]}");
+            var form = new System.Windows.Forms.Form { Width = 800, Height = 600 };
+            var panel = new WinFormsUI.Docking.DockPanel { Dock = System.Windows.Forms.DockStyle.Fill };
+            form.Controls.Add(panel);
+            form.Show();
+            var wc = new WELDEFEN.Common.WorkCell.WorkCell(Path.Combine(dir, "cell.json"), WELDEFEN.Common.WorkCell.WorkCell.PlcSystemEnum.NoPLC);
+            try
+            {
+                var proc = new ToolProcess(wc);
+                proc.ShowTool(panel, proc.ToolNames[0]);
+                var tool = panel.Contents.OfType<DockContentFlowPanel>().Single();
+                Assert.True(tool.Visible && tool.Parent == panel);
+                var buttons = tool.Controls[0].Controls.OfType<Abeo.Controls.Roundable.RoundButton>().ToList();
+                Assert.Equal("Home", buttons.Single().Text);
+                Raise(buttons[0], "OnClick");
+                Assert.Equal(new[] { "HOME" }, proc.Signals);
+                string typed = null;
+                tool.TextBox("10", (s, e) => typed = ((System.Windows.Forms.Control)s).Text);
+                tool.Controls[0].Controls.OfType<Abeo.Controls.Roundable.RoundTextbox>().Single().Text = "25";
+                Assert.Equal("25", typed);
+
+                var view = new DockContent_<System.Windows.Forms.Label>();
+                view.View.Text = "result";
+                view.Show(panel);
+                Assert.Same(view, panel.Contents.Last());
+                Assert.Equal(System.Windows.Forms.DockStyle.Fill, view.View.Dock);
+
+                WELDEFEN.Common.BodyShop.ModelConfig opened = null;
+                int saved = 0;
+                string file = Path.Combine(dir, "models.json");
+                var models = new DockContentModelConfig_<WELDEFEN.Common.BodyShop.ModelConfig>(file, m => opened = m, () => saved++);
+                models.LoadItems(new System.Collections.Generic.List<WELDEFEN.Common.BodyShop.ModelConfig> { new WELDEFEN.Common.BodyShop.ModelConfig { Name = "Door" } });
+                models.Show(panel);
+                var list = models.Controls.OfType<Abeo.Controls.Common.ObjectListControl>().Single();
+                list.SelectedIndex = 0;
+                var lb = list.Controls.OfType<System.Windows.Forms.SplitContainer>().Single().Panel1.Controls.OfType<System.Windows.Forms.ListBox>().Single();
+                Raise(lb, "OnDoubleClick");
+                Assert.Equal("Door", opened.Name);
+                list.Controls.OfType<System.Windows.Forms.FlowLayoutPanel>().Single().Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "Save").PerformClick();
+                Assert.Equal(1, saved);
+                Assert.Contains("Door", File.ReadAllText(file));
+
+                proc.Dispose();
+            }
+            finally
+            {
+                wc.Dispose();
+                form.Dispose();
+            }
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
