@@ -501,6 +501,45 @@ namespace WELDEFEN.Tests
             }
         }
 
+        // Presses a button of the first open dialog of type F once it shows, after an optional step.
+        static Task Answer<F>(string button, Action<F> before = null) where F : System.Windows.Forms.Form => Task.Run(() =>
+        {
+            F f = null;
+            App.Wait(() => (f = System.Windows.Forms.Application.OpenForms.OfType<F>().FirstOrDefault(x => x.Visible && x.IsHandleCreated)) != null);
+            f.Invoke((Action)(() =>
+            {
+                before?.Invoke(f);
+                var all = f.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<System.Windows.Forms.Control>()));
+                all.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
+            }));
+        });
+
+        // The property-grid editors open their device's settings, or the scanner connect dialog.
+        [Fact]
+        public void ObjectEditors_OpenSettingsDialogsAndReturnTheEditedDevice()
+        {
+            var plc = new LotusAPI.HW.PLC.PlcSimulator("P");
+            var user = Answer<Abeo.Controls.Common.FormObjectEditor>("OK", f => Assert.Equal("Plc config", f.Text));
+            Assert.Same(plc, new PlcObjectEditor().EditValue(null, null, plc));
+            user.Wait();
+            var robot = new LotusAPI.Robotics.Fanuc.FanucRobotClient("R");
+            user = Answer<Abeo.Controls.Common.FormObjectEditor>("OK", f => Assert.Equal("Robot config", f.Text));
+            Assert.Same(robot, new RobotObjectEditor().EditValue(null, null, robot));
+            user.Wait();
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, new ScannerObjectEditor().GetEditStyle(null));
+
+            var old = new LotusAPI.MV.AbeoScan();
+            string cloud = CloudFile();
+            user = Answer<LotusAPI.Controls.FormAbeoscanConnect>("OK", f => f.Scanner.CloudFile = cloud);
+            var chosen = (LotusAPI.MV.AbeoScan)new ScannerObjectEditor().EditValue(null, null, old);
+            user.Wait();
+            Assert.NotSame(old, chosen);
+            Assert.True(chosen.IsConnected);
+            user = Answer<LotusAPI.Controls.FormAbeoscanConnect>("Cancel");
+            Assert.Same(old, new ScannerObjectEditor().EditValue(null, null, old));
+            user.Wait();
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
