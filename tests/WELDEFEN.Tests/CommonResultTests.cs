@@ -18,7 +18,9 @@ namespace WELDEFEN.Tests
     {
         static readonly string Tmp = Path.Combine(Path.GetTempPath(), "weldefen-common-" + Guid.NewGuid().ToString("N"));
 
-        static T Child<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
+        static System.Collections.Generic.IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        static T Child<T>(Control c, string name) where T : Control => (T)All(c).Single(x => x.Name == name);
 
         static Bitmap Draw(Control c)
         {
