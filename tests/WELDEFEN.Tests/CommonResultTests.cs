@@ -432,6 +432,33 @@ namespace WELDEFEN.Tests
             }
         }
 
+        [Fact]
+        public void ResultPinmapLogView_ShowsLastRecordsCountersPinsAndEveryLogLevel()
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            var db = ResultDb(("2000-01-01 10:00:00", "NG"), (today + " 10:00:00", "OK"), (today + " 10:01:00", "NG"), (today + " 10:02:00", "OK"));
+            using (var form = new Form { Size = new Size(1400, 400) })
+            {
+                var view = new ResultPinmapLogView();
+                form.Controls.Add(view);
+                form.Show();
+                view.UpdateDataView(new CommonQuery(db), "00:00");
+                Assert.Equal(new[] { "ID", "DATE", "MODEL", "BODY_NO", "SEQ_NO", "RESULT" }, view.DataGrid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                Assert.Equal(new[] { "4", "3", "2", "1" }, view.DataGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ID"].Value.ToString()));
+                Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Child<Label>(view.Counter, n).Text));
+
+                var pins = new LotusAPI.HW.PinMap();
+                pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.OUTPUT, 3, "NG"));
+                Assert.Null(view.GetPinMap());
+                view.SetPinMap(pins);
+                Assert.Same(pins, view.GetPinMap());
+
+                view.InitLogView();
+                Logger.Error("pin map view error");
+                Pump(() => view.LogView.Items.Cast<object>().Any(x => x.ToString().EndsWith("pin map view error")));
+            }
+        }
+
         static int Count(Bitmap bmp, Color c) => Enumerable.Range(0, bmp.Width).Sum(x => Enumerable.Range(0, bmp.Height).Count(y => bmp.GetPixel(x, y).ToArgb() == c.ToArgb()));
 
         [Fact]
