@@ -275,6 +275,13 @@ namespace LotusAPI
                 return arr;
             }
             object obj = Activator.CreateInstance(t, true);
+            if (obj is IDictionary dict && token is JObject entries)
+            {
+                Type[] kv = t.IsGenericType ? t.GetGenericArguments() : new[] { typeof(string), typeof(object) };
+                foreach (var e in entries.Properties())
+                    dict[Convert.ChangeType(e.Name, kv[0], System.Globalization.CultureInfo.InvariantCulture)] = FromToken(e.Value, kv[1], flags);
+                return obj;
+            }
             if (obj is IList list)
             {
                 Type item = t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
