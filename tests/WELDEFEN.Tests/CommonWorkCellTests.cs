@@ -238,6 +238,308 @@ namespace WELDEFEN.Tests
             Assert.Throws<Exception>(() => man.AssertRobotConnected(0));
         }
 
+        // A scanner's cloud file: 20 points in a row, reference point (1, 2, 3), tagged "Part".
+        internal static string CloudFile()
+        {
+            var pc = new LotusAPI.MV.Pointcloud(Enumerable.Range(0, 20).Select(i => new LotusAPI.Math.Point3f(i, 2 * i, 3)).ToArray());
+            pc.SetRefPoint(new LotusAPI.Math.Point3f(1, 2, 3));
+            pc.SetInfo("Part", "door");
+            string file = Path.Combine(Path.GetTempPath(), "cloud_" + Guid.NewGuid().ToString("N") + ".asd");
+            pc.WriteASD(file);
+            return file;
+        }
+
+        internal static ScannerServer StartScannerServer(string name, string cloud)
+        {
+            var server = new ScannerServer();
+            server.Read(Json.FromString(@"{""Name"":""" + name + @""",""CloudFile"":""" + cloud + @"""}"));
+            server.Start();
+            return server;
+        }
+
+        [Fact]
+        public async Task ScannerService_ClientGetsTheCloudStampedWithRobotPose()
+        {
+            var scanner = StartScannerServer("SCN", CloudFile());
+            var robot = StartRobotServer("SCNR", "Doosan");
+            try
+            {
+                using (var client = new ScannerClient("SCN"))
+                using (var rc = new RobotClient("SCNR"))
+                {
+                    var pc = await client.Scan(5000);
+                    Assert.Equal(20, pc.Count);
+                    Assert.Equal("door", pc.GetInfo("Part"));
+                    pc = await client.Scan(rc, 5000);
+                    Assert.Equal((await rc.GetCurrentPose()).SimpleString, pc.GetJsonInfo<RobotPoseEx>("RobotPose").SimpleString);
+                    scanner.Scanner.Disconnect();
+                    var err = await Assert.ThrowsAsync<Exception>(() => client.Scan(5000));
+                    Assert.Contains("Scanner is not connected!", err.Message);
+                }
+            }
+            finally
+            {
+                scanner.Dispose();
+                robot.Dispose();
+            }
+        }
+
+        // One scan action through the work cell: the eye on the robot's flange scans, the robot's pose is
+        // read, and the cloud comes back in the target frame.
+        [Fact]
+        public async Task ScanUtils_ScanActionThroughWorkCellMovesCloudIntoTargetFrame()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "cell_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, @"{""Name"":""Cell"",""Nodes"":[{""Name"":""BASE"",""Type"":""Base""},
+                {""Name"":""RSU"",""Type"":""Robot"",""Parent"":""BASE"",""Frame"":{""Data"":[1,0,0,1000, 0,1,0,0, 0,0,1,0, 0,0,0,1]}},
+                {""Name"":""ESU"",""Type"":""Eye"",""Parent"":""RSU"",""Frame"":{""Data"":[1,0,0,0, 0,1,0,0, 0,0,1,100, 0,0,0,1]}}]}");
+            var scanner = StartScannerServer("ESU", CloudFile());
+            var robot = StartRobotServer("RSU", "Hyundai_Hi6");
+            var wc = new WELDEFEN.Common.WorkCell.WorkCell(file, WELDEFEN.Common.WorkCell.WorkCell.PlcSystemEnum.NoPLC);
+            try
+            {
+                var act = new ScanAction { Name = "door", ScanDef = new ScanDef { ScannerName = "ESU", RobotName = "RSU", TargetFrame = "BASE" } };
+                var pc = await WELDEFEN.Common.ScanUtils.Scan(wc, act, 1, 10);
+                var p = pc.GetRefPoint3f();
+                Assert.Equal(new[] { 1001f, 2, 103 }, new[] { p.X, p.Y, p.Z });
+                Assert.NotEmpty(pc.GetInfo("RobotPose_door"));
+                var err = await Assert.ThrowsAsync<Exception>(() => WELDEFEN.Common.ScanUtils.Scan(wc, act, 1, 21));
+                Assert.Contains("Failed to scan door", err.Message);
+            }
+            finally
+            {
+                wc.Dispose();
+                scanner.Dispose();
+                robot.Dispose();
+                File.Delete(file);
+            }
+        }
+
+        // The hardware status of the managers goes to the status bar, the alarm window and the PLC's HW_ERR
+        // bit and HW_ERRCODE block (one bit per device: robots, scanners, cameras, in that order).
+        [Fact]
+        public void UpdateHwStatus_ShowsDevicesRaisesAlarmAndWritesHwErrToPlc()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "hw_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "plc.json"), @"{""Pins"":[{""Function"":""OUTPUT"",""Index"":4,""Name"":""HW_ERR""}],""Blocks"":[{""Name"":""HW_ERRCODE"",""Address"":0,""Size"":2}]}");
+            File.WriteAllText(Path.Combine(dir, "cams.json"), "[{\"Name\":\"C0\",\"ImageFolder\":\"" + CameraFolder(9) + "\"}]");
+            var plc = new WELDEFEN.Common.PLCManager(WELDEFEN.Common.PlcTypeEnum.Siemens, Path.Combine(dir, "plc.json"));
+            var robots = new WELDEFEN.Common.RobotManager();
+            var cams = new WELDEFEN.Common.CameraManager();
+            var scanner = new LotusAPI.MV.AbeoScan { Name = "S0", CloudFile = CloudFile() };
+            var bar = new Abeo.Controls.ZeroCode.FlatStatusBar();
+            bar.StatusItems.Items = "PLC\nROBOT0\nROBOT1\nSCANNER0\nCAMERA0";
+            bool On(string item)
+            {
+                var items = (System.Collections.IEnumerable)bar.StatusItems.GetType().GetField("m_items", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bar.StatusItems);
+                var x = items.Cast<object>().First(i => (string)i.GetType().GetField("Name").GetValue(i) == item);
+                return (bool)x.GetType().GetField("On").GetValue(x);
+            }
+            var alarm = typeof(LotusAPI.Controls.Dialogs.AlarmDialog);
+            try
+            {
+                plc.Connect();
+                robots.Init(WELDEFEN.Common.RobotTypeEnum.Yaskawa, 2, dir);
+                cams.Init(Path.Combine(dir, "cams.json"));
+                scanner.Connect();
+                var scanners = new LotusAPI.MV.AbeoScanManager(scanner);
+                robots[1].Disconnect();
+
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, plc, robots, scanners, cams);
+                Assert.True(On("PLC") && On("ROBOT0") && !On("ROBOT1") && On("SCANNER0") && On("CAMERA0"));
+                Assert.True(plc.GetDOBit("HW_ERR"));
+                Assert.Equal(new byte[] { 0b10, 0 }, plc.ReadBlock("HW_ERRCODE"));
+                var shown = System.Windows.Forms.Application.OpenForms.OfType<LotusAPI.Controls.Dialogs.AlarmDialog>().Single(f => f.Visible);
+                Assert.Equal("ROBOT[1] is not connected", shown.Message.Trim());
+
+                // A skipped device keeps its bit position but raises nothing.
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, new object[] { robots[1] }, plc, robots, scanners, cams);
+                Assert.False(plc.GetDOBit("HW_ERR"));
+                Assert.Equal(new byte[] { 0, 0 }, plc.ReadBlock("HW_ERRCODE"));
+                scanner.Disconnect();
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, new object[] { robots[1] }, plc, robots, scanners, cams);
+                Assert.Equal(new byte[] { 0b100, 0 }, plc.ReadBlock("HW_ERRCODE"));
+
+                robots[1].Connect();
+                scanner.Connect();
+                WELDEFEN.Common.Utils.UpdateHwStatus(bar, true, plc, robots, scanners, cams);
+                Assert.True(On("ROBOT1"));
+                Assert.False(plc.GetDOBit("HW_ERR"));
+                Assert.False(shown.Visible);
+            }
+            finally
+            {
+                LotusAPI.Controls.Dialogs.AlarmDialog.HideAlarm();
+                plc.Terminate();
+                robots.Terminate();
+                cams.Terminate();
+            }
+        }
+
+        // The older services (PlcInfo, RobotInfo, ScannerInfo) answer the same clients, and WorkCellData
+        // builds its clients and subscribers from a graph.
+        [Fact]
+        public async Task OlderServices_AnswerClientsAndWorkCellDataFollowsThem()
+        {
+            var plc = new PlcInfo();
+            plc.Read(Json.FromString(@"{""Name"":""OPLC"",""Type"":""PlcSimulator"",""Plc"":{""Pins"":[{""Function"":""OUTPUT"",""Index"":1,""Name"":""LAMP""}],
+                ""Blocks"":[{""Name"":""CARNO"",""Address"":5,""Size"":2}]}}"));
+            var robot = new RobotInfo();
+            robot.Read(Json.FromString(@"{""Name"":""ORB"",""Type"":""Kawasaki"",""PoseReadRate"":20,""Robot"":{}}"));
+            var scanner = new ScannerInfo();
+            scanner.Read(Json.FromString(@"{""Name"":""OEYE"",""CloudFile"":""" + CloudFile() + @"""}"));
+            var graph = JsonUtils.Read<LotusAPI.Robotics.Graph.WorkCellGraph>(Json.FromString(@"{""Nodes"":[{""Name"":""ORB"",""Type"":""Robot""},{""Name"":""OEYE"",""Type"":""Eye"",""Parent"":""ORB""}]}"));
+            var data = new WorkCellData(graph, WorkCellData.PlcSystemEnum.OneSinglePLC);
+            var connected = new System.Collections.Concurrent.ConcurrentDictionary<string, bool>();
+            data.HwConnectionStatusChangedEvent += (n, c) => connected[n] = c;
+            try
+            {
+                plc.Start();
+                robot.Start();
+                scanner.Start();
+                data.Init();
+                Assert.Null(data.GetPlcClient("PLC"));
+                Assert.NotNull(data.GetPlcClient("ORB_PLC"));
+                var pc = new PlcClient("OPLC");
+                await pc.SetDOBit("LAMP", true);
+                Assert.True(plc.Plc.DObits[1]);
+                Assert.False(await pc.ToggleDOBit("LAMP"));
+                await pc.WriteBlock("CARNO", new byte[] { 7, 0 });
+                Assert.Equal(7, await pc.ReadBlockInt16("CARNO"));
+                pc.Dispose();
+
+                await data.GetRobotClient("ORB").SetReal(4, 2.5);
+                Assert.Equal(2.5, robot.Robot.GetRealValue(4));
+                Assert.Equal(20, (await data.GetScannerClient("OEYE").Scan(5000)).Count);
+                App.Wait(() => connected.TryGetValue("ORB", out bool c) && c && connected.TryGetValue("OEYE", out c) && c);
+            }
+            finally
+            {
+                data.Dispose();
+                plc.Stop();
+                robot.Stop();
+                scanner.Stop();
+            }
+        }
+
+        // A work process whose tools are dock windows.
+        class ToolProcess : WorkProcessBase
+        {
+            public ToolProcess(WELDEFEN.Common.WorkCell.WorkCell wc) : base(wc) { }
+            public readonly System.Collections.Generic.List<string> Signals = new System.Collections.Generic.List<string>();
+            public override System.Collections.Generic.List<string> ToolNames => new System.Collections.Generic.List<string> { "Jog" };
+            public override void ProcessInputSignal(string signalName) => Signals.Add(signalName);
+            public override void ShowTool(WinFormsUI.Docking.DockPanel dockPanel, string toolName)
+            {
+                var tool = new DockContentFlowPanel { Text = toolName };
+                tool.Header("Robot");
+                tool.Button("Home", (s, e) => ProcessInputSignal("HOME"));
+                tool.Show(dockPanel);
+            }
+        }
+
+        // Raises a control's Click or DoubleClick as a user's click does.
+        static void Raise(System.Windows.Forms.Control c, string method) => typeof(System.Windows.Forms.Control)
+            .GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+
+        // Each dock window shows in a dock panel and works there: the flow panel's controls, the model
+        // list's double-click and save, a view window, a work process's tools.
+        [Fact]
+        public void DockWindows_ShowInDockPanelAndWork()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "dock_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "cell.json"), @"{""Nodes"":[]}");
+            var form = new System.Windows.Forms.Form { Width = 800, Height = 600 };
+            var panel = new WinFormsUI.Docking.DockPanel { Dock = System.Windows.Forms.DockStyle.Fill };
+            form.Controls.Add(panel);
+            form.Show();
+            var wc = new WELDEFEN.Common.WorkCell.WorkCell(Path.Combine(dir, "cell.json"), WELDEFEN.Common.WorkCell.WorkCell.PlcSystemEnum.NoPLC);
+            try
+            {
+                var proc = new ToolProcess(wc);
+                proc.ShowTool(panel, proc.ToolNames[0]);
+                var tool = panel.Contents.OfType<DockContentFlowPanel>().Single();
+                Assert.True(tool.Visible && tool.Parent == panel);
+                var buttons = tool.Controls[0].Controls.OfType<Abeo.Controls.Roundable.RoundButton>().ToList();
+                Assert.Equal("Home", buttons.Single().Text);
+                Raise(buttons[0], "OnClick");
+                Assert.Equal(new[] { "HOME" }, proc.Signals);
+                string typed = null;
+                tool.TextBox("10", (s, e) => typed = ((System.Windows.Forms.Control)s).Text);
+                tool.Controls[0].Controls.OfType<Abeo.Controls.Roundable.RoundTextbox>().Single().Text = "25";
+                Assert.Equal("25", typed);
+
+                var view = new DockContent_<System.Windows.Forms.Label>();
+                view.View.Text = "result";
+                view.Show(panel);
+                Assert.Same(view, panel.Contents.Last());
+                Assert.Equal(System.Windows.Forms.DockStyle.Fill, view.View.Dock);
+
+                WELDEFEN.Common.BodyShop.ModelConfig opened = null;
+                int saved = 0;
+                string file = Path.Combine(dir, "models.json");
+                var models = new DockContentModelConfig_<WELDEFEN.Common.BodyShop.ModelConfig>(file, m => opened = m, () => saved++);
+                models.LoadItems(new System.Collections.Generic.List<WELDEFEN.Common.BodyShop.ModelConfig> { new WELDEFEN.Common.BodyShop.ModelConfig { Name = "Door" } });
+                models.Show(panel);
+                var list = models.Controls.OfType<Abeo.Controls.Common.ObjectListControl>().Single();
+                list.SelectedIndex = 0;
+                var lb = list.Controls.OfType<System.Windows.Forms.SplitContainer>().Single().Panel1.Controls.OfType<System.Windows.Forms.ListBox>().Single();
+                Raise(lb, "OnDoubleClick");
+                Assert.Equal("Door", opened.Name);
+                list.Controls.OfType<System.Windows.Forms.FlowLayoutPanel>().Single().Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "Save").PerformClick();
+                Assert.Equal(1, saved);
+                Assert.Contains("Door", File.ReadAllText(file));
+
+                proc.Dispose();
+            }
+            finally
+            {
+                wc.Dispose();
+                form.Dispose();
+            }
+        }
+
+        // Presses a button of the first open dialog of type F once it shows, after an optional step.
+        static Task Answer<F>(string button, Action<F> before = null) where F : System.Windows.Forms.Form => Task.Run(() =>
+        {
+            F f = null;
+            App.Wait(() => (f = System.Windows.Forms.Application.OpenForms.OfType<F>().FirstOrDefault(x => x.Visible && x.IsHandleCreated)) != null);
+            f.Invoke((Action)(() =>
+            {
+                before?.Invoke(f);
+                var all = f.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<System.Windows.Forms.Control>()));
+                all.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
+            }));
+        });
+
+        // The property-grid editors open their device's settings, or the scanner connect dialog.
+        [Fact]
+        public void ObjectEditors_OpenSettingsDialogsAndReturnTheEditedDevice()
+        {
+            var plc = new LotusAPI.HW.PLC.PlcSimulator("P");
+            var user = Answer<Abeo.Controls.Common.FormObjectEditor>("OK", f => Assert.Equal("Plc config", f.Text));
+            Assert.Same(plc, new PlcObjectEditor().EditValue(null, null, plc));
+            user.Wait();
+            var robot = new LotusAPI.Robotics.Fanuc.FanucRobotClient("R");
+            user = Answer<Abeo.Controls.Common.FormObjectEditor>("OK", f => Assert.Equal("Robot config", f.Text));
+            Assert.Same(robot, new RobotObjectEditor().EditValue(null, null, robot));
+            user.Wait();
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, new ScannerObjectEditor().GetEditStyle(null));
+
+            var old = new LotusAPI.MV.AbeoScan();
+            string cloud = CloudFile();
+            user = Answer<LotusAPI.Controls.FormAbeoscanConnect>("OK", f => f.Scanner.CloudFile = cloud);
+            var chosen = (LotusAPI.MV.AbeoScan)new ScannerObjectEditor().EditValue(null, null, old);
+            user.Wait();
+            Assert.NotSame(old, chosen);
+            Assert.True(chosen.IsConnected);
+            user = Answer<LotusAPI.Controls.FormAbeoscanConnect>("Cancel");
+            Assert.Same(old, new ScannerObjectEditor().EditValue(null, null, old));
+            user.Wait();
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
