@@ -16,6 +16,11 @@ namespace Abeo.Controls
 
         private bool m_checked;
 
+        public FlatCheckBox()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+        }
+
         public bool Checked
         {
             get => m_checked;

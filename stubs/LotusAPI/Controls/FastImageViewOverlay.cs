@@ -14,7 +14,7 @@ namespace LotusAPI.Controls
         {
             public MouseButtons Button { get; set; }
             public Point2i Location { get; set; }
-            public PointF LocationF { get; set; }
+            public Point2f LocationF { get; set; }
         }
 
         public delegate void MouseEventHandler(FastImageView sender, MouseEventArgs e);
@@ -124,7 +124,7 @@ namespace LotusAPI.Controls
         {
             base.OnMouseClick(e);
             var p = ToImage(e.Location);
-            MouseClick?.Invoke(this, new MouseEventArgs { Button = e.Button, LocationF = p, Location = new Point2i((int)System.Math.Floor(p.X), (int)System.Math.Floor(p.Y)) });
+            MouseClick?.Invoke(this, new MouseEventArgs { Button = e.Button, LocationF = new Point2f(p.X, p.Y), Location = new Point2i((int)System.Math.Floor(p.X), (int)System.Math.Floor(p.Y)) });
         }
     }
 }

@@ -10,6 +10,32 @@ namespace LotusAPI.Controls.Graph
 {
     public partial class Series
     {
+        public Series()
+        {
+        }
+
+        public Series(string name, Color color)
+        {
+            Name = name;
+            Color = color;
+        }
+
+        // A line width of 0 draws the symbols only.
+        public Series(string name, Color color, float lineWidth, float symbolSize, Symbol symbol) : this(name, color)
+        {
+            LineWidth = lineWidth;
+            ShowLine = lineWidth > 0;
+            SymbolSize = symbolSize;
+            Symbol = symbol;
+        }
+
+        public Series(string name, Color color, float lineWidth, Symbol symbol, System.Drawing.Drawing2D.DashStyle lineType) : this(name, color)
+        {
+            LineWidth = lineWidth;
+            Symbol = symbol;
+            LineType = lineType;
+        }
+
         public void Add(Point2f p) => Add(p.X, p.Y);
 
         public void AddRange(IEnumerable<Point2f> points)
@@ -44,10 +70,14 @@ namespace LotusAPI.Controls.Graph
         public class RectangleEntity : Entity
         {
             public Rect2f Rectangle { get; set; }
+            public Color FillColor { get; set; } = Color.Empty;
 
             internal override void Draw(Graphics g, Func<float, float> mx, Func<float, float> my, Font font)
             {
                 float x0 = mx(Rectangle.Left), x1 = mx(Rectangle.Right), y0 = my(Rectangle.Top), y1 = my(Rectangle.Bottom);
+                if (!FillColor.IsEmpty)
+                    using (var brush = new SolidBrush(FillColor))
+                        g.FillRectangle(brush, System.Math.Min(x0, x1), System.Math.Min(y0, y1), System.Math.Abs(x1 - x0), System.Math.Abs(y1 - y0));
                 using (var pen = new Pen(LineColor, LineWidth))
                     g.DrawRectangle(pen, System.Math.Min(x0, x1), System.Math.Min(y0, y1), System.Math.Abs(x1 - x0), System.Math.Abs(y1 - y0));
             }
@@ -97,8 +127,43 @@ namespace LotusAPI.Controls.Graph
         }
 
         public void DrawRectangle(RectangleF rect, Color color, float width) => Add(new RectangleEntity { Rectangle = rect, LineColor = color, LineWidth = width });
+        public void DrawRectangle(RectangleF rect, Color lineColor, Color fillColor) => Add(new RectangleEntity { Rectangle = rect, LineColor = lineColor, FillColor = fillColor });
+
+        public delegate void ROISelectedEventHandler(RectangleF rect);
+
+        // A rectangle dragged over the plot with the left button, in graph units.
+        public event ROISelectedEventHandler ROISelectedEvent;
+
+        private Func<float, float> m_mx, m_my;
+        private PointF? m_dragStart;
+
+        // Graph units of a point of the control (from the last drawing's axis mapping).
+        private PointF ToGraph(Point p)
+        {
+            float ax = m_mx(1) - m_mx(0), bx = m_mx(0), ay = m_my(1) - m_my(0), by = m_my(0);
+            return new PointF(ax == 0 ? 0 : (p.X - bx) / ax, ay == 0 ? 0 : (p.Y - by) / ay);
+        }
+
+        protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.Button == System.Windows.Forms.MouseButtons.Left && m_mx != null) m_dragStart = ToGraph(e.Location);
+        }
+
+        protected override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (m_dragStart is PointF s && m_mx != null)
+            {
+                var p = ToGraph(e.Location);
+                if (p != s) ROISelectedEvent?.Invoke(RectangleF.FromLTRB(System.Math.Min(s.X, p.X), System.Math.Min(s.Y, p.Y), System.Math.Max(s.X, p.X), System.Math.Max(s.Y, p.Y)));
+            }
+            m_dragStart = null;
+        }
         private void DrawEntities(Graphics g, Func<float, float> mx, Func<float, float> my)
         {
+            m_mx = mx;
+            m_my = my;
             Entity[] list;
             lock (m_entities) list = m_entities.ToArray();
             foreach (var e in list) e.Draw(g, mx, my, Font);

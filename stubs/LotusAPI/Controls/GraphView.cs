@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace LotusAPI.Controls.Graph
 {
-    public enum Symbol { None, Circle, Square, Cross }
+    public enum Symbol { None, Circle, Square, Cross, X }
 
     // One data series, drawn as a line and/or symbols.
     public partial class Series
@@ -323,6 +323,7 @@ namespace LotusAPI.Controls.Graph
                         if (s.FillSymbol) g.FillRectangle(brush, rect); else g.DrawRectangle(pen, rect.X, rect.Y, rect.Width, rect.Height);
                         break;
                     case Symbol.Cross:
+                    case Symbol.X:
                         g.DrawLine(pen, x - r, y - r, x + r, y + r);
                         g.DrawLine(pen, x - r, y + r, x + r, y - r);
                         break;

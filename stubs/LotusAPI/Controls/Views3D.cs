@@ -72,7 +72,7 @@ namespace LotusAPI.Controls
     public class PointcloudViewer
     {
         private readonly PointcloudView m_view;
-        private readonly List<(Pointcloud cloud, Color color)> m_clouds = new List<(Pointcloud, Color)>();
+        private readonly List<(GObject cloud, Color color)> m_clouds = new List<(GObject, Color)>();
         private readonly List<(Point3f point, Color color)> m_entities = new List<(Point3f, Color)>();
 
         public string Key { get; }
@@ -85,7 +85,7 @@ namespace LotusAPI.Controls
             m_view.Painter = Draw;
         }
 
-        public void Add(Pointcloud cloud, Color color)
+        public void Add(GObject cloud, Color color)
         {
             if (cloud != null) m_clouds.Add((cloud, color));
         }
@@ -102,7 +102,7 @@ namespace LotusAPI.Controls
 
         public void Render() => m_view.Invalidate();
 
-        private static IEnumerable<Point3f> Points(Pointcloud c)
+        private static IEnumerable<Point3f> Points(GObject c)
         {
             var m = c.Matrix ?? Matrix44d.Eye();
             for (int i = 0; i < c.Count; i++)

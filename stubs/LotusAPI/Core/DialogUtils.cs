@@ -107,6 +107,27 @@ namespace LotusAPI
             });
         }
 
+        // A scan (.asd) file to open; "" when cancelled.
+        public static string ShowOpenAsdFileDialog(string title) => FileDialog(new OpenFileDialog { Title = title, Filter = "Scan files|*.asd|All files|*.*" });
+
+        // A file to save to; "" when cancelled.
+        public static string ShowSaveFileDialog(string title, string filter) => FileDialog(new SaveFileDialog { Title = title, Filter = filter });
+
+        // Asks for a file name and writes the cloud there as PLY.
+        public static void SavePlyFile(MV.Pointcloud pc, string title)
+        {
+            string file = ShowSaveFileDialog(title, "PLY file|*.ply");
+            if (file != "") pc.WritePLY(file);
+        }
+
+        private static string FileDialog(FileDialog dlg)
+        {
+            return UiThread.Run(() =>
+            {
+                using (dlg) return dlg.ShowDialog() == DialogResult.OK ? dlg.FileName : "";
+            });
+        }
+
         private static bool Show(string title, string msg, bool ask)
         {
             return UiThread.Run(() =>

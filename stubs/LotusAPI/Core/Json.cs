@@ -131,6 +131,9 @@ namespace LotusAPI
             return new Json(JToken.Parse(text));
         }
 
+        // True when the document is an object with that key.
+        public bool Contains(string key) => Token is JObject o && o.ContainsKey(key);
+
         public T Read<T>(BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return JsonUtils.Read<T>(this, flags);

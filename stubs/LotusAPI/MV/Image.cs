@@ -74,9 +74,9 @@ namespace LotusAPI.MV
         }
 
         // Row access through raw pointers; the buffer stays pinned until the image is disposed.
-        public PixelAccessor GetBytePixelAccessor() => new PixelAccessor(this, Pin());
-        public PixelAccessor GetBGRPixelAccessor() => new PixelAccessor(this, Pin());
-        public PixelAccessor GetPoint3fPixelAccessor() => new PixelAccessor(this, Pin());
+        public PixelAccessor<byte> GetBytePixelAccessor() => new PixelAccessor<byte>(this, Pin());
+        public PixelAccessor<byte> GetBGRPixelAccessor() => new PixelAccessor<byte>(this, Pin());
+        public PixelAccessor<float> GetPoint3fPixelAccessor() => new PixelAccessor<float>(this, Pin());
 
         private IntPtr Pin()
         {
@@ -350,7 +350,8 @@ namespace LotusAPI.MV
         }
     }
 
-    public class PixelAccessor
+    // Rows of an image as typed pointers (bytes for gray and BGR, floats for x, y, z points).
+    public unsafe class PixelAccessor<T> where T : unmanaged
     {
         private readonly IntPtr m_base;
         private readonly int m_stride;
@@ -365,6 +366,6 @@ namespace LotusAPI.MV
 
         public int Width { get; }
         public int Height { get; }
-        public IntPtr Ptr(int row) => m_base + row * m_stride;
+        public T* Ptr(int row) => (T*)(m_base + row * m_stride);
     }
 }
