@@ -131,6 +131,9 @@ namespace LotusAPI
             return new Json(JToken.Parse(text));
         }
 
+        // True when the document is an object with that key.
+        public bool Contains(string key) => Token is JObject o && o.ContainsKey(key);
+
         public T Read<T>(BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
         {
             return JsonUtils.Read<T>(this, flags);
@@ -275,6 +278,13 @@ namespace LotusAPI
                 return arr;
             }
             object obj = Activator.CreateInstance(t, true);
+            if (obj is IDictionary dict && token is JObject entries)
+            {
+                Type[] kv = t.IsGenericType ? t.GetGenericArguments() : new[] { typeof(string), typeof(object) };
+                foreach (var e in entries.Properties())
+                    dict[Convert.ChangeType(e.Name, kv[0], System.Globalization.CultureInfo.InvariantCulture)] = FromToken(e.Value, kv[1], flags);
+                return obj;
+            }
             if (obj is IList list)
             {
                 Type item = t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
