@@ -540,6 +540,23 @@ namespace WELDEFEN.Tests
             user.Wait();
         }
 
+        // On a design surface the title bar's panel and AUTO/MANUAL label become designable, and nothing
+        // can be dropped on the bar itself.
+        [Fact]
+        public void TitleBarDesigner_MakesPanelAndLabelDesignableAndRefusesDrops()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface(typeof(System.Windows.Forms.Form)))
+            {
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var bar = (LotusAPI.TitleBar)host.CreateComponent(typeof(LotusAPI.TitleBar), "titleBar1");
+                var designer = new WELDEFEN.Common.TitleBarDesigner();
+                designer.Initialize(bar);
+                Assert.Equal("PANEL", bar.Panel.Site.Name);
+                Assert.Equal("AutoManual", bar.AutoManualLabel.Site.Name);
+                Assert.False(designer.CanParent(new System.Windows.Forms.Button()));
+            }
+        }
+
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
         [Fact]
         public void PlcManager_ConnectsFromSettingsFileTogglesPcrunWritesBitsAndBlocks()
