@@ -137,6 +137,88 @@ namespace WELDEFEN.Tests
             Assert.True(old[0]["rows"][1].IsNull);
         }
 
+        [Fact]
+        public void ResultBuilderExtensions_AddRegistrationResultWithShiftVerdict()
+        {
+            var wb = new WebBuilder();
+            var rb = new ResultBuilder();
+            var stage = Stage("front", 7.5, 0.3, 0.9);
+            stage.CheckLimit();
+            wb.Begin(rb).AddResult(rb, stage);
+            string html = wb.Build();
+
+            Assert.Contains(">FRONT</span>", html);
+            // fitness and overlap pass; the shift fails on X only
+            Assert.Matches("<td style=\"[^\"]*background-color:#2ecc71;[^\"]*\">OK</td></tr></tbody></table>\\s*<table", html);
+            Assert.Matches("<td style=\"[^\"]*color:#e74c3c\">7.50</td>", html);
+            Assert.Matches("<td style=\"[^\"]*color:#eed\">-1.00</td>", html);
+            Assert.Matches("<td style=\"[^\"]*background-color:#e74c3c;[^\"]*\">NG</td></tr></tbody></table>\\s*$", html.Replace("</body>", "").Replace("</html>", "").TrimEnd());
+        }
+
+        [Fact]
+        public void ResultRenderer_DrawsShiftTableColouredByLimits()
+        {
+            using (var canvas = new Abeo.Controls.Canvas { Size = new Size(900, 300), BackColor = Color.Black })
+            {
+                var renderer = new ResultRenderer { Canvas = canvas, FontTable = new Font(FontFamily.GenericSansSerif, 12) };
+                var limit = new ShiftLimit(-5, 5, -5, 5, -5, 5, -1, 1, -1, 1, -1, 1);
+                renderer.Clear();
+                renderer.AddTable("Shift", new System.Collections.Generic.List<ResultRenderer.ShiftItem>
+                {
+                    new ResultRenderer.ShiftItem("in", new RobotPose(1, 1, 1, 0, 0, 0).Matrix, limit),
+                });
+                using (var bmp = Draw(canvas))
+                {
+                    Assert.True(Count(bmp, renderer.ColorCellBackOK) > 50);
+                    Assert.Equal(0, Count(bmp, renderer.ColorCellBackNG));
+                    Assert.True(Count(bmp, Color.Magenta) > 50);   // the table's refresh outline
+                }
+                renderer.AddTable("Shift", new System.Collections.Generic.List<ResultRenderer.ShiftItem>
+                {
+                    new ResultRenderer.ShiftItem("out", new RobotPose(9, 1, 1, 0, 0, 0).Matrix, limit),
+                });
+                using (var bmp = Draw(canvas)) Assert.True(Count(bmp, renderer.ColorCellBackNG) > 50);
+            }
+        }
+
+        // ---- L3 web panels ----
+
+        [Fact]
+        public void WebPanels_ResultTableJsonAndPagesAskedFor()
+        {
+            var table = WebUtils.GetResultTable("Registration", new (string, RegistrationResult)[] { ("front", Stage("front", 7.5, 0.3, 0.9)), ("rear", null) });
+            Assert.Equal("{\"title\":\"Registration\",\"cols\":[\"name\",\"fit\",\"ovl\",\"x\",\"y\",\"z\",\"rx\",\"ry\",\"rz\"],\"rows\":[{"
+                + "\"name\":{\"value\":\"front\",\"tag\":\"ng\"},\"fit\":{\"value\":\"0.30\",\"tag\":\"ok\"},\"ovl\":{\"value\":\"0.90\",\"tag\":\"ok\"},"
+                + "\"x\":{\"value\":\"7.5\",\"tag\":\"ng\"},\"y\":{\"value\":\"-1.0\",\"tag\":\"ok\"},\"z\":{\"value\":\"0.5\",\"tag\":\"ok\"},"
+                + "\"rx\":{\"value\":\"0.0\",\"tag\":\"ok\"},\"ry\":{\"value\":\"0.0\",\"tag\":\"ok\"},\"rz\":{\"value\":\"0.2\",\"tag\":\"ok\"}},"
+                + "{\"name\":{\"value\":\"rear\",\"tag\":\"\"},\"fit\":{\"value\":\"-\",\"tag\":\"\"},\"ovl\":{\"value\":\"-\",\"tag\":\"\"},"
+                + "\"x\":{\"value\":\"-\",\"tag\":\"\"},\"y\":{\"value\":\"-\",\"tag\":\"\"},\"z\":{\"value\":\"-\",\"tag\":\"\"},"
+                + "\"rx\":{\"value\":\"-\",\"tag\":\"\"},\"ry\":{\"value\":\"-\",\"tag\":\"\"},\"rz\":{\"value\":\"-\",\"tag\":\"\"}}]}",
+                table.ToString(0));
+            Assert.Equal("{\"L\":{\"value\":\"1.2\",\"tag\":\"ok\"}}", WebUtils.ResultRow(("L", "1.2", true)).ToString(0));
+
+            var batches = new System.Collections.Generic.List<string>();
+            using (var web = new WebLogger(20))
+            {
+                web.LogEvent += logs => { lock (batches) batches.AddRange(logs.Select(l => l.level + " " + l.message)); };
+                web.Log(LogLevel.Warn, DateTime.Now, "pin stuck");
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (batches) return batches.Count > 0; }, 5000));
+                Assert.Equal("Warn pin stuck", batches[0]);
+            }
+
+            var page = new WebBuilder();
+            page.AddText("NG", s => s.Fg("#e74c3c"));
+            using (var dock = new WELDEFEN.Common.WorkCell.DockContentWebView2())
+            using (var card = new ViewCardWebView2())
+            {
+                dock.Navigate(page);
+                card.Navigate(page);
+                var view = (Microsoft.Web.WebView2.WinForms.WebView2)dock.Controls[0];
+                Assert.Equal(new Uri("about:blank"), view.Source);
+                Assert.Equal(new Uri("about:blank"), Child<Microsoft.Web.WebView2.WinForms.WebView2>(card, "webview").Source);
+            }
+        }
+
         // ---- L9 result saving ----
 
         class BodyModel : ModelConfigBase
@@ -271,7 +353,7 @@ namespace WELDEFEN.Tests
                 var limit = new ShiftLimit(-5, 5, -5, 5, -5, 5, -1, 1, -1, 1, -1, 1);
                 card.SetShift(new RobotPose(12, 1, 0, 0, 0, 3).Matrix, limit);
                 card.SetFitness(0.2, true);
-                card.SetOffset(new ShiftOffset { Z = 2.5 });
+                card.SetOffset(new ShiftOffset { DZ = 2.5 });
                 card.SetResult(false);
 
                 Func<string, Label> cell = n => Child<Label>(card, n);
@@ -415,6 +497,7 @@ namespace WELDEFEN.Tests
                 form.Show();
                 viewer.OpenVideo(Path.Combine(dir, "f_%03d.png"));
                 Assert.Equal(11, viewer.FrameCount);
+                Assert.Equal(440, viewer.TotalTimeMs, 6);   // 11 frames at 25 fps
                 Assert.Equal("0/11", Child<Label>(viewer, "lbl_FramePos").Text);
 
                 var bar = Child<ErrorIndicator>(viewer, "errIndicator");
