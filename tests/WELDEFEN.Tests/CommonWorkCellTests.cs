@@ -492,6 +492,12 @@ namespace WELDEFEN.Tests
                 Assert.Equal(1, saved);
                 Assert.Contains("Door", File.ReadAllText(file));
 
+                var result = new DockContentResultView();
+                result.Show(panel);
+                Assert.Same(panel, result.Canvas.Parent.Parent);
+                result.Close();
+                Assert.False(result.Visible || result.IsDisposed);
+
                 proc.Dispose();
             }
             finally
