@@ -160,9 +160,8 @@ namespace LotusAPI.OS
         private CancellationTokenSource m_cts = null;
         private Thread m_thread = null;
 
-        public string Name { get; }
-        public string Topic { get; }
-        public bool IsRunning => m_thread != null && m_thread.IsAlive;
+        private string Name { get; }
+        private string Topic { get; }
 
         public Server(string name, string topic, int threads = 1, int buffer_size = 65536)
         {
@@ -248,8 +247,8 @@ namespace LotusAPI.OS
         private readonly object m_lock = new object();
         private RequestSocket m_socket = null;
 
-        public string Name { get; }
-        public string Topic { get; }
+        private string Name { get; }
+        private string Topic { get; }
         public bool IsConnected { get; private set; } = false;
 
         public Client(string name, string topic)
@@ -323,9 +322,9 @@ namespace LotusAPI.OS
         private CancellationTokenSource m_cts = null;
         private Thread m_thread = null;
 
-        public string Name { get; }
-        public string Topic { get; }
-        public double Rate { get; }
+        private string Name { get; }
+        private string Topic { get; }
+        private double Rate { get; }
 
         public Publisher_(string name, string topic, double rate, int queue_size = 10, int threads = 1)
         {
@@ -418,10 +417,10 @@ namespace LotusAPI.OS
         private CancellationTokenSource m_cts = null;
         private Thread m_thread = null;
 
-        public string Name { get; }
-        public string Topic { get; }
-        public bool IsConnected { get; private set; } = false;
-        public TimeSpan DisconnectTimeout { get; set; } = TimeSpan.FromSeconds(3);
+        private string Name { get; }
+        private string Topic { get; }
+        private bool IsConnected { get; set; } = false;
+        private static readonly TimeSpan DisconnectTimeout = TimeSpan.FromSeconds(3);
 
         public event EventHandler ConnectedEvent;
         public event EventHandler DisconnectedEvent;

@@ -123,7 +123,7 @@ namespace LotusAPI.HW
         public List<IPLC.MemoryBlock> MemoryBlocks { get; private set; } = new List<IPLC.MemoryBlock>();
         public BitField DIbits { get; } = new BitField(64);
         public BitField DObits { get; } = new BitField(64);
-        public bool IsRunning { get; private set; } = false;
+        private bool IsRunning { get; set; } = false;
 
         protected PLCBase(string name)
         {
