@@ -492,6 +492,12 @@ namespace WELDEFEN.Tests
                 Assert.Equal(1, saved);
                 Assert.Contains("Door", File.ReadAllText(file));
 
+                var result = new DockContentResultView();
+                result.Show(panel);
+                Assert.Same(panel, result.Canvas.Parent.Parent);
+                result.Close();
+                Assert.False(result.Visible || result.IsDisposed);
+
                 proc.Dispose();
             }
             finally
@@ -538,6 +544,23 @@ namespace WELDEFEN.Tests
             user = Answer<LotusAPI.Controls.FormAbeoscanConnect>("Cancel");
             Assert.Same(old, new ScannerObjectEditor().EditValue(null, null, old));
             user.Wait();
+        }
+
+        // On a design surface the title bar's panel and AUTO/MANUAL label become designable, and nothing
+        // can be dropped on the bar itself.
+        [Fact]
+        public void TitleBarDesigner_MakesPanelAndLabelDesignableAndRefusesDrops()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface(typeof(System.Windows.Forms.Form)))
+            {
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var bar = (LotusAPI.TitleBar)host.CreateComponent(typeof(LotusAPI.TitleBar), "titleBar1");
+                var designer = new WELDEFEN.Common.TitleBarDesigner();
+                designer.Initialize(bar);
+                Assert.Equal("PANEL", bar.Panel.Site.Name);
+                Assert.Equal("AutoManual", bar.AutoManualLabel.Site.Name);
+                Assert.False(designer.CanParent(new System.Windows.Forms.Button()));
+            }
         }
 
         // The in-process manager: settings file, connect, heartbeat, bits and blocks.
