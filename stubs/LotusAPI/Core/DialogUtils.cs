@@ -11,11 +11,13 @@ namespace LotusAPI
     // Runs a function on the UI thread when an open form lives on another thread.
     internal static class UiThread
     {
+        // The first form that is shown: a hidden one may belong to a thread that no longer pumps.
         internal static Form AnyForm()
         {
             try
             {
-                foreach (Form f in Application.OpenForms) return f;
+                foreach (Form f in Application.OpenForms)
+                    if (f.Visible && !f.IsDisposed) return f;
             }
             catch (InvalidOperationException)
             {
