@@ -143,43 +143,70 @@ namespace WELDEFEN.Tests
                 var general = m_app.Field<PropertyGrid>(m_app.Field<object>(win, "m_generalSettingUI"), "m_grid");
                 Assert.Same(Global.Settings, m_app.Invoke(() => general.SelectedObject));
                 var dir = m_app.Root + "/Results2";
-                Edit(general, "ResultDirectory", dir);
-                Assert.True(Directory.Exists(dir));
-                Assert.Equal(dir, Registry.GetStringValue("ResultDir", ""));
-                Edit(general, "ResultDirectory", m_app.ResultDir);
+                try
+                {
+                    Edit(general, "ResultDirectory", dir);
+                    Assert.True(Directory.Exists(dir));
+                    Assert.Equal(dir, Registry.GetStringValue("ResultDir", ""));
+                }
+                finally { Edit(general, "ResultDirectory", m_app.ResultDir); }
 
                 var hw = m_app.Field<PropertyGrid>(Page<object>(win, "btHardware", "m_ctlServerUI"), "m_grid");
                 Assert.Same(Global.ControllerServer, m_app.Invoke(() => hw.SelectedObject));
                 // The program's own first start (2 s after FormMain) must not race the restart below.
                 App.Wait(() => m_app.Field<ThreadSafeFlag>(Global.ControllerServer, "started"));
-                int port = App.FreePort();
-                var p = User.Permit();
-                Edit(hw, "Port", port);
-                p.Wait();
-                using (var line = new Line(port))
+                var server = Global.ControllerServer;
+                try
                 {
-                    line.Send("RY");
-                    Assert.True(line.WaitFor("RY0"));
+                    int port = App.FreePort();
+                    var p = User.Permit();
+                    Edit(hw, "Port", port);
+                    p.Wait();
+                    using (var line = new Line(port))
+                    {
+                        line.Send("RY");
+                        Assert.True(line.WaitFor("RY0"));
+                    }
+                    p = User.Permit();
+                    Edit(hw, "Port", m_app.Port);
+                    p.Wait();
+                    Assert.Equal(m_app.Port, Registry.GetIntValue("Setting", "ServerPort", 0));
+                    p = User.Permit();
+                    Edit(hw, "Interface", WELDEFEN.App.SealerInspection.Hardware.ControllerServer.LinkType.RS232);
+                    p.Wait();
+                    Assert.Equal("RS232", Registry.GetStringValue("Setting", "LinkType", ""));
+                    p = User.Permit();
+                    Edit(hw, "Interface", WELDEFEN.App.SealerInspection.Hardware.ControllerServer.LinkType.Ethernet);
+                    p.Wait();
                 }
-                p = User.Permit();
-                Edit(hw, "Port", m_app.Port);
-                p.Wait();
-                Assert.Equal(m_app.Port, Registry.GetIntValue("Setting", "ServerPort", 0));
-                p = User.Permit();
-                Edit(hw, "Interface", WELDEFEN.App.SealerInspection.Hardware.ControllerServer.LinkType.RS232);
-                p.Wait();
-                Assert.Equal("RS232", Registry.GetStringValue("Setting", "LinkType", ""));
-                p = User.Permit();
-                Edit(hw, "Interface", WELDEFEN.App.SealerInspection.Hardware.ControllerServer.LinkType.Ethernet);
-                p.Wait();
+                finally
+                {
+                    // The link is put back even when a step above failed, so that later tests find it.
+                    if (server.Interface != WELDEFEN.App.SealerInspection.Hardware.ControllerServer.LinkType.Ethernet)
+                    {
+                        var permit = User.Permit();
+                        Edit(hw, "Interface", WELDEFEN.App.SealerInspection.Hardware.ControllerServer.LinkType.Ethernet);
+                        permit.Wait();
+                    }
+                    if (server.Port != m_app.Port)
+                    {
+                        var permit = User.Permit();
+                        Edit(hw, "Port", m_app.Port);
+                        permit.Wait();
+                    }
+                }
 
                 var map = File.ReadAllText(Global.GetControllerSettingPath());
                 File.Delete(Global.GetControllerSettingPath());
-                p = User.Permit();
-                m_app.Invoke(() => Call(m_app.Field<object>(win, "m_ctlServerUI"), "btSaveMap_Click"));
-                p.Wait();
-                var saved = File.ReadAllText(Global.GetControllerSettingPath());
-                File.WriteAllText(Global.GetControllerSettingPath(), map);
+                string saved;
+                try
+                {
+                    var p = User.Permit();
+                    m_app.Invoke(() => Call(m_app.Field<object>(win, "m_ctlServerUI"), "btSaveMap_Click"));
+                    p.Wait();
+                    saved = File.ReadAllText(Global.GetControllerSettingPath());
+                }
+                finally { File.WriteAllText(Global.GetControllerSettingPath(), map); }
                 Assert.All(Global.ControllerServer.Commands, c => Assert.Contains("\"" + c.Name + "\"", saved));
             });
             using (var line = new Line(m_app.Port))
@@ -364,8 +391,15 @@ namespace WELDEFEN.Tests
                     {
                         var types = (ComboBox)f.Controls.Find("cbType", true)[0];
                         types.SelectedItem = typeof(Global.GeneralSettings).FullName;
-                        var row = ((DataGridView)f.Controls.Find("gridProps", true)[0]).Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Property"].Value == "ResultDirectory");
-                        row.Cells["DisplayName"].Value = "결과 폴더";
+                        var grid = (DataGridView)f.Controls.Find("gridProps", true)[0];
+                        var row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Property"].Value == "ResultDirectory");
+                        // Typed as a user would; a read-only cell refuses the edit and the text below is not saved.
+                        grid.CurrentCell = row.Cells["DisplayName"];
+                        if (grid.BeginEdit(true))
+                        {
+                            grid.EditingControl.Text = "결과 폴더";
+                            grid.EndEdit();
+                        }
                         Click(f, "btOK");
                     });
                 });

@@ -570,6 +570,9 @@ namespace WELDEFEN.App.SealerInspection.UI
         /// </summary>
         private void CameraCaptureThread_ImageReceived(List<Image> imgs, int frame_id, double time_ms)
         {
+            // A frame grabbed before the inspection started may still wait in the UI queue when it
+            // starts; its time belongs to the previous clock, so it is not one of the cycle's frames.
+            bool inspecting = m_visionInspecting;
             Action action = () =>
             {
                 try
@@ -612,7 +615,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                         return;
                     }
 
-                    if (!m_visionInspecting)
+                    if (!m_visionInspecting || !inspecting)
                     {
                         if (m_showLive)
                             DisplayLiveImage(imgs[0], frame_id, time_ms);

@@ -122,7 +122,7 @@ namespace LotusAPI
                 form.CancelButton = btCancel;
                 cbType.SelectedIndexChanged += (o, e) =>
                 {
-                    grid.DataSource = work[(string)cbType.SelectedItem];
+                    grid.DataSource = new BindingList<PropInfo>(work[(string)cbType.SelectedItem]);
                     grid.Columns["Property"].ReadOnly = true;
                 };
                 cbType.Items.AddRange(work.Keys.OrderBy(x => x).ToArray());
