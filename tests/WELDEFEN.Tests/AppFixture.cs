@@ -99,7 +99,7 @@ namespace WELDEFEN.Tests
     /// </summary>
     public sealed class Line : IDisposable
     {
-        public readonly TcpClient Client = new TcpClient();
+        public TcpClient Client { get; private set; }
         readonly System.Collections.Concurrent.BlockingCollection<string> m_replies = new System.Collections.Concurrent.BlockingCollection<string>();
 
         public Line(int port, int ms = 20000)
@@ -107,8 +107,9 @@ namespace WELDEFEN.Tests
             var end = DateTime.Now.AddMilliseconds(ms);
             while (true)
             {
-                try { Client.Connect(IPAddress.Loopback, port); break; }
-                catch (SocketException) { if (DateTime.Now > end) throw; Thread.Sleep(200); }
+                // Each try on a new socket: a socket whose connect failed is not reused.
+                try { Client = new TcpClient(); Client.Connect(IPAddress.Loopback, port); break; }
+                catch (SocketException) { Client.Close(); if (DateTime.Now > end) throw; Thread.Sleep(200); }
             }
             new Thread(() =>
             {
