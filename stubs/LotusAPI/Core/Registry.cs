@@ -19,8 +19,13 @@ namespace LotusAPI
             return Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
         }
 
+        // Mono's registry keys are not safe to open and close from several threads at once (a key
+        // closed on one thread can leave another's marked for deletion), so each access is serialised.
+        private static readonly object m_lock = new object();
+
         private static object Get(string section, string name)
         {
+            lock (m_lock)
             using (var key = Open(section))
             {
                 return key.GetValue(name);
@@ -34,6 +39,7 @@ namespace LotusAPI
 
         public static void SetValue(string section, string name, object value)
         {
+            lock (m_lock)
             using (var key = Open(section))
             {
                 if (value is int || value is string) key.SetValue(name, value);
