@@ -213,11 +213,18 @@ namespace WELDEFEN.Tests
             using (var dock = new WELDEFEN.Common.WorkCell.DockContentWebView2())
             using (var card = new ViewCardWebView2())
             {
+                var view = (Microsoft.Web.WebView2.WinForms.WebView2)dock.Controls[0];
+                var cardView = Child<Microsoft.Web.WebView2.WinForms.WebView2>(card, "webview");
+                int tried = 0;
+                view.CoreWebView2InitializationCompleted += (s, e) => tried++;
+                cardView.CoreWebView2InitializationCompleted += (s, e) => tried++;
                 dock.Navigate(page);
                 card.Navigate(page);
-                var view = (Microsoft.Web.WebView2.WinForms.WebView2)dock.Controls[0];
                 Assert.Equal(new Uri("about:blank"), view.Source);
-                Assert.Equal(new Uri("about:blank"), Child<Microsoft.Web.WebView2.WinForms.WebView2>(card, "webview").Source);
+                Assert.Equal(new Uri("about:blank"), cardView.Source);
+                // the browser cannot start here: let both attempts end before the views go
+                var end = DateTime.Now.AddSeconds(10);
+                while (tried < 2 && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
             }
         }
 

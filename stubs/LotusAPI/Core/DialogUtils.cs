@@ -3,6 +3,7 @@
 // Application.OpenForms ("DialogUtilsMessage", "DialogPermission").
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -11,13 +12,20 @@ namespace LotusAPI
     // Runs a function on the UI thread when an open form lives on another thread.
     internal static class UiThread
     {
-        // The first form that is shown: a hidden one may belong to a thread that no longer pumps.
+        // Mono keeps the thread that made a control here; on other runtimes every thread counts as running.
+        private static readonly System.Reflection.FieldInfo s_creator =
+            typeof(Control).GetField("creator_thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+        private static bool ThreadRuns(Control c) => !(s_creator?.GetValue(c) is System.Threading.Thread t) || t.IsAlive;
+
+        // A form of the calling thread, else the first shown form whose thread still runs: a hidden
+        // form, or one whose thread has ended, may belong to a thread that no longer pumps.
         internal static Form AnyForm()
         {
             try
             {
-                foreach (Form f in Application.OpenForms)
-                    if (f.Visible && !f.IsDisposed) return f;
+                var forms = Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed).ToList();
+                return forms.FirstOrDefault(f => f.IsHandleCreated && !f.InvokeRequired) ?? forms.FirstOrDefault(f => f.Visible && ThreadRuns(f));
             }
             catch (InvalidOperationException)
             {
