@@ -22,6 +22,8 @@ namespace WELDEFEN.Tests
 
         static T Child<T>(Control c, string name) where T : Control => (T)All(c).Single(x => x.Name == name);
 
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
         static Bitmap Draw(Control c)
         {
             var bmp = new Bitmap(c.Width, c.Height);
@@ -413,7 +415,8 @@ namespace WELDEFEN.Tests
                 view.UpdateDataViewAsync(db, new[] { "ID", "MODEL", "RESULT" }, 2).Wait();
                 var dgv = Child<DataGridView>(view, "dgv");
                 Pump(() => dgv.RowCount == 2);
-                Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Child<Label>(view, n).Text));
+                var counter = Field<ResultCounterView>(view, "counter");
+                Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Field<Label>(counter, n).Text));
                 Assert.Equal(new[] { "4", "3" }, new[] { 0, 1 }.Select(r => dgv.Rows[r].Cells["ID"].Value.ToString()));
 
                 Logger.Info("shown in the log view");

@@ -18,14 +18,13 @@ namespace LotusAPI
 
         private static bool ThreadRuns(Control c) => !(s_creator?.GetValue(c) is System.Threading.Thread t) || t.IsAlive;
 
-        // A form of the calling thread, else the first shown form whose thread still runs: a hidden
-        // form, or one whose thread has ended, may belong to a thread that no longer pumps.
+        // The first shown form whose thread still runs: a hidden form, or one whose thread has ended,
+        // may belong to a thread that no longer pumps.
         internal static Form AnyForm()
         {
             try
             {
-                var forms = Application.OpenForms.Cast<Form>().Where(f => !f.IsDisposed).ToList();
-                return forms.FirstOrDefault(f => f.IsHandleCreated && !f.InvokeRequired) ?? forms.FirstOrDefault(f => f.Visible && ThreadRuns(f));
+                return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !f.IsDisposed && ThreadRuns(f));
             }
             catch (InvalidOperationException)
             {
