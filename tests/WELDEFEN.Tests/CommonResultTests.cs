@@ -413,7 +413,7 @@ namespace WELDEFEN.Tests
                 view.InitLogView();
 
                 view.UpdateDataViewAsync(db, new[] { "ID", "MODEL", "RESULT" }, 2).Wait();
-                var dgv = Child<DataGridView>(view, "dgv");
+                var dgv = Field<DataGridView>(view, "dgv");
                 Pump(() => dgv.RowCount == 2);
                 var counter = Field<ResultCounterView>(view, "counter");
                 Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Field<Label>(counter, n).Text));
@@ -421,7 +421,7 @@ namespace WELDEFEN.Tests
 
                 Logger.Info("shown in the log view");
                 Logger.Error("left out of the log view");
-                var log = Child<ListBox>(view, "logview");
+                var log = Field<ListBox>(view, "logview");
                 Pump(() => log.Items.Count > 0);
                 Application.DoEvents();
                 Assert.Contains(log.Items.Cast<object>(), x => x.ToString().EndsWith("shown in the log view"));
@@ -433,7 +433,7 @@ namespace WELDEFEN.Tests
                     Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y + 3).ToArgb());
                     Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y - 3).ToArgb());
                 }
-                var io = Child<Control>(view, "ioview");
+                var io = Field<Control>(view, "ioview");
                 using (var bmp = Draw(io))
                 {
                     Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(io.Width - 4, io.Font.Height + 10).ToArgb());
