@@ -383,6 +383,21 @@ namespace WELDEFEN.Tests
             }
         }
 
+        /// <summary>Runs a test body on a fresh UI thread: an earlier test may have ended the message loop of the test thread.</summary>
+        static void OnUiThread(Action body)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+            var t = new System.Threading.Thread(() =>
+            {
+                try { body(); }
+                catch (Exception e) { error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e); }
+            });
+            t.SetApartmentState(System.Threading.ApartmentState.STA);
+            t.Start();
+            t.Join();
+            error?.Throw();
+        }
+
         static void Pump(Func<bool> cond)
         {
             var end = DateTime.Now.AddSeconds(10);
@@ -399,47 +414,50 @@ namespace WELDEFEN.Tests
         {
             string today = DateTime.Now.ToString("yyyy-MM-dd");
             var db = ResultDb(("2000-01-01 10:00:00", "OK"), (today + " 10:00:00", "OK"), (today + " 10:01:00", "NG"), (today + " 10:02:00", "OK"));
-            using (var form = new Form { Size = new Size(1200, 400) })
+            OnUiThread(() =>
             {
-                var view = new ResultSignalLogView();
-                form.Controls.Add(view);
-                form.Show();
-                view.SetResultColorMap(new System.Collections.Generic.List<ColorMap> { new ColorMap { ColumnName = "RESULT", Value = "NG", BackColor = Color.Red, ForeColor = Color.White } });
-                var pins = new LotusAPI.HW.PinMap();
-                pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.INPUT, 0, "START"));
-                pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.OUTPUT, 0, "OK"));
-                view.SetPinMap(pins);
-                view.SetPinColorMap(new System.Collections.Generic.Dictionary<string, Color> { { "OK", Color.Blue } });
-                view.InitLogView();
-
-                view.UpdateDataViewAsync(db, new[] { "ID", "MODEL", "RESULT" }, 2).Wait();
-                var dgv = Field<DataGridView>(view, "dgv");
-                Pump(() => dgv.RowCount == 2);
-                var counter = Field<ResultCounterView>(view, "counter");
-                Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Field<Label>(counter, n).Text));
-                Assert.Equal(new[] { "4", "3" }, new[] { 0, 1 }.Select(r => dgv.Rows[r].Cells["ID"].Value.ToString()));
-
-                Logger.Info("shown in the log view");
-                Logger.Error("left out of the log view");
-                var log = Field<ListBox>(view, "logview");
-                Pump(() => log.Items.Count > 0);
-                Application.DoEvents();
-                Assert.Contains(log.Items.Cast<object>(), x => x.ToString().EndsWith("shown in the log view"));
-                Assert.DoesNotContain(log.Items.Cast<object>(), x => x.ToString().Contains("left out"));
-
-                var cell = dgv.GetCellDisplayRectangle(dgv.Columns["RESULT"].Index, 1, false);
-                using (var bmp = Draw(dgv))
+                using (var form = new Form { Size = new Size(1200, 400) })
                 {
-                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y + 3).ToArgb());
-                    Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y - 3).ToArgb());
+                    var view = new ResultSignalLogView();
+                    form.Controls.Add(view);
+                    form.Show();
+                    view.SetResultColorMap(new System.Collections.Generic.List<ColorMap> { new ColorMap { ColumnName = "RESULT", Value = "NG", BackColor = Color.Red, ForeColor = Color.White } });
+                    var pins = new LotusAPI.HW.PinMap();
+                    pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.INPUT, 0, "START"));
+                    pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.OUTPUT, 0, "OK"));
+                    view.SetPinMap(pins);
+                    view.SetPinColorMap(new System.Collections.Generic.Dictionary<string, Color> { { "OK", Color.Blue } });
+                    view.InitLogView();
+
+                    view.UpdateDataViewAsync(db, new[] { "ID", "MODEL", "RESULT" }, 2).Wait();
+                    var dgv = Field<DataGridView>(view, "dgv");
+                    Pump(() => dgv.RowCount == 2);
+                    var counter = Field<ResultCounterView>(view, "counter");
+                    Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Field<Label>(counter, n).Text));
+                    Assert.Equal(new[] { "4", "3" }, new[] { 0, 1 }.Select(r => dgv.Rows[r].Cells["ID"].Value.ToString()));
+
+                    Logger.Info("shown in the log view");
+                    Logger.Error("left out of the log view");
+                    var log = Field<ListBox>(view, "logview");
+                    Pump(() => log.Items.Count > 0);
+                    Application.DoEvents();
+                    Assert.Contains(log.Items.Cast<object>(), x => x.ToString().EndsWith("shown in the log view"));
+                    Assert.DoesNotContain(log.Items.Cast<object>(), x => x.ToString().Contains("left out"));
+
+                    var cell = dgv.GetCellDisplayRectangle(dgv.Columns["RESULT"].Index, 1, false);
+                    using (var bmp = Draw(dgv))
+                    {
+                        Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y + 3).ToArgb());
+                        Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(cell.X + 3, cell.Y - 3).ToArgb());
+                    }
+                    var io = Field<Control>(view, "ioview");
+                    using (var bmp = Draw(io))
+                    {
+                        Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(io.Width - 4, io.Font.Height + 10).ToArgb());
+                        Assert.NotEqual(Color.Blue.ToArgb(), bmp.GetPixel(4, io.Font.Height + 10).ToArgb());
+                    }
                 }
-                var io = Field<Control>(view, "ioview");
-                using (var bmp = Draw(io))
-                {
-                    Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(io.Width - 4, io.Font.Height + 10).ToArgb());
-                    Assert.NotEqual(Color.Blue.ToArgb(), bmp.GetPixel(4, io.Font.Height + 10).ToArgb());
-                }
-            }
+            });
         }
 
         [Fact]
@@ -447,26 +465,29 @@ namespace WELDEFEN.Tests
         {
             string today = DateTime.Now.ToString("yyyy-MM-dd");
             var db = ResultDb(("2000-01-01 10:00:00", "NG"), (today + " 10:00:00", "OK"), (today + " 10:01:00", "NG"), (today + " 10:02:00", "OK"));
-            using (var form = new Form { Size = new Size(1400, 400) })
+            OnUiThread(() =>
             {
-                var view = new ResultPinmapLogView();
-                form.Controls.Add(view);
-                form.Show();
-                view.UpdateDataView(new CommonQuery(db), "00:00");
-                Assert.Equal(new[] { "ID", "DATE", "MODEL", "BODY_NO", "SEQ_NO", "RESULT" }, view.DataGrid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
-                Assert.Equal(new[] { "4", "3", "2", "1" }, view.DataGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ID"].Value.ToString()));
-                Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Child<Label>(view.Counter, n).Text));
+                using (var form = new Form { Size = new Size(1400, 400) })
+                {
+                    var view = new ResultPinmapLogView();
+                    form.Controls.Add(view);
+                    form.Show();
+                    view.UpdateDataView(new CommonQuery(db), "00:00");
+                    Assert.Equal(new[] { "ID", "DATE", "MODEL", "BODY_NO", "SEQ_NO", "RESULT" }, view.DataGrid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                    Assert.Equal(new[] { "4", "3", "2", "1" }, view.DataGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ID"].Value.ToString()));
+                    Assert.Equal(new[] { "2", "1", "3" }, new[] { "lbl_OKCnt", "lbl_NGCnt", "lbl_TotalCnt" }.Select(n => Child<Label>(view.Counter, n).Text));
 
-                var pins = new LotusAPI.HW.PinMap();
-                pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.OUTPUT, 3, "NG"));
-                Assert.Null(view.GetPinMap());
-                view.SetPinMap(pins);
-                Assert.Same(pins, view.GetPinMap());
+                    var pins = new LotusAPI.HW.PinMap();
+                    pins.Pins.Add(new LotusAPI.HW.PinInfo(LotusAPI.HW.PinFunc.OUTPUT, 3, "NG"));
+                    Assert.Null(view.GetPinMap());
+                    view.SetPinMap(pins);
+                    Assert.Same(pins, view.GetPinMap());
 
-                view.InitLogView();
-                Logger.Error("pin map view error");
-                Pump(() => view.LogView.Items.Cast<object>().Any(x => x.ToString().EndsWith("pin map view error")));
-            }
+                    view.InitLogView();
+                    Logger.Error("pin map view error");
+                    Pump(() => view.LogView.Items.Cast<object>().Any(x => x.ToString().EndsWith("pin map view error")));
+                }
+            });
         }
 
         static int Count(Bitmap bmp, Color c) => Enumerable.Range(0, bmp.Width).Sum(x => Enumerable.Range(0, bmp.Height).Count(y => bmp.GetPixel(x, y).ToArgb() == c.ToArgb()));
