@@ -216,6 +216,9 @@ namespace Abeo.Controls
     public class Canvas : UserControl
     {
         public DrawingEngine Painter { get; }
+        // Colours of the scroll bar (set by the designer).
+        public Color ScrollbarThumbColor { get; set; } = Color.Gray;
+        public Color ScrollbarTrackColor { get; set; } = Color.LightGray;
 
         public Canvas()
         {
