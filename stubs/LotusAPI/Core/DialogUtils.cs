@@ -28,22 +28,8 @@ namespace LotusAPI
         internal static T Run<T>(Func<T> f)
         {
             Form owner = AnyForm();
-            if (owner != null && owner.InvokeRequired && Pumps(owner)) return (T)owner.Invoke(f);
+            if (owner != null && owner.InvokeRequired) return (T)owner.Invoke(f);
             return f();
-        }
-
-        // True when the form's thread answers within a second; a form left open by a thread that no
-        // longer runs a message loop does not, and the dialog then runs on the calling thread.
-        private static bool Pumps(Form owner)
-        {
-            try
-            {
-                return owner.BeginInvoke((Action)(() => { })).AsyncWaitHandle.WaitOne(1000);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
         }
     }
 
