@@ -1,5 +1,6 @@
-// Stand-in for the outside library LotusAPI: namespaces that this project's files import without
-// using any of their members. Each holds one internal marker so that the imports resolve.
+// Stand-in for the outside library LotusAPI (namespaces that this project's files import without
+// using any of their members), written from this project's callers. Each holds one internal marker
+// so that the imports resolve.
 namespace LotusAPI.Errors { internal static class NamespaceMarker { } }
 namespace LotusAPI.Fields { internal static class NamespaceMarker { } }
 namespace LotusAPI.Detail { internal static class NamespaceMarker { } }

@@ -127,10 +127,10 @@ namespace LotusAPI.MV
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class PatternSearch3D
     {
-        private Point3d[] m_model;
+        // a pose counts when this share of the model lands near the scene; the best one is returned
+        private const double MinScore = 0.3;
 
-        public int MaxMatchCount { get; set; } = 1;
-        public double MinScore { get; set; } = 0.3;
+        private Point3d[] m_model;
 
         [JsonSkip]
         public bool Trained => m_model != null && m_model.Length >= 3;
@@ -161,7 +161,7 @@ namespace LotusAPI.MV
                 double score = m_model.Count(p => tree.Nearest(h.Transform(p), radius, -1, out _) >= 0) / (double)m_model.Length;
                 if (score >= MinScore) found.Add((h, score));
             }
-            return found.OrderByDescending(f => f.Item2).Take(System.Math.Max(1, MaxMatchCount)).Select(f => f.Item1).ToArray();
+            return found.OrderByDescending(f => f.Item2).Take(1).Select(f => f.Item1).ToArray();
         }
 
         private static Point3d[] Thin(Point3d[] pts, int max)

@@ -24,7 +24,6 @@ namespace LotusAPI.Math
         public static Point2i operator -(Point2i a, Point2i b) => new Point2i(a.X - b.X, a.Y - b.Y);
         public static implicit operator Point2f(Point2i p) => new Point2f(p.X, p.Y);
         public static implicit operator Point(Point2i p) => new Point(p.X, p.Y);
-        public static implicit operator Point2i(Point p) => new Point2i(p.X, p.Y);
         public override string ToString() => $"[{X}, {Y}]";
     }
 
@@ -50,7 +49,6 @@ namespace LotusAPI.Math
         public float Bottom => Y + Height;
         public Point2f TopLeft => new Point2f(X, Y);
         public Point2f BottomRight => new Point2f(Right, Bottom);
-        public Point2f Center => new Point2f(X + Width / 2, Y + Height / 2);
         public float Area => Width * Height;
         public bool Contains(Point2f p) => p.X >= Left && p.X <= Right && p.Y >= Top && p.Y <= Bottom;
         public static implicit operator RectangleF(Rect2f r) => new RectangleF(r.X, r.Y, r.Width, r.Height);
@@ -83,8 +81,6 @@ namespace LotusAPI.Math
         public int Area => Width * Height;
         public bool Contains(Point2f p) => p.X >= Left && p.X < Right && p.Y >= Top && p.Y < Bottom;
         public bool Contains(PointF p) => Contains(new Point2f(p.X, p.Y));
-        public static implicit operator Rectangle(Rect2i r) => new Rectangle(r.X, r.Y, r.Width, r.Height);
-        public static implicit operator Rect2i(Rectangle r) => new Rect2i(r.X, r.Y, r.Width, r.Height);
         public override string ToString() => $"[{X}, {Y}, {Width}, {Height}]";
 
         public void Write(Json node)
@@ -110,7 +106,6 @@ namespace LotusAPI.Math
 
         public double Length => Max - Min;
         public bool Contains(double v) => v >= Min && v <= Max;
-        public double Position(double v) => Length == 0 ? 0 : System.Math.Min(1, System.Math.Max(0, (v - Min) / Length));
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0}~{1}", Min, Max);
     }
 
@@ -126,7 +121,6 @@ namespace LotusAPI.Math
         }
 
         public float Length => Max - Min;
-        public bool Contains(float v) => v >= Min && v <= Max;
         // Relative position of v in the range, clamped to 0..1.
         public float Position(float v) => Length == 0 ? 0 : System.Math.Min(1f, System.Math.Max(0f, (v - Min) / Length));
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0}~{1}", Min, Max);
@@ -144,7 +138,6 @@ namespace LotusAPI.Math
         }
 
         public int Length => Max - Min;
-        public bool Contains(int v) => v >= Min && v <= Max;
         public override string ToString() => $"{Min}~{Max}";
     }
 
@@ -260,7 +253,6 @@ namespace LotusAPI.Math
             Normal = normal.Unit();
         }
 
-        public float Distance(Point3f p) => (p - Point).ToVector3f().Dot(Normal);
 
         public Point3f Intersect(Line3f line)
         {
@@ -311,7 +303,6 @@ namespace LotusAPI.Math
     {
         public static float Deg2Rad(this float deg) => (float)(deg * System.Math.PI / 180.0);
         public static double Deg2Rad(this double deg) => deg * System.Math.PI / 180.0;
-        public static double Rad2Deg(this double rad) => rad * 180.0 / System.Math.PI;
 
         public static Point2f Average(this IEnumerable<Point2f> pts)
         {

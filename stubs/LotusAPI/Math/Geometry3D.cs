@@ -22,15 +22,12 @@ namespace LotusAPI.Math
 
         public static Point3d operator +(Point3d a, Point3d b) => new Point3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Point3d operator -(Point3d a, Point3d b) => new Point3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Point3d operator -(Point3d a) => new Point3d(-a.X, -a.Y, -a.Z);
         public static Point3d operator *(double s, Point3d a) => new Point3d(s * a.X, s * a.Y, s * a.Z);
-        public static Point3d operator *(Point3d a, double s) => s * a;
         public static Point3d operator /(Point3d a, double s) => new Point3d(a.X / s, a.Y / s, a.Z / s);
 
         public Point3d Transform(Matrix44d m) => m.Transform(this);
         public double Norm() => System.Math.Sqrt(X * X + Y * Y + Z * Z);
-        public double DistanceTo(Point3d p) => (this - p).Norm();
-        public double Distance(Point3d p) => DistanceTo(p);
+        public double Distance(Point3d p) => (this - p).Norm();
         public Vector3d ToVector3d() => new Vector3d(X, Y, Z);
         public Point3f ToPoint3f() => new Point3f((float)X, (float)Y, (float)Z);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "[{0:F3}, {1:F3}, {2:F3}]", X, Y, Z);
@@ -52,14 +49,11 @@ namespace LotusAPI.Math
 
         public static Point3f operator +(Point3f a, Point3f b) => new Point3f(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Point3f operator -(Point3f a, Point3f b) => new Point3f(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Point3f operator -(Point3f a) => new Point3f(-a.X, -a.Y, -a.Z);
         public static Point3f operator *(float s, Point3f a) => new Point3f(s * a.X, s * a.Y, s * a.Z);
-        public static Point3f operator *(Point3f a, float s) => s * a;
         public static Point3f operator /(Point3f a, float s) => new Point3f(a.X / s, a.Y / s, a.Z / s);
 
         public Point3f Transform(Matrix44d m) => m.Transform(ToPoint3d()).ToPoint3f();
         public float Norm() => (float)System.Math.Sqrt(X * X + Y * Y + Z * Z);
-        public float DistanceTo(Point3f p) => (this - p).Norm();
         public double Distance(Point3f p) => (this - p).Norm();
         public Vector3d ToVector3d() => new Vector3d(X, Y, Z);
         public Vector3f ToVector3f() => new Vector3f(X, Y, Z);
@@ -80,10 +74,6 @@ namespace LotusAPI.Math
             Y = y;
             Z = z;
         }
-
-        public static Vector3d UnitX() => new Vector3d(1, 0, 0);
-        public static Vector3d UnitY() => new Vector3d(0, 1, 0);
-        public static Vector3d UnitZ() => new Vector3d(0, 0, 1);
 
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
@@ -121,15 +111,11 @@ namespace LotusAPI.Math
             Z = z;
         }
 
-        public static Vector3f UnitX() => new Vector3f(1, 0, 0);
-        public static Vector3f UnitY() => new Vector3f(0, 1, 0);
         public static Vector3f UnitZ() => new Vector3f(0, 0, 1);
 
-        public static Vector3f operator +(Vector3f a, Vector3f b) => new Vector3f(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3f operator -(Vector3f a, Vector3f b) => new Vector3f(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static Vector3f operator -(Vector3f a) => new Vector3f(-a.X, -a.Y, -a.Z);
         public static Vector3f operator *(float s, Vector3f a) => new Vector3f(s * a.X, s * a.Y, s * a.Z);
-        public static Vector3f operator *(Vector3f a, float s) => s * a;
 
         public float Dot(Vector3f v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3f Cross(Vector3f v) => new Vector3f(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
@@ -166,14 +152,6 @@ namespace LotusAPI.Math
         }
 
         public static Matrix33d Eye() => new Matrix33d(1, 0, 0, 0, 1, 0, 0, 0, 1);
-        public static Matrix33d Identity => Eye();
-
-        public static Matrix33d operator +(Matrix33d a, Matrix33d b)
-        {
-            var m = new Matrix33d();
-            for (int i = 0; i < 9; i++) m.Data[i] = a.Data[i] + b.Data[i];
-            return m;
-        }
 
         public static Matrix33d operator -(Matrix33d a, Matrix33d b)
         {
