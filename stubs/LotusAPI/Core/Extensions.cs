@@ -36,6 +36,5 @@ namespace LotusAPI
         }
 
         public static double Abs(this double value) => System.Math.Abs(value);
-        public static float Abs(this float value) => System.Math.Abs(value);
     }
 }

@@ -11,10 +11,6 @@ namespace LotusAPI.HW.LaserProfiler
     {
         public Point3f[] Pnts { get; set; } = new Point3f[0];
 
-        public Segment()
-        {
-        }
-
         public Segment(IEnumerable<Point3f> pnts)
         {
             Pnts = pnts.ToArray();

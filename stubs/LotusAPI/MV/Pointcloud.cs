@@ -32,9 +32,6 @@ namespace LotusAPI.MV
             B = b;
         }
 
-        public ColorRGB(int r, int g, int b) : this((byte)r, (byte)g, (byte)b)
-        {
-        }
     }
 
     public class GObject
@@ -282,10 +279,6 @@ namespace LotusAPI.MV
 
     public partial class Pointcloud : GObject
     {
-        public Pointcloud()
-        {
-        }
-
         public Pointcloud(int width, int height) : base(width, height)
         {
         }

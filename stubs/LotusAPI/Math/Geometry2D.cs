@@ -226,10 +226,6 @@ namespace LotusAPI.Math
         public Point3f Point { get; set; }
         public Vector3f Direction { get; set; }
 
-        public Line3f()
-        {
-        }
-
         public Line3f(Point3f point, Vector3f direction)
         {
             Point = point;
@@ -242,10 +238,6 @@ namespace LotusAPI.Math
     {
         public Point3f Point { get; set; }
         public Vector3f Normal { get; set; }
-
-        public Plane3f()
-        {
-        }
 
         public Plane3f(Point3f point, Vector3f normal)
         {
@@ -277,7 +269,6 @@ namespace LotusAPI.Math
             return new Plane3f(new Point3f(v[0], v[1], v[2]), new Vector3f(v[3], v[4], v[5]));
         }
 
-        public override string ToString() => $"P={Point}, N={Normal}";
     }
 
     // 2-D circle.
@@ -296,7 +287,6 @@ namespace LotusAPI.Math
             Radius = radius;
         }
 
-        public override string ToString() => $"C={Center}, R={Radius}";
     }
 
     public static class PointExtensions
