@@ -35,8 +35,18 @@ namespace LotusAPI
         internal static T Run<T>(Func<T> f)
         {
             Form owner = AnyForm();
-            if (owner != null && owner.InvokeRequired) return (T)owner.Invoke(f);
-            return f();
+            if (owner == null || !owner.InvokeRequired) return f();
+            // A form whose thread does not pump (e.g. one shown by a thread that went on to other work)
+            // never starts the call: after a while the caller runs it itself.
+            int state = 0;
+            T result = default(T);
+            var call = owner.BeginInvoke((Action)(() =>
+            {
+                if (System.Threading.Interlocked.CompareExchange(ref state, 1, 0) == 0) result = f();
+            }));
+            if (!call.AsyncWaitHandle.WaitOne(2000) && System.Threading.Interlocked.CompareExchange(ref state, 2, 0) == 0) return f();
+            owner.EndInvoke(call);
+            return result;
         }
     }
 
