@@ -24,7 +24,9 @@ namespace LotusAPI
         {
             try
             {
-                return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !f.IsDisposed && ThreadRuns(f));
+                var shown = Application.OpenForms.Cast<Form>().Where(f => f.Visible && !f.IsDisposed && ThreadRuns(f)).ToList();
+                // A form of the calling thread first: the prompt then opens on that thread, beside it.
+                return shown.FirstOrDefault(f => !f.InvokeRequired) ?? shown.FirstOrDefault();
             }
             catch (InvalidOperationException)
             {
