@@ -17,7 +17,11 @@ namespace WELDEFEN.Tests
         {
             var watcher = new SystemResourceWatcher { RefreshInterval = 100 };
             List<SystemResourceWatcher.ResourceInfo> infos = null;
-            watcher.OnResourceInfoUpdated += i => { infos = i; Application.ExitThread(); };
+            // once: the watcher's timer goes on ticking on this (pooled) thread after the test,
+            // and a later ExitThread would end the next modal loop that thread runs
+            SystemResourceWatcher.ResourceInfoUpdated once = null;
+            once = i => { infos = i; watcher.OnResourceInfoUpdated -= once; Application.ExitThread(); };
+            watcher.OnResourceInfoUpdated += once;
             var form = new Form();
             form.Controls.Add(watcher);
             Application.Run(form);
