@@ -145,8 +145,8 @@ namespace LotusAPI.MV
             if (!Trained) return new Matrix44d[0];
             var scenePts = scene.WorldPoints(out _);
             if (scenePts.Length < 3) return new Matrix44d[0];
-            Frame(m_model, out var mc, out var ma);
-            Frame(scenePts, out var sc, out var sa);
+            SvdUtils.PrincipalAxes(m_model, out var mc, out var ma);
+            SvdUtils.PrincipalAxes(scenePts, out var sc, out var sa);
             var tree = new KdTree(scenePts);
             double radius = 0.05 * Extent(scenePts);
             var found = new List<(Matrix44d, double)>();
@@ -174,24 +174,6 @@ namespace LotusAPI.MV
         {
             var d = new Point3d(pts.Max(p => p.X) - pts.Min(p => p.X), pts.Max(p => p.Y) - pts.Min(p => p.Y), pts.Max(p => p.Z) - pts.Min(p => p.Z));
             return System.Math.Max(1e-6, d.Norm());
-        }
-
-        // Centroid and principal axes (largest spread first).
-        private static void Frame(Point3d[] pts, out Point3d c, out Vector3d[] axes)
-        {
-            c = new Point3d(pts.Average(p => p.X), pts.Average(p => p.Y), pts.Average(p => p.Z));
-            var cov = new Matrix33d();
-            foreach (var p in pts)
-            {
-                var d = p - c;
-                double[] v = { d.X, d.Y, d.Z };
-                for (int r = 0; r < 3; r++)
-                    for (int k = 0; k < 3; k++)
-                        cov[r, k] += v[r] * v[k];
-            }
-            SvdUtils.SymmetricEigen(cov, out var values, out var vec);
-            var order = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).ToArray();
-            axes = order.Select(i => new Vector3d(vec[0, i], vec[1, i], vec[2, i])).ToArray();
         }
     }
 }

@@ -377,20 +377,8 @@ namespace LotusAPI.MV
         {
             var pts = WorldPoints(out _);
             if (pts.Length < 3) throw new InvalidOperationException("Too few points for a plane");
-            var c = new Point3d(pts.Average(p => p.X), pts.Average(p => p.Y), pts.Average(p => p.Z));
-            var cov = new Matrix33d();
-            foreach (var p in pts)
-            {
-                var d = p - c;
-                double[] v = { d.X, d.Y, d.Z };
-                for (int r = 0; r < 3; r++)
-                    for (int k = 0; k < 3; k++)
-                        cov[r, k] += v[r] * v[k];
-            }
-            SvdUtils.SymmetricEigen(cov, out var values, out var vectors);
-            int min = 0;
-            for (int i = 1; i < 3; i++) if (values[i] < values[min]) min = i;
-            return new Plane3f(c.ToPoint3f(), new Vector3f((float)vectors[0, min], (float)vectors[1, min], (float)vectors[2, min]));
+            SvdUtils.PrincipalAxes(pts, out var c, out var axes);
+            return new Plane3f(c.ToPoint3f(), new Vector3f((float)axes[2].X, (float)axes[2].Y, (float)axes[2].Z));
         }
 
         // The grid cells inside the polygon (grid column, row), cropped to its bounds.

@@ -386,6 +386,24 @@ namespace LotusAPI.Math
             values = new[] { m[0, 0], m[1, 1], m[2, 2] };
         }
 
+        // Centroid and principal axes (largest spread first).
+        public static void PrincipalAxes(Point3d[] pts, out Point3d c, out Vector3d[] axes)
+        {
+            c = new Point3d(pts.Average(p => p.X), pts.Average(p => p.Y), pts.Average(p => p.Z));
+            var cov = new Matrix33d();
+            foreach (var p in pts)
+            {
+                var d = p - c;
+                double[] v = { d.X, d.Y, d.Z };
+                for (int r = 0; r < 3; r++)
+                    for (int k = 0; k < 3; k++)
+                        cov[r, k] += v[r] * v[k];
+            }
+            SvdUtils.SymmetricEigen(cov, out var values, out var vec);
+            var order = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).ToArray();
+            axes = order.Select(i => new Vector3d(vec[0, i], vec[1, i], vec[2, i])).ToArray();
+        }
+
         // Rotation R minimising sum |R p_i - q_i|^2 for the cross-covariance h = sum p_i q_i^T
         // (Kabsch): h = U S V^T, R = V diag(1, 1, det(V U^T)) U^T.
         public static Matrix33d KabschRotation(Matrix33d h)

@@ -38,6 +38,45 @@ namespace LotusAPI.OS
             socket.Options.Linger = TimeSpan.Zero;
             socket.Dispose();
         }
+
+        // Binds the socket to the topic's endpoint; a socket that cannot bind is closed.
+        internal static T Bind<T>(T socket, string topic) where T : NetMQSocket
+        {
+            try
+            {
+                socket.Bind(ToEndpoint(topic));
+            }
+            catch (Exception)
+            {
+                Close(socket);
+                throw;
+            }
+            return socket;
+        }
+    }
+
+    // A named background thread that runs until it is stopped.
+    internal sealed class Worker
+    {
+        private CancellationTokenSource m_cts = null;
+        private Thread m_thread = null;
+
+        internal void Start(string name, Action<CancellationToken> body)
+        {
+            Stop();
+            m_cts = new CancellationTokenSource();
+            var token = m_cts.Token;
+            m_thread = new Thread(() => body(token)) { IsBackground = true, Name = name };
+            m_thread.Start();
+        }
+
+        internal void Stop()
+        {
+            m_cts?.Cancel();
+            m_thread?.Join();
+            m_thread = null;
+            m_cts = null;
+        }
     }
 
     // Fields of a request or a reply, kept as a JSON object.
@@ -157,8 +196,7 @@ namespace LotusAPI.OS
         internal const string Ping = "__ping__";
 
         private Func<JsonRequest, CancellationToken, Task<JsonResponse>> m_handler = null;
-        private CancellationTokenSource m_cts = null;
-        private Thread m_thread = null;
+        private readonly Worker m_worker = new Worker();
 
         private string Name { get; }
         private string Topic { get; }
@@ -182,20 +220,8 @@ namespace LotusAPI.OS
         public void Start()
         {
             Stop();
-            var socket = new ResponseSocket();
-            try
-            {
-                socket.Bind(OS.Topic.ToEndpoint(Topic));
-            }
-            catch (Exception)
-            {
-                OS.Topic.Close(socket);
-                throw;
-            }
-            m_cts = new CancellationTokenSource();
-            var token = m_cts.Token;
-            m_thread = new Thread(() => Serve(socket, token)) { IsBackground = true, Name = Name };
-            m_thread.Start();
+            var socket = OS.Topic.Bind(new ResponseSocket(), Topic);
+            m_worker.Start(Name, token => Serve(socket, token));
         }
 
         private void Serve(ResponseSocket socket, CancellationToken token)
@@ -229,10 +255,7 @@ namespace LotusAPI.OS
 
         public void Stop()
         {
-            m_cts?.Cancel();
-            m_thread?.Join();
-            m_thread = null;
-            m_cts = null;
+            m_worker.Stop();
         }
 
         public void Dispose()
@@ -319,8 +342,7 @@ namespace LotusAPI.OS
     public class Publisher_<T> : IDisposable
     {
         private Func<CancellationToken, Task<T>> m_action = null;
-        private CancellationTokenSource m_cts = null;
-        private Thread m_thread = null;
+        private readonly Worker m_worker = new Worker();
 
         private string Name { get; }
         private string Topic { get; }
@@ -346,20 +368,8 @@ namespace LotusAPI.OS
         public void Start()
         {
             Stop();
-            var socket = new PublisherSocket();
-            try
-            {
-                socket.Bind(OS.Topic.ToEndpoint(Topic));
-            }
-            catch (Exception)
-            {
-                OS.Topic.Close(socket);
-                throw;
-            }
-            m_cts = new CancellationTokenSource();
-            var token = m_cts.Token;
-            m_thread = new Thread(() => Publish(socket, token)) { IsBackground = true, Name = Name };
-            m_thread.Start();
+            var socket = OS.Topic.Bind(new PublisherSocket(), Topic);
+            m_worker.Start(Name, token => Publish(socket, token));
         }
 
         private void Publish(PublisherSocket socket, CancellationToken token)
@@ -398,10 +408,7 @@ namespace LotusAPI.OS
 
         public void Stop()
         {
-            m_cts?.Cancel();
-            m_thread?.Join();
-            m_thread = null;
-            m_cts = null;
+            m_worker.Stop();
         }
 
         public void Dispose()
@@ -414,8 +421,7 @@ namespace LotusAPI.OS
     // for DisconnectTimeout.
     public abstract class Subscriber : IDisposable
     {
-        private CancellationTokenSource m_cts = null;
-        private Thread m_thread = null;
+        private readonly Worker m_worker = new Worker();
 
         private string Name { get; }
         private string Topic { get; }
@@ -436,10 +442,7 @@ namespace LotusAPI.OS
         public void Start()
         {
             Stop();
-            m_cts = new CancellationTokenSource();
-            var token = m_cts.Token;
-            m_thread = new Thread(() => Receive(token)) { IsBackground = true, Name = Name };
-            m_thread.Start();
+            m_worker.Start(Name, Receive);
         }
 
         private void Receive(CancellationToken token)
@@ -484,10 +487,7 @@ namespace LotusAPI.OS
 
         public void Stop()
         {
-            m_cts?.Cancel();
-            m_thread?.Join();
-            m_thread = null;
-            m_cts = null;
+            m_worker.Stop();
             IsConnected = false;
         }
 
