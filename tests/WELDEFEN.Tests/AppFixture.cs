@@ -75,6 +75,13 @@ namespace WELDEFEN.Tests
             return (T)x.GetType().GetField(field).GetValue(x);
         });
 
+        /// <summary>The shown forms of type T, read under the lock that Mono takes to add or remove
+        /// a form: read without it while another thread opens or closes one, the list can throw.</summary>
+        public static System.Collections.Generic.List<T> Shown<T>() where T : Form
+        {
+            lock (Application.OpenForms) return Application.OpenForms.OfType<T>().Where(f => f.Visible && f.IsHandleCreated).ToList();
+        }
+
         public static void Wait(Func<bool> cond, int ms = 10000)
         {
             var end = DateTime.Now.AddMilliseconds(ms);
@@ -164,7 +171,7 @@ namespace WELDEFEN.Tests
             return Task.Run(() =>
             {
                 Form f = null;
-                App.Wait(() => (f = Application.OpenForms.Cast<Form>().ToList().FirstOrDefault(x => x.Name == dialog && x.Visible && x.IsHandleCreated)) != null, ms);
+                App.Wait(() => (f = App.Shown<Form>().FirstOrDefault(x => x.Name == dialog)) != null, ms);
                 return (string)f.Invoke((Func<string>)(() =>
                 {
                     var tb = f.Controls.Find("tbPassword", true).FirstOrDefault();

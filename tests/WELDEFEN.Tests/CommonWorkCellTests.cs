@@ -350,7 +350,7 @@ namespace WELDEFEN.Tests
                 Assert.True(On("PLC") && On("ROBOT0") && !On("ROBOT1") && On("SCANNER0") && On("CAMERA0"));
                 Assert.True(plc.GetDOBit("HW_ERR"));
                 Assert.Equal(new byte[] { 0b10, 0 }, plc.ReadBlock("HW_ERRCODE"));
-                var shown = System.Windows.Forms.Application.OpenForms.OfType<LotusAPI.Controls.Dialogs.AlarmDialog>().Single(f => f.Visible);
+                var shown = App.Shown<LotusAPI.Controls.Dialogs.AlarmDialog>().Single();
                 Assert.Equal("ROBOT[1] is not connected", shown.Message.Trim());
 
                 // A skipped device keeps its bit position but raises nothing.
@@ -511,7 +511,7 @@ namespace WELDEFEN.Tests
         static Task Answer<F>(string button, Action<F> before = null) where F : System.Windows.Forms.Form => Task.Run(() =>
         {
             F f = null;
-            App.Wait(() => (f = System.Windows.Forms.Application.OpenForms.OfType<F>().FirstOrDefault(x => x.Visible && x.IsHandleCreated)) != null);
+            App.Wait(() => (f = App.Shown<F>().FirstOrDefault()) != null);
             f.Invoke((Action)(() =>
             {
                 before?.Invoke(f);
@@ -649,7 +649,7 @@ namespace WELDEFEN.Tests
             var user = Task.Run(() =>
             {
                 System.Windows.Forms.Form f = null;
-                App.Wait(() => (f = System.Windows.Forms.Application.OpenForms.OfType<LotusAPI.HW.Dialogs.FormMultiCamEx>().FirstOrDefault(x => x.Visible && x.IsHandleCreated)) != null);
+                App.Wait(() => (f = App.Shown<LotusAPI.HW.Dialogs.FormMultiCamEx>().FirstOrDefault()) != null);
                 f.Invoke((Action)(() =>
                 {
                     var buttons = f.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => c.Controls.OfType<System.Windows.Forms.Button>()).ToList();

@@ -127,7 +127,7 @@ namespace WELDEFEN.Tests
 
         static void Click(Control f, string button) => ((IButtonControl)Tree(f).First(x => x is IButtonControl && (x.Name == button || x.Text == button))).PerformClick();
 
-        static Form Open(string name) => Application.OpenForms.Cast<Form>().SingleOrDefault(f => f.Name == name && f.Visible);
+        static Form Open(string name) => App.Shown<Form>().SingleOrDefault(f => f.Name == name);
 
         Form Editor(ModelEditUI ui)
         {
@@ -305,7 +305,7 @@ namespace WELDEFEN.Tests
                         p.Wait();
                         Assert.True(Global.ManualConnect);
                         var cam = m_app.Invoke(() => Open("CamConnectForm"));
-                        var light = m_app.Invoke(() => Application.OpenForms.OfType<FormLightControl>().Single(f => f.Visible));
+                        var light = m_app.Invoke(() => App.Shown<FormLightControl>().Single());
                         m_app.Invoke(() => Call(light, "roundButton1_Click"));
                         Assert.True(line.WaitFor("L1"));
                         m_app.Invoke(() => Call(light, "roundButton2_Click"));

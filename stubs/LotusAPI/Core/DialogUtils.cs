@@ -22,16 +22,14 @@ namespace LotusAPI
         // may belong to a thread that no longer pumps.
         internal static Form AnyForm()
         {
-            try
+            // Read under the lock that Mono takes to add or remove a form: another thread may be
+            // opening or closing one.
+            lock (Application.OpenForms)
             {
                 var shown = Application.OpenForms.Cast<Form>().Where(f => f.Visible && !f.IsDisposed && ThreadRuns(f)).ToList();
                 // A form of the calling thread first: the prompt then opens on that thread, beside it.
                 return shown.FirstOrDefault(f => !f.InvokeRequired) ?? shown.FirstOrDefault();
             }
-            catch (InvalidOperationException)
-            {
-            }
-            return null;
         }
 
         internal static T Run<T>(Func<T> f)
