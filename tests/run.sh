@@ -7,7 +7,9 @@ out=$(mktemp -d)   # the tests run on a copy of the output folder, with their ow
 cp -r tests/WELDEFEN.Tests/bin/Release/net48/. "$out"
 home=$(mktemp -d)   # the tests' own registry (~/.mono/registry) and files
 log=$(mktemp)
-(cd "$out" && HOME="$home" MONO_IOMAP=all timeout 2400 xvfb-run -a -s "-screen 0 1920x1080x24" \
+# -noreset: Mono opens and closes one X connection before its lasting one; the server's reset when
+# that first client left now and then refused the second ("Could not open display")
+(cd "$out" && HOME="$home" MONO_IOMAP=all timeout 2400 xvfb-run -a -s "-screen 0 1920x1080x24 -noreset" \
     mono xunit.console.exe WELDEFEN.Tests.dll -noshadow -parallel none "$@") 2>&1 | tee "$log"
 summary=$(grep -E "Total: [0-9]+" "$log" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
