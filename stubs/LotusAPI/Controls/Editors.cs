@@ -24,9 +24,11 @@ namespace LotusAPI.Controls.Editors
         }
     }
 
-    // Property-grid editor for an image file path: opens a file dialog.
-    public class ImageFileLocationEditor : UITypeEditor
+    // Property-grid editor for a file path: opens a file dialog with the editor's filter.
+    public abstract class FileLocationEditor : UITypeEditor
     {
+        protected abstract string Filter { get; }
+
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
         {
             return UITypeEditorEditStyle.Modal;
@@ -36,10 +38,16 @@ namespace LotusAPI.Controls.Editors
         {
             using (var dlg = new OpenFileDialog())
             {
-                dlg.Filter = "Image files|*.png;*.jpg;*.jpeg;*.bmp|All files|*.*";
+                dlg.Filter = Filter;
                 dlg.FileName = value as string ?? "";
                 return dlg.ShowDialog() == DialogResult.OK ? dlg.FileName : value;
             }
         }
+    }
+
+    // Property-grid editor for an image file path.
+    public class ImageFileLocationEditor : FileLocationEditor
+    {
+        protected override string Filter => "Image files|*.png;*.jpg;*.jpeg;*.bmp|All files|*.*";
     }
 }

@@ -72,24 +72,14 @@ namespace LotusAPI.MV
     }
 
     // The scanners of a station, by index.
-    public class AbeoScanManager : IEnumerable<AbeoScan>
+    public class AbeoScanManager : DeviceManager<AbeoScan>
     {
-        private readonly List<AbeoScan> m_scanners;
-
-        public AbeoScanManager(params AbeoScan[] scanners)
+        public AbeoScanManager(params AbeoScan[] scanners) : base(scanners)
         {
-            m_scanners = scanners.ToList();
         }
 
-        public AbeoScan this[int i] => m_scanners[i];
-
-        public bool IsConnected(int i) => i >= 0 && i < m_scanners.Count && m_scanners[i] != null && m_scanners[i].IsConnected;
-
         // The scanners by name.
-        public Dictionary<string, AbeoScan> GetDict() => m_scanners.ToDictionary(x => x.Name);
-
-        public IEnumerator<AbeoScan> GetEnumerator() => m_scanners.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public Dictionary<string, AbeoScan> GetDict() => this.ToDictionary(x => x.Name);
     }
 
     public static partial class Utils
@@ -111,22 +101,30 @@ namespace LotusAPI.MV
 
 namespace LotusAPI.HW
 {
-    // The laser sensors (LZ) of a station, by index.
-    public class LZManager : IEnumerable<IDevice>
+    // The devices of a station, by index.
+    public class DeviceManager<T> : IEnumerable<T> where T : IDevice
     {
-        private readonly List<IDevice> m_devices;
+        private readonly List<T> m_devices;
 
-        public LZManager(params IDevice[] devices)
+        public DeviceManager(params T[] devices)
         {
             m_devices = devices.ToList();
         }
 
-        public IDevice this[int i] => m_devices[i];
+        public T this[int i] => m_devices[i];
 
         public bool IsConnected(int i) => i >= 0 && i < m_devices.Count && m_devices[i] != null && m_devices[i].IsConnected;
 
-        public IEnumerator<IDevice> GetEnumerator() => m_devices.GetEnumerator();
+        public IEnumerator<T> GetEnumerator() => m_devices.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    // The laser sensors (LZ) of a station, by index.
+    public class LZManager : DeviceManager<IDevice>
+    {
+        public LZManager(params IDevice[] devices) : base(devices)
+        {
+        }
     }
 }
 

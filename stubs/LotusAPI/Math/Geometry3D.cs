@@ -399,7 +399,7 @@ namespace LotusAPI.Math
                     for (int k = 0; k < 3; k++)
                         cov[r, k] += v[r] * v[k];
             }
-            SvdUtils.SymmetricEigen(cov, out var values, out var vec);
+            SymmetricEigen(cov, out var values, out var vec);
             var order = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).ToArray();
             axes = order.Select(i => new Vector3d(vec[0, i], vec[1, i], vec[2, i])).ToArray();
         }
