@@ -30,6 +30,8 @@ namespace WELDEFEN.Common
         public ViewCardWebView2()
         {
             InitializeComponent();
+            // The browser control cannot paint under Mono (no user32): it stays hidden there.
+            if (Type.GetType("Mono.Runtime") != null) webview.Visible = false;
 
             // SourceDir is read only when initialization completes, so it has to be set before
             // then. Exceptions are swallowed here; SetupVirtualHost also logs its own.

@@ -5,13 +5,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
-using Newtonsoft.Json;
+using LotusAPI;
 
 namespace Abeo.Controls.Common
 {
     // A titled list of objects with add/remove/clear/load/save/reload buttons and a property grid for
-    // the selected object. Load and save keep the list as JSON in the file named by Path.
+    // the selected object. Load and save keep the list as JSON in the file named by Path, each object
+    // with its properties (through LotusAPI's JsonUtils).
     public class ObjectListControl : UserControl
     {
         public delegate void ItemAddedEventHandler(ObjectListControl sender, object obj);
@@ -158,7 +160,8 @@ namespace Abeo.Controls.Common
         private void LoadFile()
         {
             if (ObjectType == null || !File.Exists(Path)) return;
-            var list = (IList)JsonConvert.DeserializeObject(File.ReadAllText(Path), typeof(List<>).MakeGenericType(ObjectType));
+            var read = typeof(JsonUtils).GetMethod(nameof(JsonUtils.Read)).MakeGenericMethod(typeof(List<>).MakeGenericType(ObjectType));
+            var list = (IList)read.Invoke(null, new object[] { Json.ReadFromFile(Path), BindingFlags.Public | BindingFlags.Instance });
             m_list.Items.Clear();
             foreach (var item in list) m_list.Items.Add(item);
         }
@@ -166,7 +169,7 @@ namespace Abeo.Controls.Common
         private void SaveFile()
         {
             if (string.IsNullOrEmpty(Path)) return;
-            File.WriteAllText(Path, JsonConvert.SerializeObject(m_list.Items.Cast<object>().ToList(), Formatting.Indented));
+            JsonUtils.ToJson(m_list.Items.Cast<object>().ToList()).Save(Path);
             AfterSaveEvent?.Invoke(this, Path);
         }
     }

@@ -227,6 +227,26 @@ namespace WELDEFEN.Tests
                 // the browser cannot start here: let both attempts end before the views go
                 var end = DateTime.Now.AddSeconds(10);
                 while (tried < 2 && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+
+                // both panels sit in shown windows and paint there without an exception
+                var errors = new System.Collections.Generic.List<Exception>();
+                System.Threading.ThreadExceptionEventHandler onError = (s, e) => errors.Add(e.Exception);
+                Application.ThreadException += onError;
+                var form = new Form();
+                try
+                {
+                    form.Controls.Add(card);
+                    form.Show();
+                    dock.Show();
+                    foreach (Control c in new Control[] { form, dock, card, cardView, view }) c.Refresh();
+                    Application.DoEvents();
+                }
+                finally
+                {
+                    Application.ThreadException -= onError;
+                    form.Dispose();
+                }
+                Assert.Empty(errors);
             }
         }
 

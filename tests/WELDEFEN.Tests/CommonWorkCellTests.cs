@@ -481,7 +481,7 @@ namespace WELDEFEN.Tests
                 int saved = 0;
                 string file = Path.Combine(dir, "models.json");
                 var models = new DockContentModelConfig_<WELDEFEN.Common.BodyShop.ModelConfig>(file, m => opened = m, () => saved++);
-                models.LoadItems(new System.Collections.Generic.List<WELDEFEN.Common.BodyShop.ModelConfig> { new WELDEFEN.Common.BodyShop.ModelConfig { Name = "Door" } });
+                models.LoadItems(new System.Collections.Generic.List<WELDEFEN.Common.BodyShop.ModelConfig> { new WELDEFEN.Common.BodyShop.ModelConfig { Name = "Door", ID = "7", ModelDir = dir, MaxAngle = 0.1f } });
                 models.Show(panel);
                 var list = models.Controls.OfType<Abeo.Controls.Common.ObjectListControl>().Single();
                 list.SelectedIndex = 0;
@@ -490,7 +490,8 @@ namespace WELDEFEN.Tests
                 Assert.Equal("Door", opened.Name);
                 list.Controls.OfType<System.Windows.Forms.FlowLayoutPanel>().Single().Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "Save").PerformClick();
                 Assert.Equal(1, saved);
-                Assert.Contains("Door", File.ReadAllText(file));
+                var back = JsonUtils.ReadFromFile_<System.Collections.Generic.List<WELDEFEN.Common.BodyShop.ModelConfig>>(file).Single();
+                Assert.Equal(("Door", "7", dir, 0.1f), (back.Name, back.ID, back.ModelDir, back.MaxAngle));
 
                 var result = new DockContentResultView();
                 result.Show(panel);

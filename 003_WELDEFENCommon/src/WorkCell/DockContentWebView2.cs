@@ -9,6 +9,8 @@ namespace WELDEFEN.Common.WorkCell
         public DockContentWebView2()
         {
             InitializeComponent();
+            // The browser control cannot paint under Mono (no user32): it stays hidden there.
+            if (Type.GetType("Mono.Runtime") != null) webview.Visible = false;
             // Closing only hides the window, so the browser and its loaded page survive.
             HideOnClose = true;
             Load += DockContentWebView2_Load;

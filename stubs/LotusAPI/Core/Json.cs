@@ -184,8 +184,9 @@ namespace LotusAPI
         }
     }
 
-    // Converts objects to and from Json through their public get/set properties and public fields
-    // (as selected by the binding flags), skipping members marked [JsonSkip]; enums are written by name.
+    // Converts objects to and from Json through their properties that have a setter of any access and
+    // their fields (as selected by the binding flags), skipping members marked [JsonSkip]; enums are
+    // written by name.
     public static class JsonUtils
     {
         public static Json ToJson(object obj, BindingFlags flags = BindingFlags.Public | BindingFlags.Instance)
@@ -219,7 +220,7 @@ namespace LotusAPI
         {
             bool nonPublic = (flags & BindingFlags.NonPublic) != 0;
             return t.GetProperties(flags).Where(p => p.GetIndexParameters().Length == 0
-                && p.GetGetMethod(nonPublic) != null && p.GetSetMethod(nonPublic) != null
+                && p.GetGetMethod(nonPublic) != null && p.GetSetMethod(true) != null
                 && !p.IsDefined(typeof(JsonSkipAttribute), true));
         }
 
