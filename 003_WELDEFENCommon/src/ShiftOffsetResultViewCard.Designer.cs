@@ -1,5 +1,6 @@
 using Abeo.Controls;
 using Abeo.Controls.Design;
+using LotusAPI.Misc;
 using LotusAPI.Robotics;
 using System;
 using System.ComponentModel;

@@ -1,4 +1,5 @@
 using Abeo.Controls;
+using LotusAPI.Misc;
 using LotusAPI.Robotics;
 using LotusAPI.Settings;
 using System;

@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 using LotusAPI;
+using LotusAPI.UI;
+using LotusAPI.IO;
 using LotusAPI.Controls;
 using LotusAPI.HW;
 using LotusAPI.MV;

@@ -9,6 +9,21 @@ namespace Abeo.Controls
     {
         // Whether the operator may edit the text at run time.
         public bool RuntimeEditable { get; set; }
+
+        // Mono's Label draws no text in a label lower than a line of its font: this one still does.
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (ClientSize.Height >= Font.Height)
+            {
+                base.OnPaint(e);
+                return;
+            }
+            using (var format = Roundable.RoundButton.Format(TextAlign))
+            using (var brush = new SolidBrush(ForeColor))
+            {
+                e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+            }
+        }
     }
 
     public class FlatButton : Button
@@ -16,6 +31,8 @@ namespace Abeo.Controls
         public FlatButton()
         {
             FlatStyle = FlatStyle.Flat;
+            // Text that reads on the dark panels the callers put it on.
+            ForeColor = Color.FromArgb(239, 231, 212);
         }
 
         public Color BorderColor { get => FlatAppearance.BorderColor; set => FlatAppearance.BorderColor = value; }

@@ -43,6 +43,10 @@ namespace Abeo.Controls.Roundable
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer
                 | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
+            // A font of its own (callers measure the text before they add the button to a panel) and
+            // text colours that read on the dark panels the callers put it on.
+            Font = new Font("Segoe UI", 9F);
+            ForeColor = ForeColorMouseOver = ForeColorMouseDown = ForeColorChecked = Color.FromArgb(239, 231, 212);
         }
 
         public Color BorderColor { get; set; }
@@ -184,15 +188,22 @@ namespace Abeo.Controls.Roundable
                 g.DrawRectangle(Pens.Lime, textRect);
             }
 
-            // ContentAlignment: bits 0x111 left, 0x222 centre, 0x444 right; rows top/middle/bottom by magnitude.
-            int a = (int)TextAlignment;
-            using (var format = new StringFormat())
+            using (var format = Format(TextAlignment))
             using (var brush = new SolidBrush(fore))
             {
-                format.Alignment = (a & 0x111) != 0 ? StringAlignment.Near : (a & 0x222) != 0 ? StringAlignment.Center : StringAlignment.Far;
-                format.LineAlignment = a < 0x10 ? StringAlignment.Near : a < 0x100 ? StringAlignment.Center : StringAlignment.Far;
                 g.DrawString(Text, Font, brush, textRect, format);
             }
+        }
+
+        // ContentAlignment: bits 0x111 left, 0x222 centre, 0x444 right; rows top/middle/bottom by magnitude.
+        internal static StringFormat Format(ContentAlignment alignment)
+        {
+            int a = (int)alignment;
+            return new StringFormat
+            {
+                Alignment = (a & 0x111) != 0 ? StringAlignment.Near : (a & 0x222) != 0 ? StringAlignment.Center : StringAlignment.Far,
+                LineAlignment = a < 0x10 ? StringAlignment.Near : a < 0x100 ? StringAlignment.Center : StringAlignment.Far
+            };
         }
 
         private static Rectangle Fit(Size size, Rectangle area, SizeMode mode)

@@ -7,4 +7,6 @@ namespace LotusAPI.Detail { internal static class NamespaceMarker { } }
 namespace LotusAPI.Config { internal static class NamespaceMarker { } }
 namespace LotusAPI.Algorithm { internal static class NamespaceMarker { } }
 namespace LotusAPI.MV.Algorithm { internal static class NamespaceMarker { } }
+namespace LotusAPI.UI { internal static class NamespaceMarker { } }
+namespace LotusAPI.IO { internal static class NamespaceMarker { } }
 namespace Lotus { internal static class NamespaceMarker { } }
