@@ -953,7 +953,8 @@ namespace WELDEFEN.Common.LaserSealer
         }
 
         /// <summary>
-        /// Returns the first row where at least AlignThreshold valid points fall inside AlignROI.
+        /// Returns the first row where at least AlignThreshold valid points fall inside AlignROI, moved
+        /// with the row's baseline against RefAlignLine when one is set.
         /// Returns -1 if alignment is disabled, no row qualifies, or anything throws.
         /// </summary>
         public unsafe static int FindAlignPos(double fps, Pointcloud pc, SealerModelConfigBase model,
@@ -1027,7 +1028,7 @@ namespace WELDEFEN.Common.LaserSealer
                             continue;
                         }
 
-                        if (model.AlignROI.Contains(new Point2f(vpos[3 * c], vpos[3 * c + 1]))) count++;
+                        if (movable_align_roi.Contains(new Point2f(vpos[3 * c], vpos[3 * c + 1]))) count++;
                     }
 
                     if (count >= model.AlignThreshold)
