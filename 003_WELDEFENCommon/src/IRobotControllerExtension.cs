@@ -234,7 +234,7 @@ namespace WELDEFEN.Common
                         UF_xy.T.ToPoint3d().Distance(UF_xy2.T.ToPoint3d()) < 0.01;
 
                     if (is_data_ok) Logger.Log("Data is OK!");
-                    else Logger.Error($"Failed to send UF data to Robot[{robot.Name}] (Data does not match)");
+                    else throw new Exception($"Failed to send UF data to Robot[{robot.Name}] (Data does not match)");
                 }
 
                 return true;
