@@ -11,7 +11,7 @@ namespace WELDEFEN.Common
 	public class ResultBuilder
 	{
 		public string ColorBg = "#003344";
-		public string ColorHeaderBg = "#04455";
+		public string ColorHeaderBg = "#004455";
 		public string ColorText = "#eed";
 		public string ColorHeaderText = "#9aa";
 		public string ColorOK = "#2ecc71";
@@ -102,7 +102,7 @@ namespace WELDEFEN.Common
 		public void SetDarkTheme()
 		{
 			SetBackColor("#003344");
-			SetHeaderBackColor("#04455");
+			SetHeaderBackColor("#004455");
 			SetTextColor("#eed");
 			SetHeaderTextColor("#9aa");
 			SetBorderStyle("1px solid #006677");

@@ -73,7 +73,7 @@ namespace WELDEFEN.Tests
             Assert.StartsWith("<!doctype html>", html);
             Assert.Contains("<style>body{background-color:#003344;}</style>", html);
             Assert.Contains(">Gap</span>", html);
-            Assert.Contains("<th style=\"border:1px solid #006677;background-color:#04455;color:#9aa;font-weight:700;font-size:14px;padding:3px;\">Value</th>", html);
+            Assert.Contains("<th style=\"border:1px solid #006677;background-color:#004455;color:#9aa;font-weight:700;font-size:14px;padding:3px;\">Value</th>", html);
             // the wrong value keeps the cell background and turns its text NG red; the verdict cell is filled
             Assert.Matches("<td style=\"[^\"]*color:#e74c3c\">9.0</td>", html);
             Assert.Matches("<td style=\"[^\"]*color:#eed\">1.3</td>", html);
