@@ -42,7 +42,8 @@ namespace WELDEFEN.Common
 
         public void Connect(string file)
         {
-
+            _cams = LotusAPI.HW.Utils.ConnectCameraArray(Json.ReadFromFile(file));
+            SetUpTrigger();
         }
 
         public void Connect()
@@ -55,26 +56,31 @@ namespace WELDEFEN.Common
                     // The camera array is replaced only when the dialog returns OK; otherwise
                     // earlier cameras stay in place.
                     _cams = dlg.Cameras.ToArray();
-                    foreach (var cam in _cams)
-                    {
-                        cam.ExposureTime = 4000;
-                        cam.Output1 = true;
-                        cam.EnableGamma = true;
-                        cam.Gamma = 3;
-                        cam.TriggerSource = Camera_TriggerSource.Line1;
-                        cam.TriggerEdge = Camera_TriggerEdge.RisingEdge;
-                        cam.TriggerDelay = 500;
-                        cam.EnableTrigger = true;
-                        // Applies the settings set above to the device.
-                        cam.Invalidate();
-                    }
-                    LotusAPI.HW.Utils.OptimizeBandwidth(_cams);
+                    SetUpTrigger();
                 }
             }
             catch (Exception err)
             {
                 DialogUtils.ShowErrMsg(err.Message);
             }
+        }
+
+        void SetUpTrigger()
+        {
+            foreach (var cam in _cams)
+            {
+                cam.ExposureTime = 4000;
+                cam.Output1 = true;
+                cam.EnableGamma = true;
+                cam.Gamma = 3;
+                cam.TriggerSource = Camera_TriggerSource.Line1;
+                cam.TriggerEdge = Camera_TriggerEdge.RisingEdge;
+                cam.TriggerDelay = 500;
+                cam.EnableTrigger = true;
+                // Applies the settings set above to the device.
+                cam.Invalidate();
+            }
+            LotusAPI.HW.Utils.OptimizeBandwidth(_cams);
         }
         public bool IsConnected => _c0 != null && _c0.IsConnected && _c1 != null && _c1.IsConnected;
 

@@ -672,6 +672,18 @@ namespace WELDEFEN.Tests
             }
             finally { tc.Disconnect(); }
             Assert.Equal(new LotusAPI.MV.Image[2], tc.Capture());
+
+            // A program connects the same pair from a camera setting file instead.
+            string file = Path.Combine(Path.GetTempPath(), "tc_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, "[{\"ImageFolder\":\"" + bright + "\"},{\"ImageFolder\":\"" + dark + "\"}]");
+            tc.Connect(file);
+            try
+            {
+                var shot = tc.Capture();
+                Assert.Equal(200, shot[0].ToBitmap().GetPixel(3, 3).R);
+                Assert.Equal(40, shot[1].ToBitmap().GetPixel(3, 3).R);
+            }
+            finally { tc.Disconnect(); File.Delete(file); }
         }
 
         // A call that waits in vain for a busy client gives up with a timeout and leaves the lock to
