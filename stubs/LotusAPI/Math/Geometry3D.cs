@@ -3,6 +3,8 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using MathNet.Numerics.LinearAlgebra;
+using MathNet.Numerics.LinearAlgebra.Factorization;
 
 namespace LotusAPI.Math
 {
@@ -270,43 +272,7 @@ namespace LotusAPI.Math
 
         public Point3f Transform(Point3f p) => Transform(p.ToPoint3d()).ToPoint3f();
 
-        // General inverse by Gauss-Jordan elimination with partial pivoting.
-        public Matrix44d Inv()
-        {
-            var a = (double[])Data.Clone();
-            var inv = Eye().Data;
-            for (int col = 0; col < 4; col++)
-            {
-                int piv = col;
-                for (int r = col + 1; r < 4; r++)
-                    if (System.Math.Abs(a[r * 4 + col]) > System.Math.Abs(a[piv * 4 + col])) piv = r;
-                if (System.Math.Abs(a[piv * 4 + col]) < 1e-300) throw new InvalidOperationException("Matrix44d is singular");
-                if (piv != col)
-                    for (int k = 0; k < 4; k++)
-                    {
-                        (a[col * 4 + k], a[piv * 4 + k]) = (a[piv * 4 + k], a[col * 4 + k]);
-                        (inv[col * 4 + k], inv[piv * 4 + k]) = (inv[piv * 4 + k], inv[col * 4 + k]);
-                    }
-                double d = a[col * 4 + col];
-                for (int k = 0; k < 4; k++)
-                {
-                    a[col * 4 + k] /= d;
-                    inv[col * 4 + k] /= d;
-                }
-                for (int r = 0; r < 4; r++)
-                {
-                    if (r == col) continue;
-                    double f = a[r * 4 + col];
-                    if (f == 0) continue;
-                    for (int k = 0; k < 4; k++)
-                    {
-                        a[r * 4 + k] -= f * a[col * 4 + k];
-                        inv[r * 4 + k] -= f * inv[col * 4 + k];
-                    }
-                }
-            }
-            return new Matrix44d(inv);
-        }
+        public Matrix44d Inv() => new Matrix44d(Matrix<double>.Build.DenseOfRowMajor(4, 4, Data).Inverse().ToRowMajorArray());
 
         public Matrix44d Clone() => new Matrix44d(Data);
 
@@ -354,98 +320,28 @@ namespace LotusAPI.Math
         public static Vector3d ToVector3d(Point3d p) => p.ToVector3d();
     }
 
-    // Eigen decomposition of symmetric 3x3 matrices (Jacobi) and the SVD built on it.
+    // Principal axes and the Kabsch rotation, computed by MathNet.Numerics.
     internal static class SvdUtils
     {
-        // a = V diag(values) V^T; the eigenvectors are the columns of V.
-        public static void SymmetricEigen(Matrix33d a, out double[] values, out Matrix33d v)
-        {
-            var m = new Matrix33d(a.Data);
-            v = Matrix33d.Eye();
-            for (int sweep = 0; sweep < 50; sweep++)
-            {
-                double off = m[0, 1] * m[0, 1] + m[0, 2] * m[0, 2] + m[1, 2] * m[1, 2];
-                if (off < 1e-30) break;
-                for (int p = 0; p < 2; p++)
-                    for (int q = p + 1; q < 3; q++)
-                    {
-                        if (System.Math.Abs(m[p, q]) < 1e-300) continue;
-                        double theta = (m[q, q] - m[p, p]) / (2 * m[p, q]);
-                        double t = System.Math.Sign(theta) / (System.Math.Abs(theta) + System.Math.Sqrt(theta * theta + 1));
-                        if (theta == 0) t = 1;
-                        double c = 1 / System.Math.Sqrt(t * t + 1), s = t * c;
-                        var j = Matrix33d.Eye();
-                        j[p, p] = c;
-                        j[q, q] = c;
-                        j[p, q] = s;
-                        j[q, p] = -s;
-                        m = j.T() * m * j;
-                        v = v * j;
-                    }
-            }
-            values = new[] { m[0, 0], m[1, 1], m[2, 2] };
-        }
-
         // Centroid and principal axes (largest spread first).
         public static void PrincipalAxes(Point3d[] pts, out Point3d c, out Vector3d[] axes)
         {
-            c = new Point3d(pts.Average(p => p.X), pts.Average(p => p.Y), pts.Average(p => p.Z));
-            var cov = new Matrix33d();
-            foreach (var p in pts)
-            {
-                var d = p - c;
-                double[] v = { d.X, d.Y, d.Z };
-                for (int r = 0; r < 3; r++)
-                    for (int k = 0; k < 3; k++)
-                        cov[r, k] += v[r] * v[k];
-            }
-            SymmetricEigen(cov, out var values, out var vec);
-            var order = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).ToArray();
-            axes = order.Select(i => new Vector3d(vec[0, i], vec[1, i], vec[2, i])).ToArray();
+            var o = new Point3d(pts.Average(p => p.X), pts.Average(p => p.Y), pts.Average(p => p.Z));
+            var d = Matrix<double>.Build.DenseOfRowArrays(pts.Select(p => new[] { p.X - o.X, p.Y - o.Y, p.Z - o.Z }));
+            var evd = d.TransposeThisAndMultiply(d).Evd(Symmetricity.Symmetric);
+            var values = evd.EigenValues.Real();
+            axes = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).Select(i => new Vector3d(evd.EigenVectors[0, i], evd.EigenVectors[1, i], evd.EigenVectors[2, i])).ToArray();
+            c = o;
         }
 
         // Rotation R minimising sum |R p_i - q_i|^2 for the cross-covariance h = sum p_i q_i^T
         // (Kabsch): h = U S V^T, R = V diag(1, 1, det(V U^T)) U^T.
         public static Matrix33d KabschRotation(Matrix33d h)
         {
-            SymmetricEigen(h.T() * h, out var values, out var v);
-            // sort singular values descending
-            var order = new[] { 0, 1, 2 }.OrderByDescending(i => values[i]).ToArray();
-            var vs = new Matrix33d();
-            for (int c = 0; c < 3; c++)
-                for (int r = 0; r < 3; r++)
-                    vs[r, c] = v[r, order[c]];
-            var u = new Matrix33d();
-            var cols = new Vector3d[3];
-            for (int c = 0; c < 3; c++)
-            {
-                var vc = new Vector3d(vs[0, c], vs[1, c], vs[2, c]);
-                var hv = h * vc;
-                double sigma = System.Math.Sqrt(System.Math.Max(0, values[order[c]]));
-                cols[c] = sigma > 1e-9 * System.Math.Max(1, System.Math.Sqrt(System.Math.Max(0, values[order[0]]))) ? hv / sigma : new Vector3d();
-            }
-            if (cols[1].Norm() < 0.5) cols[1] = Perpendicular(cols[0]);
-            if (cols[2].Norm() < 0.5) cols[2] = cols[0].Cross(cols[1]);
-            for (int c = 0; c < 3; c++)
-            {
-                u[0, c] = cols[c].X;
-                u[1, c] = cols[c].Y;
-                u[2, c] = cols[c].Z;
-            }
-            var r0 = vs * u.T();
-            if (r0.Det() < 0)
-            {
-                var d = Matrix33d.Eye();
-                d[2, 2] = -1;
-                r0 = vs * d * u.T();
-            }
-            return r0;
-        }
-
-        private static Vector3d Perpendicular(Vector3d a)
-        {
-            var t = System.Math.Abs(a.X) < 0.9 ? new Vector3d(1, 0, 0) : new Vector3d(0, 1, 0);
-            return a.Cross(t).Unit();
+            var svd = Matrix<double>.Build.DenseOfRowMajor(3, 3, h.Data).Svd();
+            var d = Matrix<double>.Build.DenseIdentity(3);
+            d[2, 2] = (svd.U * svd.VT).Determinant() < 0 ? -1 : 1;
+            return new Matrix33d((svd.VT.Transpose() * d * svd.U.Transpose()).ToRowMajorArray());
         }
     }
 }
