@@ -10,17 +10,12 @@ namespace Abeo.Controls.ZeroCode
         public delegate void ButtonClickedEventHandler();
 
         public event ButtonClickedEventHandler OKClickedEvent;
-        public event ButtonClickedEventHandler CancelClickedEvent;
 
         public PanelDialogResultButtons()
         {
             var cancel = new Button { Text = "CANCEL", Dock = DockStyle.Right, Width = 140, FlatStyle = FlatStyle.Flat, Name = "bt_Cancel" };
             var ok = new Button { Text = "OK", Dock = DockStyle.Right, Width = 140, FlatStyle = FlatStyle.Flat, Name = "bt_OK" };
-            cancel.Click += (s, e) =>
-            {
-                CancelClickedEvent?.Invoke();
-                FindForm()?.Close();
-            };
+            cancel.Click += (s, e) => FindForm()?.Close();
             ok.Click += (s, e) => OKClickedEvent?.Invoke();
             Controls.Add(ok);
             Controls.Add(cancel);

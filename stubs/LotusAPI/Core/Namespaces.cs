@@ -7,4 +7,6 @@ namespace LotusAPI.Detail { internal static class NamespaceMarker { } }
 namespace LotusAPI.Config { internal static class NamespaceMarker { } }
 namespace LotusAPI.Algorithm { internal static class NamespaceMarker { } }
 namespace LotusAPI.MV.Algorithm { internal static class NamespaceMarker { } }
+namespace LotusAPI.DB { internal static class NamespaceMarker { } }
+namespace LotusAPI.Misc { internal static class NamespaceMarker { } }
 namespace Lotus { internal static class NamespaceMarker { } }

@@ -78,10 +78,5 @@ namespace LotusAPI.Settings
         {
             return JsonUtils.ToJson(this, BindingFlags.Public | BindingFlags.Instance);
         }
-
-        public void Save()
-        {
-            m_serializer?.Save(this);
-        }
     }
 }

@@ -210,11 +210,3 @@ namespace LotusAPI.Utils
         }
     }
 }
-
-namespace LotusAPI.DB
-{
-    // The callers import this namespace but use none of its types; this keeps the import valid.
-    internal static class NamespaceMarker
-    {
-    }
-}

@@ -42,18 +42,6 @@ namespace LotusAPI.Data
             });
         }
 
-        public Task<int> ExecuteNonQueryAsync(string sql)
-        {
-            return Task.Run(() =>
-            {
-                using (var cmd = NewCommand(sql))
-                using (cmd.Connection)
-                {
-                    return cmd.ExecuteNonQuery();
-                }
-            });
-        }
-
         // The reader closes its connection when it is disposed.
         public Task<DbDataReader> ExecuteReaderAsync(string sql)
         {

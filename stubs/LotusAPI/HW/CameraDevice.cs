@@ -26,9 +26,6 @@ namespace LotusAPI.HW
     public interface IDevice
     {
         bool IsConnected { get; }
-        bool Connect();
-        void Disconnect();
-        event DeviceStatusChangedHandler StatusChangedEvent;
     }
 
     public class DeviceInfo

@@ -27,14 +27,11 @@ namespace LotusAPI.MV
         public Rect2i ROI { get; private set; } = new Rect2i(0, 0, 0, 0);
         public bool IsConnected { get; private set; } = false;
 
-        public event DeviceStatusChangedHandler StatusChangedEvent;
-
         public bool Connect()
         {
             IsConnected = File.Exists(CloudFile);
             if (IsConnected) Logger.Log("[" + Name + "] connected (" + CloudFile + ")");
             else Logger.Error("[" + Name + "] scanner not found: no cloud file '" + CloudFile + "'");
-            StatusChangedEvent?.Invoke(this, IsConnected ? "EVENT_CONNECTED" : "EVENT_DISCONNECTED", new string[0]);
             return IsConnected;
         }
 
@@ -122,9 +119,6 @@ namespace LotusAPI.HW
     // The laser sensors (LZ) of a station, by index.
     public class LZManager : DeviceManager<IDevice>
     {
-        public LZManager(params IDevice[] devices) : base(devices)
-        {
-        }
     }
 }
 

@@ -19,7 +19,6 @@ namespace LotusAPI.Math
         public static Point2f operator -(Point2f a, Point2f b) => new Point2f(a.X - b.X, a.Y - b.Y);
         public static Point2f operator /(Point2f a, double d) => new Point2f((float)(a.X / d), (float)(a.Y / d));
         public static implicit operator PointF(Point2f p) => new PointF(p.X, p.Y);
-        public static Point2f operator -(Point2f a) => new Point2f(-a.X, -a.Y);
         public static Point2f operator *(double s, Point2f a) => new Point2f((float)(s * a.X), (float)(s * a.Y));
         public float Dot(Point2f p) => X * p.X + Y * p.Y;
         public float Norm() => (float)System.Math.Sqrt(X * X + Y * Y);

@@ -20,9 +20,7 @@ namespace LotusAPI.Math
             Y = y;
         }
 
-        public static Point2i operator +(Point2i a, Point2i b) => new Point2i(a.X + b.X, a.Y + b.Y);
         public static Point2i operator -(Point2i a, Point2i b) => new Point2i(a.X - b.X, a.Y - b.Y);
-        public static implicit operator Point2f(Point2i p) => new Point2f(p.X, p.Y);
         public static implicit operator Point(Point2i p) => new Point(p.X, p.Y);
         public override string ToString() => $"[{X}, {Y}]";
     }
@@ -80,7 +78,6 @@ namespace LotusAPI.Math
         public Point2i BottomRight => new Point2i(Right, Bottom);
         public int Area => Width * Height;
         public bool Contains(Point2f p) => p.X >= Left && p.X < Right && p.Y >= Top && p.Y < Bottom;
-        public bool Contains(PointF p) => Contains(new Point2f(p.X, p.Y));
         public override string ToString() => $"[{X}, {Y}, {Width}, {Height}]";
 
         public void Write(Json node)
@@ -292,7 +289,6 @@ namespace LotusAPI.Math
     public static class PointExtensions
     {
         public static float Deg2Rad(this float deg) => (float)(deg * System.Math.PI / 180.0);
-        public static double Deg2Rad(this double deg) => deg * System.Math.PI / 180.0;
 
         public static Point2f Average(this IEnumerable<Point2f> pts)
         {

@@ -22,10 +22,7 @@ namespace LotusAPI.Math
             Z = z;
         }
 
-        public static Point3d operator +(Point3d a, Point3d b) => new Point3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Point3d operator -(Point3d a, Point3d b) => new Point3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Point3d operator *(double s, Point3d a) => new Point3d(s * a.X, s * a.Y, s * a.Z);
-        public static Point3d operator /(Point3d a, double s) => new Point3d(a.X / s, a.Y / s, a.Z / s);
 
         public Point3d Transform(Matrix44d m) => m.Transform(this);
         public double Norm() => System.Math.Sqrt(X * X + Y * Y + Z * Z);
@@ -79,7 +76,6 @@ namespace LotusAPI.Math
 
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static Vector3d operator -(Vector3d a, Vector3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
-        public static Vector3d operator -(Vector3d a) => new Vector3d(-a.X, -a.Y, -a.Z);
         public static Vector3d operator *(double s, Vector3d a) => new Vector3d(s * a.X, s * a.Y, s * a.Z);
         public static Vector3d operator *(Vector3d a, double s) => s * a;
         public static Vector3d operator /(Vector3d a, double s) => new Vector3d(a.X / s, a.Y / s, a.Z / s);
@@ -117,7 +113,6 @@ namespace LotusAPI.Math
 
         public static Vector3f operator -(Vector3f a, Vector3f b) => new Vector3f(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         public static Vector3f operator -(Vector3f a) => new Vector3f(-a.X, -a.Y, -a.Z);
-        public static Vector3f operator *(float s, Vector3f a) => new Vector3f(s * a.X, s * a.Y, s * a.Z);
 
         public float Dot(Vector3f v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3f Cross(Vector3f v) => new Vector3f(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
@@ -185,10 +180,6 @@ namespace LotusAPI.Math
             foreach (var d in Data) s += d * d;
             return System.Math.Sqrt(s);
         }
-
-        public double Det() => this[0, 0] * (this[1, 1] * this[2, 2] - this[1, 2] * this[2, 1])
-            - this[0, 1] * (this[1, 0] * this[2, 2] - this[1, 2] * this[2, 0])
-            + this[0, 2] * (this[1, 0] * this[2, 1] - this[1, 1] * this[2, 0]);
     }
 
     // 4x4 homogeneous transform (row major): rotation R3 in the upper left, translation T3 in the last column.
@@ -298,7 +289,6 @@ namespace LotusAPI.Math
         }
 
         public static explicit operator SE3(Matrix44d m) => new SE3(m.R3, m.T3);
-        public static implicit operator Matrix44d(SE3 s) => new Matrix44d(s.R3, s.T3);
         public static SE3 operator *(SE3 a, SE3 b) => new SE3(a.R3 * b.R3, a.R3 * b.T3 + a.T3);
     }
 
@@ -317,7 +307,6 @@ namespace LotusAPI.Math
 
         public static Matrix44d CreateTransform(Matrix33d r, Vector3d t) => new Matrix44d(r, t);
         public static Vector3d ToVector3d(Point3f p) => p.ToVector3d();
-        public static Vector3d ToVector3d(Point3d p) => p.ToVector3d();
     }
 
     // Principal axes and the Kabsch rotation, computed by MathNet.Numerics.

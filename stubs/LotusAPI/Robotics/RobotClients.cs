@@ -26,14 +26,9 @@ namespace LotusAPI.Robotics
         RobotSetting Setting { get; }
         bool Connect();
         void Disconnect();
-        void StopPolling();
         RobotPoseEx GetCurrentPose();
-        int GetInt32Value(int index);
-        void SetInt32Value(int index, int value);
         double GetRealValue(int index);
         void SetRealValue(int index, double value);
-        RobotPoseEx GetPoseValue(int index);
-        void SetPoseValue(int index, RobotPoseEx pose);
     }
 
     // What a robot client is set up with; the in-memory controller needs nothing.
@@ -333,13 +328,5 @@ namespace LotusAPI.Robotics.Kawasaki
         {
             AssertConnected();
         }
-    }
-}
-
-namespace LotusAPI.Misc
-{
-    // The robot manager imports this namespace but uses none of its types; this keeps the import valid.
-    internal static class NamespaceMarker
-    {
     }
 }

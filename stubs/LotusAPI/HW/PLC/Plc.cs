@@ -24,13 +24,8 @@ namespace LotusAPI.HW
         void Disconnect();
         void Invalidate();
         void Start();
-        void Stop();
-        ulong ReadDI();
-        ulong ReadDO();
-        void WriteDO(ulong value);
         void ClearDO();
         void WriteDOBit(int index, bool value);
-        void WriteDOBit(PinInfo pin, bool value);
         void ReadBlock(MemoryBlock block);
         void WriteBlock(MemoryBlock block);
 
