@@ -31,7 +31,6 @@ namespace LotusAPI.MV
             G = g;
             B = b;
         }
-
     }
 
     public class GObject

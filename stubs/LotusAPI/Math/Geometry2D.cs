@@ -242,7 +242,6 @@ namespace LotusAPI.Math
             Normal = normal.Unit();
         }
 
-
         public Point3f Intersect(Line3f line)
         {
             float den = line.Direction.Dot(Normal);
@@ -265,7 +264,6 @@ namespace LotusAPI.Math
             var v = s.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             return new Plane3f(new Point3f(v[0], v[1], v[2]), new Vector3f(v[3], v[4], v[5]));
         }
-
     }
 
     // 2-D circle.
@@ -283,7 +281,6 @@ namespace LotusAPI.Math
             Center = center;
             Radius = radius;
         }
-
     }
 
     public static class PointExtensions

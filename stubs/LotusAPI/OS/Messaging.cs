@@ -63,7 +63,6 @@ namespace LotusAPI.OS
 
         internal void Start(string name, Action<CancellationToken> body)
         {
-            Stop();
             m_cts = new CancellationTokenSource();
             var token = m_cts.Token;
             m_thread = new Thread(() => body(token)) { IsBackground = true, Name = name };
