@@ -118,6 +118,11 @@ namespace WELDEFEN.UIControls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_tmr.Stop();
+                m_tmr.Dispose();
+            }
             base.Dispose(disposing);
         }
 
