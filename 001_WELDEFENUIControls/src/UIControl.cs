@@ -170,6 +170,7 @@ namespace WELDEFEN.UIControls
             {
                 CalcGeometry();
             };
+            CalcGeometry();
         }
 
         /// <summary>
