@@ -235,7 +235,7 @@ namespace WELDEFEN.App.SealerInspection.Dialogs
             this.tbPassword.ForeColor = System.Drawing.Color.FromArgb(0, 142, 212);
             this.tbPassword.Location = new System.Drawing.Point(5, 5);
             this.tbPassword.Margin = new System.Windows.Forms.Padding(0);
-            this.tbPassword.Multiline = true;
+            this.tbPassword.Multiline = false;
             this.tbPassword.Name = "tbPassword";
             this.tbPassword.PasswordChar = '⚫';
             this.tbPassword.Size = new System.Drawing.Size(246, 21);
