@@ -169,9 +169,17 @@ namespace WELDEFEN.App.SealerInspection.UI
                     Global.Cam1.Disconnect();
                 }
 
-                // On cancel, the old, now disconnected camera is relaunched. If none was ever set,
-                // LauchCamThread throws and the error is shown.
+                // On cancel, the old, now disconnected camera is shown offline and not relaunched.
+                // If none was ever set, LauchCamThread throws and the error is shown.
                 ConnectCamera(ref Global.Cam1, lblCam1, propertyGrid1);
+
+                if (Global.Cam1 != null && !Global.Cam1.IsConnected)
+                {
+                    capthread1?.Stop();
+                    lblCam1.Checked = false;
+                    lblCam1.Text = Global.GetString("Offline");
+                    return;
+                }
 
                 LauchCamThread(ref Global.Cam1, ref capthread1, imageView1);
             }
@@ -193,6 +201,14 @@ namespace WELDEFEN.App.SealerInspection.UI
                 }
 
                 ConnectCamera(ref Global.Cam2, lblCam2, propertyGrid2);
+
+                if (Global.Cam2 != null && !Global.Cam2.IsConnected)
+                {
+                    capthread2?.Stop();
+                    lblCam2.Checked = false;
+                    lblCam2.Text = Global.GetString("Offline");
+                    return;
+                }
 
                 // Throws when Cam2 is still null; the catch below shows the message.
                 Global.LocalizeType(Global.Cam2.GetType());
@@ -252,8 +268,8 @@ namespace WELDEFEN.App.SealerInspection.UI
 
                 CameraUtils.ConnectCameraFromFile(s);
 
-                // If the file leaves Cam1 null, this throws and is only logged, and camera 2 is
-                // then never launched.
+                // If the file leaves Cam1 null, this throws and the error is shown, and camera 2
+                // is then never launched.
                 lblCam1.Checked = Global.Cam1.IsConnected;
                 lblCam1.Text = Global.Cam1.DeviceInfo.Signature;
                 propertyGrid1.SelectedObject = Global.Cam1;
@@ -267,6 +283,7 @@ namespace WELDEFEN.App.SealerInspection.UI
             catch (Exception ex)
             {
                 Logger.Error(ex.Message);
+                DialogUtils.ShowErrMsg(ex.Message);
             }
         }
 
