@@ -496,9 +496,12 @@ namespace WELDEFEN.App.SealerInspection.UI
 
                     case "VISION_END":
                         m_sm.SetState(SMSignal.State.ED);
-                        tmrAutoED.Stop();
-                        InspectionFinish(); // Inspection Result
-                        EndCycle();
+                        BInvoke(() =>
+                        {
+                            tmrAutoED.Stop();
+                            InspectionFinish(); // Inspection Result
+                            EndCycle();
+                        });
                         break;
 
                     case "VISION_START":
@@ -601,7 +604,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                         imgs = new List<Image>() { imgs[0], imgs[0] };
 
 
-                    if (imgs[0].Width > 1000) m_fontHeight = 32;
+                    if (imgs.Find(x => x != null && !x.IsEmpty).Width > 1000) m_fontHeight = 32;
                     else m_fontHeight = 16;
 
                     if (!m_inspectionStarted)
@@ -686,14 +689,17 @@ namespace WELDEFEN.App.SealerInspection.UI
                         return;
                     }
 
-                    m_crrResult.CrrSectionImages.Add(new SampleImage()
-                    {
-                        Image1 = imgs[0].ToGray().Clone() as Image,
-                        Image2 = imgs[1].ToGray().Clone() as Image,
-                        Timing = dt,
-                        FrameID = frame_id,
-                        SectionID = m_crrResult.SectionID
-                    });
+                    // A dropped frame is not kept as a sample, so the saved samples keep one image
+                    // per camera for every timing.
+                    if (imgs.TrueForAll(x => x != null && !x.IsEmpty))
+                        m_crrResult.CrrSectionImages.Add(new SampleImage()
+                        {
+                            Image1 = imgs[0].ToGray().Clone() as Image,
+                            Image2 = imgs[1].ToGray().Clone() as Image,
+                            Timing = dt,
+                            FrameID = frame_id,
+                            SectionID = m_crrResult.SectionID
+                        });
 
                     // An ROI fires only when its section matches and its timing is within
                     // m_maxTimingError of dt. For example, with an error of 10 ms, an ROI at 500
