@@ -155,10 +155,8 @@ namespace WELDEFEN.App.SealerInspection.UI
                 // instance members is taken before the editor opens. On Cancel, that snapshot is
                 // the only copy of the previous values.
                 ModelConfig crrModel = lbModelList.SelectedItem as ModelConfig;
-                // The position is captured now, and the cancel handler puts the restored copy back
-                // at this slot. This relies on the model still sitting at the same index when the
-                // editor closes.
-                int idx = Global.Models.IndexOf(crrModel);
+                // The cancel handler looks up the model's position when the editor closes and puts
+                // the restored copy back at that slot, since the list may change meanwhile.
                 Json json = JsonUtils.ToJson(crrModel, BindingFlags.Public | BindingFlags.Instance);
                 FormDetectorEditor formEditor = new FormDetectorEditor(crrModel);
                 formEditor.Name = "ModelConfigEditor";
@@ -168,6 +166,8 @@ namespace WELDEFEN.App.SealerInspection.UI
                     // The Cancelled button was Clicked.
                     if (formEditor.DialogResult == DialogResult.Cancel)
                     {
+                        int idx = Global.Models.IndexOf(crrModel);
+                        if (idx < 0) return;
                         // The edited object is replaced rather than patched. Its properties are
                         // restored from the snapshot by removing the edited instance and inserting
                         // a fresh deserialized one at the same slot.
