@@ -142,8 +142,8 @@ namespace WELDEFEN.Common
                         .Num(d.X, s => s.FormatValue(rb, d.X >= dmin.X && d.X <= dmax.X))
                         .Num(d.Y, s => s.FormatValue(rb, d.Y >= dmin.Y && d.Y <= dmax.Y))
                         .Num(d.Z, s => s.FormatValue(rb, d.Z >= dmin.Z && d.Z <= dmax.Z))
-                        .Num(res.Fitness, s => s.FormatValue(rb, res.Fitness <= p.Config.MaxFitness))
-                        .Num(res.Overlap, s => s.FormatValue(rb, res.Overlap >= p.Config.MinOverlap))
+                        .Num(res?.Fitness ?? double.NaN, s => s.FormatValue(rb, res == null || res.Fitness <= p.Config.MaxFitness))
+                        .Num(res?.Overlap ?? double.NaN, s => s.FormatValue(rb, res == null || res.Overlap >= p.Config.MinOverlap))
                         .Text(p.OK ? "OK" : "NG", s => s.FormatResult(rb, p.OK));
                 }                 
             }
@@ -169,8 +169,8 @@ namespace WELDEFEN.Common
                     var flush = d.Norm();
                     t.NewRow().Text("<b>" + p.Name + "</b>", null)
                         .Num(flush, s => s.FormatValue(rb, flush >= dmin.X && flush <= dmax.X))
-                        .Num(res.Fitness, s => s.FormatValue(rb, res.Fitness <= p.Config.MaxFitness))
-                        .Num(res.Overlap, s => s.FormatValue(rb, res.Overlap >= p.Config.MinOverlap))
+                        .Num(res?.Fitness ?? double.NaN, s => s.FormatValue(rb, res == null || res.Fitness <= p.Config.MaxFitness))
+                        .Num(res?.Overlap ?? double.NaN, s => s.FormatValue(rb, res == null || res.Overlap >= p.Config.MinOverlap))
                         .Text(p.OK ? "OK" : "NG", s => s.FormatResult(rb, p.OK));
                 }
             }

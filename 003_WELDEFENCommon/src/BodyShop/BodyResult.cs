@@ -91,8 +91,8 @@ namespace WELDEFEN.Common.BodyShop
             new System.Data.DataColumn("dH", typeof(float)), new System.Data.DataColumn("Fit", typeof(double)), new System.Data.DataColumn("Ovl", typeof(double)), new System.Data.DataColumn("Res", typeof(string)) });
             foreach (var p in Points.Values.OrderBy(x => x.GetKey()))
             {
-                // This row assumes every point has an AlignRes.
-                dt.Rows.Add(new object[] { p.Name, p.Deviation.X,p.Deviation.Y,p.Deviation.Z, p.AlignRes.Fitness, p.AlignRes.Overlap, p.OK ? "OK" : "NG"});
+                // A point without an AlignRes leaves Fit and Ovl empty.
+                dt.Rows.Add(new object[] { p.Name, p.Deviation.X,p.Deviation.Y,p.Deviation.Z, p.AlignRes?.Fitness, p.AlignRes?.Overlap, p.OK ? "OK" : "NG"});
             }
             return dt;
         }
