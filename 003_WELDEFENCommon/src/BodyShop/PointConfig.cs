@@ -186,6 +186,10 @@ namespace WELDEFEN.Common.BodyShop
                         Model.SetInfo("IsPlane", "true");
                         Model.SetInfo("RefPlane", plane.ToSimpleString());
                         Model.WritePLY(model_file);
+                        Model.SetInfo("IsContour", IsContour.ToString());
+                        Aligner = Aligner ?? new CoarseToFineICPAligner();
+                        Aligner.SetLinear(IsContour && ContourUseLinearICP);
+                        Aligner.Init(Model, 8);
                     }
                 }
             }
@@ -203,6 +207,7 @@ namespace WELDEFEN.Common.BodyShop
             Pointcloud clone = UseContour ? scene.MakeClone() : scene;
             if (UseContour && PolyMask.Count > 2)
             {
+                clone = clone.Extract(PolyMask.Select(p => p - scan_roi.TopLeft).ToArray());
                 clone = clone.ExtractContour(1, ContourThreshold, 50, 10000, ContourRadius, 1);
             }
             else
