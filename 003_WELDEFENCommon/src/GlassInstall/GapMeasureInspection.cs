@@ -219,8 +219,7 @@ namespace WELDEFEN.Common.GlassInstall
                 return false;
 
             // Side is decided only by the ROI X origins. When BodyROI.X equals GlassROI.X neither
-            // branch runs and BodyCircle stays null, so the dereference of BodyCircle.Center
-            // further down needs one of the branches to have set it.
+            // branch runs, BodyCircle stays null and Compute returns false.
             if(Config.BodyROI.X < Config.GlassROI.X) //오른쪽 Body 기준
             {
                 GlassPoint = new Point2f(glass_segment.Pnts.First().X, glass_segment.Pnts.First().Y);
@@ -293,6 +292,9 @@ namespace WELDEFEN.Common.GlassInstall
                 }
             }
             
+
+            if (BodyCircle == null)
+                return false;
 
             // The measure line passes through GlassPoint perpendicular to the fitted glass
             // direction, so the gap is taken across the glass rather than along it.
