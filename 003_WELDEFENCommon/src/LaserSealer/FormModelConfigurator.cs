@@ -378,9 +378,9 @@ namespace WELDEFEN.Common.LaserSealer
                             ResetCrrRoi();
                             iv.Render();
 
-                            // The hit test uses the stored ROI as it is, without the alignment
-                            // offset used when drawing.
-                            var specs = Model.SpecialSpecs.FindAllIndex_(x => x.ROI.Contains(e.LocationF));
+                            // The hit test shifts the clicked point back by the alignment offset,
+                            // matching the stored aligned ROI coordinates.
+                            var specs = Model.SpecialSpecs.FindAllIndex_(x => x.ROI.Contains(new Point2f(e.LocationF.X, e.LocationF.Y - Model.GetAlignOffset(_crrAlignPos))));
 
                             if (specs.Count >= 1)
                             {
@@ -432,6 +432,7 @@ namespace WELDEFEN.Common.LaserSealer
                     // to the new spec leave the general spec untouched.
                     var new_obj = JsonUtils.Read<SpecialSealerSpec>(JsonUtils.ToJson(Model.GeneralSpec));
                     objlist_SpecialSpecs.ReplaceItem(obj, new_obj);
+                    obj = new_obj;
                     new_obj.Index = objlist_SpecialSpecs.Count - 1;
 
                     // The ROI is stored relative to alignment. For example, with an offset of 40,
@@ -518,7 +519,7 @@ namespace WELDEFEN.Common.LaserSealer
 
         private void _tmrDisplay_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (bt_3D.Checked) Show3DPos(_crrLineId);
+            BInvoke(() => { if (bt_3D.Checked) Show3DPos(_crrLineId); });
         }
 
         private void Indicator_PositionSelectedEvent(object sender, float normalized_pos)
@@ -658,6 +659,10 @@ namespace WELDEFEN.Common.LaserSealer
                         prev_cnt++;
                     }
                 }
+
+                if (prev_cnt > 0)
+                    vv.Indicator.Intervals.Add(new ErrorIndicator.Interval(ok ? ErrorIndicator.Interval.IntervalType.OK : ErrorIndicator.Interval.IntervalType.NG,
+                    (prev_start - skipLines) / frm_cnt, (prev_start - skipLines + prev_cnt) / frm_cnt));
 
                 vv.Invalidate();
             }
@@ -865,9 +870,6 @@ namespace WELDEFEN.Common.LaserSealer
                     return;
                 }
 
-                LoadResult(asd_file);
-                LoadVideo(System.IO.Path.GetDirectoryName(asd_file));
-
                 // The end position falls back to -1 whenever result.json lacks EndPos or cannot be
                 // read.
                 _end_pos = -1;
@@ -880,6 +882,8 @@ namespace WELDEFEN.Common.LaserSealer
                 }
                 catch (Exception ex) { DialogUtils.ShowErr(ex, true); }
 
+                LoadResult(asd_file);
+                LoadVideo(System.IO.Path.GetDirectoryName(asd_file));
 
                 dirview.Visible = false;
                 panel_Side.Width = 400;
@@ -903,7 +907,8 @@ namespace WELDEFEN.Common.LaserSealer
         {
             // Only the upper bound is clamped here. Negative rows are rejected later by
             // ShowProfile and the overlay drawing.
-            _crrLineId = int.Parse(tb_LineNo.Text);
+            if (!int.TryParse(tb_LineNo.Text, out int line_no)) return;
+            _crrLineId = line_no;
 
             if (_img != null && _crrLineId >= _img.Height)
                 _crrLineId = _img.Height - 1;
