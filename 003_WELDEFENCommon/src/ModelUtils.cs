@@ -316,8 +316,8 @@ namespace WELDEFEN.Common
                         res.Scene = scene;
                         res.Aligned = model;
 
-                        // A task that throws leaves its slot null. The overlap sort below then
-                        // reads a property of that null entry.
+                        // A task that throws leaves its slot null. Null slots are dropped before
+                        // the overlap sort below.
                         ress[id] = res;
                     }
                     catch (Exception e)
@@ -331,7 +331,7 @@ namespace WELDEFEN.Common
 
             // The best overlap comes first, so index 0 is the strongest candidate. The finder's
             // own order is lost.
-            ress = ress.OrderByDescending(res => res.Overlap).ToList();
+            ress = ress.Where(res => res != null).OrderByDescending(res => res.Overlap).ToList();
 
             return ress;
         }
