@@ -190,9 +190,11 @@ namespace WELDEFEN.Common
         {
             try
             {
-                // With resetHour 6 this is today's date followed by 06:00:00, and the counts cover
-                // results from that time on.
-                string datetime_str = DateTime.Now.ToString("yyyy-MM-dd") + " " + resetHour.ToString("00") + ":00:00";
+                // With resetHour 6 this is the latest 06:00:00 not in the future, and the counts
+                // cover results from that time on.
+                DateTime start = DateTime.Today.AddHours(resetHour);
+                if (start > DateTime.Now) start = start.AddDays(-1);
+                string datetime_str = start.ToString("yyyy-MM-dd") + " " + resetHour.ToString("00") + ":00:00";
 
                 // 1. OK/NG 카운터 쿼리 (경량)
                 int ok_cnt = Convert.ToInt32(
@@ -204,7 +206,7 @@ namespace WELDEFEN.Common
                         $"SELECT COUNT(*) FROM RESULT WHERE RESULT='NG' AND DATE >= '{datetime_str}'")
                         .ConfigureAwait(false));
 
-                counter.UpdateCounters(ok_cnt, ng_cnt);
+                counter.BeginInvoke((Action)(() => counter.UpdateCounters(ok_cnt, ng_cnt)));
 
                 // 2. 최근 N건 DataGridView 쿼리 (async)
                 var dt = new DataTable();

@@ -313,9 +313,10 @@ namespace WELDEFEN.Tests
         [Fact]
         public void ResultCounterView_CountsResultsSinceResetWithPercentages()
         {
-            string today = DateTime.Now.ToString("yyyy-MM-dd");
-            var db = ResultDb((today + " 05:59:00", "OK"), (today + " 06:00:00", "OK"), (today + " 07:00:00", "OK"),
-                (today + " 08:00:00", "OK"), (today + " 09:00:00", "NG"));
+            // The day of the latest 06:00 reset: yesterday until 06:00 has come.
+            string day = DateTime.Now.AddHours(-6).ToString("yyyy-MM-dd");
+            var db = ResultDb((day + " 05:59:00", "OK"), (day + " 06:00:00", "OK"), (day + " 07:00:00", "OK"),
+                (day + " 08:00:00", "OK"), (day + " 09:00:00", "NG"));
             using (var view = new ResultCounterView())
             {
                 view.UpdateCounters(new CommonQuery(db), "06:00");

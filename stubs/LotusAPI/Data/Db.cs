@@ -111,10 +111,13 @@ namespace LotusAPI.Data
             m_engine = engine;
         }
 
-        // Rows with this result since today's reset time ("HH:mm").
+        // Rows with this result since the latest reset time ("HH:mm"): yesterday's until today's
+        // has come.
         public int CountResultSinceReset(string result, string reset_time)
         {
-            string since = DateTime.Now.ToString("yyyy-MM-dd") + " " + reset_time;
+            var now = DateTime.Now;
+            var day = now.TimeOfDay < TimeSpan.Parse(reset_time) ? now.AddDays(-1) : now;
+            string since = day.ToString("yyyy-MM-dd") + " " + reset_time;
             using (var cmd = m_engine.NewCommand("SELECT COUNT(*) FROM RESULT WHERE RESULT = @p0 AND DATE >= @p1", new object[] { result, since }))
             using (cmd.Connection)
             {
