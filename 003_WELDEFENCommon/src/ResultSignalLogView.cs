@@ -92,16 +92,21 @@ namespace WELDEFEN.Common
         {
             try
             {
-                // The cutoff is today at the reset hour; resetHour 6 gives today's date followed
-                // by 06:00:00.
-                var datetime_str = $"{DateTime.Now.ToString("yyyy-MM-dd")} {resetHour.ToString("00")}:00:00";
+                // The cutoff is the most recent reset hour; resetHour 6 gives today's date followed
+                // by 06:00:00, or yesterday's date when it is not yet 06:00.
+                var cutoff = DateTime.Today.AddHours(resetHour);
+                if (DateTime.Now < cutoff) cutoff = cutoff.AddDays(-1);
+                var datetime_str = $"{cutoff.ToString("yyyy-MM-dd")} {resetHour.ToString("00")}:00:00";
                 // ConfigureAwait(false) lets the rest run off the UI thread, which is why the grid
                 // update is marshalled back with BeginInvoke.
                 var ok_cnt = Convert.ToInt32(
                     await engine.ExecuteScalarAsync($"SELECT COUNT(*) FROM RESULT WHERE RESULT='OK' AND DATE >= '{datetime_str}'").ConfigureAwait(false));
                 var ng_cnt = Convert.ToInt32(
                     await engine.ExecuteScalarAsync($"SELECT COUNT(*) FROM RESULT WHERE RESULT='NG' AND DATE >= '{datetime_str}'").ConfigureAwait(false));
-                counter.UpdateCounters(ok_cnt, ng_cnt);
+                counter.BeginInvoke(new Action(() =>
+                {
+                    counter.UpdateCounters(ok_cnt, ng_cnt);
+                }));
 
                 DataTable dt = new DataTable();
 
