@@ -210,9 +210,12 @@ namespace WELDEFEN.Common
                     }
 
                     _robots[ii].Setting.Serializer = new JsonSerializer(RobotSettingFile(ii));
-                    // Unlike the single-type Init, a failed connection here ends the loop. Later
-                    // robots stay null and are never connected.
-                    _robots[ii].Connect();
+                    // As in the single-type Init, a failed connection is logged and the loop goes
+                    // on, so the remaining robots are still created and tried.
+                    try { _robots[ii].Connect(); } catch (Exception ex) { 
+                        Logger.Error(ex.Message); 
+                        Logger.Trace(ex.StackTrace);
+                    }
                 }
             }
             catch (Exception err)
