@@ -82,7 +82,7 @@ namespace WELDEFEN.Common
             }
             LotusAPI.HW.Utils.OptimizeBandwidth(_cams);
         }
-        public bool IsConnected => _c0 != null && _c0.IsConnected && _c1 != null && _c1.IsConnected;
+        public bool IsConnected => _cams.Length > 1 && _c0 != null && _c0.IsConnected && _c1 != null && _c1.IsConnected;
 
         void AssertCam(int idx)
         {
@@ -116,8 +116,8 @@ namespace WELDEFEN.Common
             }
             finally
             {
-                _c0?.StopAcquisition();
-                _c1?.StopAcquisition();
+                if (_cams.Length > 0) _c0?.StopAcquisition();
+                if (_cams.Length > 1) _c1?.StopAcquisition();
             }
             // On error the array is still returned, with null entries for images not taken.
             return rt;
