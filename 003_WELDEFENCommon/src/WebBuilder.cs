@@ -380,6 +380,7 @@ namespace WELDEFEN.Common
             /// <summary>Ghi Text cho vị trí ô cục bộ. Nếu tràn dòng, tự cắt dòng mới</summary>
             public TableBuilder Text(string html, Action<CellStyle> style = null)
             {
+                if (_rowId < 0) _rowId = 0;
                 int _numr = _colId;
                 _colId++;
                 if (_numr >= _cols)
@@ -396,6 +397,7 @@ namespace WELDEFEN.Common
             {
                 // Same wrapping rule as Text(html): the value takes the current column and the
                 // cursor moves on by one. When the row is full, it goes to column 0 of a new row.
+                if (_rowId < 0) _rowId = 0;
                 int _numr = _colId++;
                 if (_numr >= _cols)
                 {
