@@ -8,9 +8,8 @@ namespace WELDEFEN.Common.WorkCell
         public DockContentFlowPanel()
         {
             InitializeComponent();
-            // With scrolling off, controls that flow past the panel's bottom edge cannot be
-            // reached.
-            panel.AutoScroll = false;
+            // Scrolling keeps controls that flow past the panel's bottom edge reachable.
+            panel.AutoScroll = true;
         }
     }
 }
