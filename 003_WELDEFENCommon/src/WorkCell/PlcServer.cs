@@ -364,7 +364,7 @@ namespace WELDEFEN.Common.WorkCell
                                     Plc.ReadBlock(block);
 
                                     success = true;
-                                    for (int i = 0; i < block.Data.Length; i++)
+                                    for (int i = 0; i < Math.Min(block.Data.Length, request_data.Length); i++)
                                     {
                                         if (block.Data[i] != request_data[i])
                                         {
