@@ -102,7 +102,7 @@ namespace WELDEFEN.Common
 				// With a fixed camera the default pose stands in for the robot pose, so the
 				// transforms get that matrix and the stamped pose is that default.
 				LotusAPI.Robotics.RobotPose pose = new LotusAPI.Robotics.RobotPose();
-				if (is_at_arm)
+				if (is_at_arm && coord != TargetCoordEnum.LZ)
 				{
 					// The pose is read after the scan returns, so the robot must not move between
 					// grab and this read, or the cloud is placed with the wrong pose.
