@@ -477,6 +477,11 @@ namespace WELDEFEN.Tests
                         Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(io.Width - 4, io.Font.Height + 10).ToArgb());
                         Assert.NotEqual(Color.Blue.ToArgb(), bmp.GetPixel(4, io.Font.Height + 10).ToArgb());
                     }
+
+                    // Before today's reset hour the counts run from yesterday's.
+                    string yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+                    view.UpdateDataViewAsync(ResultDb((yesterday + " 23:30:00", "NG")), new[] { "ID", "MODEL", "RESULT" }, 2, 23).Wait();
+                    Pump(() => Field<Label>(counter, "lbl_TotalCnt").Text == (DateTime.Now.Hour < 23 ? "1" : "0"));
                 }
             });
         }

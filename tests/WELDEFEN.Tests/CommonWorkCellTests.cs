@@ -56,6 +56,9 @@ namespace WELDEFEN.Tests
                 await client.WriteBlock("CARNO", new byte[] { 0x34, 0x12, 0, 0 });
                 Assert.Equal(new byte[] { 0x34, 0x12, 0, 0 }, await client.ReadBlock("CARNO"));
                 Assert.Equal(0x1234, await client.ReadBlockInt16("CARNO"));
+                // Shorter data fills the start of the block.
+                await client.WriteBlock("CARNO", new byte[] { 0x78, 0x56 });
+                Assert.Equal(new byte[] { 0x78, 0x56, 0, 0 }, await client.ReadBlock("CARNO"));
                 var map = await client.GetPinMap();
                 Assert.Equal(new[] { "LAMP", "BUZZER", "PCRUN", "CLAMP" }, map.Pins.Where(p => p.Function == LotusAPI.HW.PinFunc.DO).Select(p => p.Name));
 
@@ -683,6 +686,16 @@ namespace WELDEFEN.Tests
                 var shot = tc.Capture();
                 Assert.Equal(200, shot[0].ToBitmap().GetPixel(3, 3).R);
                 Assert.Equal(40, shot[1].ToBitmap().GetPixel(3, 3).R);
+            }
+            finally { tc.Disconnect(); }
+
+            // A file with one camera gives no pair, and no exception.
+            File.WriteAllText(file, "[{\"ImageFolder\":\"" + bright + "\"}]");
+            tc.Connect(file);
+            try
+            {
+                Assert.False(tc.IsConnected);
+                Assert.Equal(new LotusAPI.MV.Image[2], tc.Capture());
             }
             finally { tc.Disconnect(); File.Delete(file); }
         }

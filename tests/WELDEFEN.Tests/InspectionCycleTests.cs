@@ -161,6 +161,27 @@ namespace WELDEFEN.Tests
         }
 
         [Fact]
+        public void AutoCycle_FrameDroppedByOneCamera_MeasuresTheOtherAndCountsItsRoisNg()
+        {
+            // P4Narrow's ROI is on camera 2, at 100 ms of section 0.
+            foreach (var signal in new[] { "ST", "MD72", "TR" }) m_rig.Line.Send(signal);
+            InspectionResult r = null;
+            App.Wait(() => (r = m_app.Field<InspectionResult>(m_app.Main, "m_crrResult")) != null && r.InspectedROICount > 0);
+            var frame = LotusAPI.MV.Image.FromFile(m_app.Root + "/cam2/f.png");
+            var received = m_app.Main.GetType().GetMethod("CameraCaptureThread_ImageReceived", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            m_app.Invoke(() =>
+            {
+                int measured = r.InspectedROICount, segments = r.SegmentResults.Count;
+                received.Invoke(m_app.Main, new object[] { new List<LotusAPI.MV.Image> { null, frame }, 1000, 100.0 });
+                Assert.Equal(measured + 1, r.InspectedROICount);
+                received.Invoke(m_app.Main, new object[] { new List<LotusAPI.MV.Image> { frame, null }, 1001, 100.0 });
+                Assert.Equal(segments + 2, r.SegmentResults.Count);
+                Assert.False(r.SegmentResults.Last());
+            });
+            Assert.Equal("NG", m_rig.Run("TF ED"));
+        }
+
+        [Fact]
         public void Sampling_UnknownCarAndModelWithoutRois_SaveSamplesAndKeepHistory()
         {
             string unknown = m_app.SampleDir + "/Model_79";

@@ -285,6 +285,16 @@ namespace WELDEFEN.Tests
                 var roi = Global.Models.Single().ROIs.Single();
                 Assert.Equal(70.0, roi.OKPercent);
                 Assert.True(roi.Valid);
+
+                // The list changes while the editor is open: Cancel restores the edited model where
+                // it now is and leaves the other one alone.
+                AddModels(ui, lb, 1);
+                var other = Global.Models[1];
+                m_app.Invoke(() => lb.SelectedIndex = 0);
+                ed = Editor(ui);
+                m_app.Invoke(() => { lb.SelectedIndex = 1; Call(ui, "btUp_Click"); Click(ed, "btCancel"); });
+                Assert.Same(other, Global.Models[0]);
+                Assert.Equal(70.0, Global.Models[1].ROIs.Single().OKPercent);
             });
         }
 
