@@ -451,11 +451,11 @@ namespace WELDEFEN.Common
                 var _uf_xy = new Point3d(0, 1000, 0).Transform(UF2Base);
 
                 // H_uf is applied in UF2Base's own coordinates, because it is right-multiplied.
-                var __UF2Base = UF2Base * H_uf;
+                var newUF2Base = UF2Base * H_uf;
 
-                var uf_org = new Point3d(0, 0, 0).Transform(__UF2Base);
-                var uf_xx = new Point3d(1000, 0, 0).Transform(__UF2Base);
-                var uf_xy = new Point3d(0, 1000, 0).Transform(__UF2Base);
+                var uf_org = new Point3d(0, 0, 0).Transform(newUF2Base);
+                var uf_xx = new Point3d(1000, 0, 0).Transform(newUF2Base);
+                var uf_xy = new Point3d(0, 1000, 0).Transform(newUF2Base);
 
                 // Send
                 var idx = $"[{uf_id}]";

@@ -381,15 +381,15 @@ namespace WELDEFEN.Common
             public TableBuilder Text(string html, Action<CellStyle> style = null)
             {
                 if (_rowId < 0) _rowId = 0;
-                int _numr = _colId;
+                int col = _colId;
                 _colId++;
-                if (_numr >= _cols)
+                if (col >= _cols)
                 {
                     NewRow();
-                    _numr = 0;
+                    col = 0;
                     _colId = 1;
                 }
-                return Text(_rowId, _numr, html, style);
+                return Text(_rowId, col, html, style);
             }
 
             /// <summary>Ghi số cho vị trí ô cục bộ. Nếu tràn dòng, tự cắt dòng mới</summary>
@@ -398,14 +398,14 @@ namespace WELDEFEN.Common
                 // Same wrapping rule as Text(html): the value takes the current column and the
                 // cursor moves on by one. When the row is full, it goes to column 0 of a new row.
                 if (_rowId < 0) _rowId = 0;
-                int _numr = _colId++;
-                if (_numr >= _cols)
+                int col = _colId++;
+                if (col >= _cols)
                 {
                     NewRow();
-                    _numr = 0;
+                    col = 0;
                     _colId = 1;
                 }
-                return Num(_rowId, _numr, value, style);
+                return Num(_rowId, col, value, style);
             }
 
             /// <summary>Ghi nội dung HTML vào ô (row, col).</summary>

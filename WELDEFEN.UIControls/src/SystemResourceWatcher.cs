@@ -58,9 +58,9 @@ namespace WELDEFEN.UIControls
 
             m_tmr.Interval = 1000;
 
-            var myProcess = new Microsoft.VisualBasic.Devices.ComputerInfo();
+            var computerInfo = new Microsoft.VisualBasic.Devices.ComputerInfo();
             // Total physical memory is read once here and reused on every tick.
-            var totalRam = myProcess.TotalPhysicalMemory;
+            var totalRam = computerInfo.TotalPhysicalMemory;
 
             m_tmr.Tick += (o, e) =>
             {

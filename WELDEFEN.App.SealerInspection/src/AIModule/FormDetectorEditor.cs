@@ -163,7 +163,7 @@ namespace WELDEFEN.App.SealerInspection.AIModule
             return (int)roi.SectionID == Section && roi.CameraIndex == CameraIndex && Math.Abs(roi.Timing - CurrentTiming) < 1e-3;
         }
 
-        private bool Shown(ROIConfig roi, bool viz) => viz || OnFrame(roi);
+        private bool IsDrawnOn(ROIConfig roi, bool viz) => viz || OnFrame(roi);
 
         private static RectangleRegion Reg(ROIConfig roi, bool viz) => viz ? roi.VizRegion : roi.Region;
 
@@ -257,7 +257,7 @@ namespace WELDEFEN.App.SealerInspection.AIModule
             for (int i = 0; i < m_model.ROIs.Count; ++i)
             {
                 var roi = m_model.ROIs[i];
-                if (!Shown(roi, viz)) continue;
+                if (!IsDrawnOn(roi, viz)) continue;
                 var reg = Reg(roi, viz);
                 bool sel = roi == m_selected;
                 var pts = Corners(reg).Select(p => new PointF(o.X + p.X * s, o.Y + p.Y * s)).ToArray();
@@ -279,14 +279,14 @@ namespace WELDEFEN.App.SealerInspection.AIModule
             var p = ToImage(sender, e.Location, out float s);
             m_drag = 0;
             m_last = p;
-            if (m_selected != null && Shown(m_selected, m_vizActive))
+            if (m_selected != null && IsDrawnOn(m_selected, m_vizActive))
             {
                 var reg = Reg(m_selected, m_vizActive);
                 Func<Point2f, bool> near = q => Math.Abs(q.X - p.X) * s < 8 && Math.Abs(q.Y - p.Y) * s < 8;
                 m_drag = near(reg.P1) ? 1 : near(reg.P2) ? 2 : 0;
                 if (m_drag != 0) return;
             }
-            var hit = m_model.ROIs.LastOrDefault(x => Shown(x, m_vizActive) && Contains(Reg(x, m_vizActive), p));
+            var hit = m_model.ROIs.LastOrDefault(x => IsDrawnOn(x, m_vizActive) && Contains(Reg(x, m_vizActive), p));
             SelectedROI = hit;
             if (hit != null) m_drag = 3;
         }

@@ -790,19 +790,19 @@ namespace WELDEFEN.App.SealerInspection.Hardware
         {
             try
             {
-                byte[] tmp = System.Text.Encoding.ASCII.GetBytes(msg);
+                byte[] payload = System.Text.Encoding.ASCII.GetBytes(msg);
                 if (Interface == LinkType.Ethernet)
                 {
                     sending.Set(true);
                     // The Ethernet frame is STX, the message, then ETX, with no id or checksum.
                     // For "OK" that is 02 'O' 'K' 03.
-                    byte[] data = new byte[tmp.Length + 2];
+                    byte[] data = new byte[payload.Length + 2];
                     data[0] = STX;
                     data[data.Length - 1] = ETX;
-                    // The loop runs over msg.Length, which matches tmp only while every character
-                    // encodes to one ASCII byte. ASCII encoding guarantees that.
+                    // The loop runs over msg.Length, which matches payload only while every
+                    // character encodes to one ASCII byte. ASCII encoding guarantees that.
                     for (var i = 0; i < msg.Length; i++)
-                        data[i + 1] = tmp[i];
+                        data[i + 1] = payload[i];
                     m_client.GetStream().Write(data, 0, data.Length);
                     sending.Set(false);
                 }
@@ -811,15 +811,15 @@ namespace WELDEFEN.App.SealerInspection.Hardware
                     // The serial frame is STX, 'V', the message, two hex checksum characters, then
                     // ETX, so it is 5 bytes longer than the message. The receiver's i - 4 payload
                     // length expects this layout.
-                    byte[] data = new byte[tmp.Length + 5];
+                    byte[] data = new byte[payload.Length + 5];
                     data[0] = STX;
                     data[data.Length - 1] = ETX;
                     data[1] = (byte)'V';//unique id
-                    for (var i = 0; i < tmp.Length; i++)
-                        data[i + 2] = tmp[i];
+                    for (var i = 0; i < payload.Length; i++)
+                        data[i + 2] = payload[i];
                     // The checksum covers STX, the id and the message, matching what the receive
                     // side checks.
-                    byte chksum = ChecksumUtils.BSDChecksum8(data, 0, tmp.Length + 2);
+                    byte chksum = ChecksumUtils.BSDChecksum8(data, 0, payload.Length + 2);
                     data[data.Length - 3] = HexChar((chksum >> 4) & 0x0F);
                     data[data.Length - 2] = HexChar(chksum & 0x0F);
                     m_sp.Write(data, 0, data.Length);

@@ -801,11 +801,11 @@ namespace WELDEFEN.App.SealerInspection.UI
                             det_result.Draw(temp_img, ri.Region, draw_color, step);
                             if (graph_inited)
                             {
-                                double _dt = m_crrResult.AccumLength;
+                                double accum_length = m_crrResult.AccumLength;
 
-                                prod_series.Add(_dt, det_result.Length);
-                                thld_high.Add(_dt, ri.ThresholdUpper);
-                                thld_low.Add(_dt, ri.ThresholdLower);
+                                prod_series.Add(accum_length, det_result.Length);
+                                thld_high.Add(accum_length, ri.ThresholdUpper);
+                                thld_low.Add(accum_length, ri.ThresholdLower);
                             }
                         }
 
@@ -1032,8 +1032,7 @@ namespace WELDEFEN.App.SealerInspection.UI
         {
             try
             {
-                int IncNumRes = DbUtils.GetSequenceNumberSinceReset();
-                m_crrResult = new InspectionResult(IncNumRes, m_crrModel);
+                m_crrResult = new InspectionResult(DbUtils.GetSequenceNumberSinceReset(), m_crrModel);
                 if (m_crrModel == null)
                     m_crrResult.CarNumber = m_crrCarNum;
             }

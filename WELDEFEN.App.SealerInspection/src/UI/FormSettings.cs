@@ -96,8 +96,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                     if (frmMultiCam.DialogResult == DialogResult.OK
                     && DialogUtils.AskForConfirmation("새 카메라 설정을 저장하시겠습니까?"))
                     {
-                        var ini = JsonUtils.ToJson(frmMultiCam.Cameras, BindingFlags.Instance | BindingFlags.Public);
-                        ini.Save(camSettingFilePath);
+                        JsonUtils.ToJson(frmMultiCam.Cameras, BindingFlags.Instance | BindingFlags.Public).Save(camSettingFilePath);
                             DialogUtils.ShowInfoMsg("카메라 설정이 저장됩니다. @" + camSettingFilePath);
                     }
 

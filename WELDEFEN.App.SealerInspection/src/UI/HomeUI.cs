@@ -307,13 +307,13 @@ namespace WELDEFEN.App.SealerInspection.UI
                 tb.Columns.Add("Command", typeof(string));
                 tb.Columns.Add("Text", typeof(string));
 
-                foreach (var kp in Global.ControllerServer.Commands)
+                foreach (var cmd in Global.ControllerServer.Commands)
                 {
                     var row = tb.NewRow();
-                    row["Name"] = kp.Name;
-                    row["Function"] = kp.Function;
-                    row["Command"] = kp.Command;
-                    row["Text"] = kp.Text;
+                    row["Name"] = cmd.Name;
+                    row["Function"] = cmd.Function;
+                    row["Command"] = cmd.Command;
+                    row["Text"] = cmd.Text;
                     tb.Rows.Add(row);
                 }
                 m_signalTable = tb;
@@ -444,7 +444,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                 var row = tb.Rows[idx];
 
 
-                var model = new CommandInfo()
+                var cmd = new CommandInfo()
                 {
                     Name = row[0].ToString(),
                     Function = (CommandInfo.FunctionType)Enum.Parse(typeof(CommandInfo.FunctionType), row[1].ToString()),
@@ -452,7 +452,7 @@ namespace WELDEFEN.App.SealerInspection.UI
                     Text = row[3].ToString()
                 };
 
-                CommandInfoDoubleClickEvent?.Invoke(model);
+                CommandInfoDoubleClickEvent?.Invoke(cmd);
             }
             catch (Exception ex)
             {

@@ -129,10 +129,10 @@ namespace WELDEFEN.Common.LaserSealer
 
                     // Builds a local frame from the travel direction and world Z, positioned at
                     // the interpolated tool position.
-                    var pos = pose.Dir;
+                    var dir = pose.Dir;
                     var z = new Vector3d(0, 0, 1);
-                    var y = z.Cross(pos);
-                    var tx = LotusAPI.Math.Utils.CreateTransform(LotusAPI.Math.Utils.Rot3(y, z, pos), LotusAPI.Math.Utils.ToVector3d(pose.Pos));
+                    var y = z.Cross(dir);
+                    var tx = LotusAPI.Math.Utils.CreateTransform(LotusAPI.Math.Utils.Rot3(y, z, dir), LotusAPI.Math.Utils.ToVector3d(pose.Pos));
                     var Rx = tx.R3; // rotation part
                     var Tx = tx.T3; // translation part
                     var cPos = (byte*)stateAccessor.Ptr(r);

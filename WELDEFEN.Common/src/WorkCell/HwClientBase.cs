@@ -8,7 +8,7 @@ namespace WELDEFEN.Common.WorkCell
 {
     public class HwClientBase : IDisposable
     {
-        private bool disposing;
+        private bool disposed;
 
         public string Name { get; set; }
         public string Topic { get; set; }
@@ -52,14 +52,14 @@ namespace WELDEFEN.Common.WorkCell
         protected virtual void Dispose(bool disposing)
         {
             // Only the first call disconnects and disposes the client, and later calls do nothing.
-            if (!this.disposing)
+            if (!this.disposed)
             {
                 if (disposing)
                 {
                     _client?.Disconnect();
                     _client?.Dispose();
                 }
-                this.disposing = true;
+                this.disposed = true;
             }
         }
         public void Dispose()
