@@ -185,8 +185,7 @@ CREATE TABLE IF NOT EXISTS [Results](
             // reset. Example: reset 08:00, now 06:30 on the 10th, offset 0 gives "10th 08:00"
             // minus one day, so "9th 08:00"; offset 1 gives "10th 08:00".
             var start_day = reset_time.AddDays(day_offset + (comp < 0 ? -1 : 0));
-            string str = start_day.ToString("yyyy-MM-dd HH:mm");
-            return str;
+            return start_day.ToString("yyyy-MM-dd HH:mm");
         }
 
         public static int GetOKCountSinceReset()
@@ -195,11 +194,10 @@ CREATE TABLE IF NOT EXISTS [Results](
             {
                 // The upper bound uses <=, so a record stamped exactly at the next reset time
                 // counts in this window and also in the next one.
-                var count = int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
+                return int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
 WHERE Date >='{GetResetDayTimeStr(0)}' 
 AND Date <='{GetResetDayTimeStr(1)}'
 AND Result ='OK'").Rows[0][0].ToString());
-                return count;
             }
             catch (Exception ex)
             {
@@ -214,11 +212,10 @@ AND Result ='OK'").Rows[0][0].ToString());
             try
             {
 
-                var count = int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
+                return int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
 WHERE Date >='{GetResetDayTimeStr(0)}' 
 AND Date <='{GetResetDayTimeStr(1)}'
 AND Result ='NG'").Rows[0][0].ToString());
-                return count;
 
             }
             catch (Exception ex)
@@ -236,11 +233,10 @@ AND Result ='NG'").Rows[0][0].ToString());
                 // Both bounds are midnights, so (0, 1) covers today and (-6, 1) covers the last
                 // seven days including today; a record at exactly midnight of the end day is
                 // included.
-                var count = int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
+                return int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
 WHERE Date >='{GetDayTimeStr(start_day_offset)}' 
 AND Date <='{GetDayTimeStr(end_day_offset)}'
 AND Result ='OK'").Rows[0][0].ToString());
-                return count;
             }
             catch (Exception ex)
             {
@@ -254,11 +250,10 @@ AND Result ='OK'").Rows[0][0].ToString());
         {
             try
             {
-                var count = int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
+                return int.Parse(ExecuteQuery($@"SELECT COUNT(*) from Results 
 WHERE Date >='{GetDayTimeStr(start_day_offset)}' 
 AND Date <='{GetDayTimeStr(end_day_offset)}'
 AND Result ='NG'").Rows[0][0].ToString());
-                return count;
 
             }
             catch (Exception ex)

@@ -459,8 +459,7 @@ ContinuousNG,
                 List<List<double>> timings = new List<List<double>>();
                 foreach (var si in SectionImagess)
                 {
-                    var timing = si.Select(x => x.Timing).ToList();
-                    timings.Add(timing);
+                    timings.Add(si.Select(x => x.Timing).ToList());
                 }
                 JsonUtils.ToJson(timings, BindingFlags.Instance | BindingFlags.Public).Save(sample_dir + "/timing.json");
 
@@ -489,7 +488,7 @@ ContinuousNG,
                         }
                     }
                 }
-                if (Global.CaptureThread.Cameras.Length == 2)
+                if (Global.CaptureThread.Cameras.Length == Global.CameraCount)
                 {
                     int c2 = 0;
                     foreach (var si in SectionImagess)

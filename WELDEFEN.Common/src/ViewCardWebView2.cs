@@ -416,7 +416,7 @@ namespace WELDEFEN.Common
                         // Takes the part after the first space and keeps 8 characters. For
                         // example, "… 14:03:27.512" gives "14:03:27". A DATE without a space or
                         // shorter than that throws and ends the whole method.
-                        ri["time"] = ((string)r.GetString(1)).Split(' ')[1].Substring(0, 8);
+                        ri["time"] = r.GetString(1).Split(' ')[1].Substring(0, 8);
                         ri["model"] = r.GetString(2);
                         ri["body"] = r.GetString(3);
                         ri["seq"] = r.GetString(4);

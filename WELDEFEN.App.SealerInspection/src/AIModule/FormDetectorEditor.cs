@@ -214,7 +214,7 @@ namespace WELDEFEN.App.SealerInspection.AIModule
         {
             float dx = r.P2.X - r.P1.X, dy = r.P2.Y - r.P1.Y;
             float len = Math.Max(1e-3f, (float)Math.Sqrt(dx * dx + dy * dy));
-            float nx = -dy / len * (float)r.Width / 2, ny = dx / len * (float)r.Width / 2;
+            float nx = -dy / len * r.Width / 2, ny = dx / len * r.Width / 2;
             return new[]
             {
                 new PointF(r.P1.X + nx, r.P1.Y + ny), new PointF(r.P2.X + nx, r.P2.Y + ny),

@@ -76,7 +76,7 @@ namespace WELDEFEN.App.SealerInspection.Hardware
             get => m_interface;
         }
 
-        ThreadSafeFlag m_keepAliveTimeout = new ThreadSafeFlag((int)(120));
+        ThreadSafeFlag m_keepAliveTimeout = new ThreadSafeFlag(120);
         [System.ComponentModel.Category("Controller"),
          System.ComponentModel.DisplayNameAttribute("KeepAliveTimeout"),
          System.ComponentModel.Description("")]
@@ -93,7 +93,7 @@ namespace WELDEFEN.App.SealerInspection.Hardware
             get => (int)m_keepAliveTimeout;
         }
 
-        ThreadSafeFlag m_connectionWaitTimeout = new ThreadSafeFlag((int)(20));
+        ThreadSafeFlag m_connectionWaitTimeout = new ThreadSafeFlag(20);
         [System.ComponentModel.Category("Controller"),
          System.ComponentModel.DisplayNameAttribute("ConnectionWaitTimeout"),
          System.ComponentModel.Description("")]

@@ -264,7 +264,7 @@ namespace WELDEFEN.App.SealerInspection.UI
             try
             {
                 // Only the first two cameras are tracked, matching the CAM1 and CAM2 status items.
-                for (int i = 0; i < 2; ++i)
+                for (int i = 0; i < Global.CameraCount; ++i)
                 {
                     if (i >= Global.CaptureThread.Cameras.Length)
                         break;

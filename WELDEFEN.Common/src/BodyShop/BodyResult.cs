@@ -49,8 +49,7 @@ namespace WELDEFEN.Common.BodyShop
                         ScreenShot.Save(save_dir + "/" + Model.Name + "_" + Time.ToString("yyyyMMdd_HHmmss") + "_" + VIN + ".jpg");
                     // Clouds and the screenshot are marked JsonSkip, so the CBOR file holds the
                     // data and they are written separately below.
-                    var json = JsonUtils.ToJson(this);
-                    json.Save(save_dir + "/result.cbor");
+                    JsonUtils.ToJson(this).Save(save_dir + "/result.cbor");
                     foreach(var item in Clouds)
                     {
                         if(item.Value!=null)

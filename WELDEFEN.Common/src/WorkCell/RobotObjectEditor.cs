@@ -20,7 +20,7 @@ namespace WELDEFEN.Common.WorkCell
         {
             // value must be a RobotControllerBase; any other type or null makes the cast yield
             // null and throws here.
-            var f = new FormObjectEditor((value as RobotControllerBase).Setting as object, "Robot config");
+            var f = new FormObjectEditor((value as RobotControllerBase).Setting, "Robot config");
             f.ShowDialog();
             // The same object is returned, so edits made in the dialog reach the grid only because
             // Setting was changed in place.

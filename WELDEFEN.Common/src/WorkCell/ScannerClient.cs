@@ -34,9 +34,7 @@ namespace WELDEFEN.Common.WorkCell
 
             // The response data is decoded with GObject.Decode and wrapped as a point cloud,
             // matching the Encode call on the server side.
-            Pointcloud pc = new Pointcloud(GObject.Decode(response.Data.Buffer));
-
-            return pc;
+            return new Pointcloud(GObject.Decode(response.Data.Buffer));
         }
         #endregion
 
