@@ -13,7 +13,7 @@ using Xunit;
 
 namespace WELDEFEN.Tests
 {
-    /// <summary>003 part 1: reports, result views, web panels, result saving (jobs L1, L2, L3, L9).</summary>
+    /// <summary>WELDEFEN.Common: reports, result views, web panels, result saving.</summary>
     public class CommonResultTests
     {
         static readonly string Tmp = Path.Combine(Path.GetTempPath(), "weldefen-common-" + Guid.NewGuid().ToString("N"));
@@ -54,7 +54,7 @@ namespace WELDEFEN.Tests
             return new DbEngine(file);
         }
 
-        // ---- L1 HTML and JSON building ----
+        // ---- HTML and JSON building ----
 
         [Fact]
         public void ResultBuilder_BuildsPageWithHeadingAndLimitColouredCells()
@@ -185,7 +185,7 @@ namespace WELDEFEN.Tests
             }
         }
 
-        // ---- L3 web panels ----
+        // ---- Web panels ----
 
         [Fact]
         public void WebPanels_ResultTableJsonAndPagesAskedFor()
@@ -250,7 +250,7 @@ namespace WELDEFEN.Tests
             }
         }
 
-        // ---- L9 result saving ----
+        // ---- Result saving ----
 
         class BodyModel : ModelConfigBase
         {
@@ -308,7 +308,7 @@ namespace WELDEFEN.Tests
             Assert.False(ctx.ShouldSave);
         }
 
-        // ---- L2 result controls ----
+        // ---- Result controls ----
 
         [Fact]
         public void ResultCounterView_CountsResultsSinceResetWithPercentages()

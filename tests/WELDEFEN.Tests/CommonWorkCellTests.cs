@@ -10,7 +10,7 @@ using Xunit;
 
 namespace WELDEFEN.Tests
 {
-    // Work-cell services, managers and dock windows of WELDEFEN.Common (jobs L10 to L15).
+    // Work-cell services, managers and dock windows of WELDEFEN.Common.
     public class CommonWorkCellTests
     {
         // A PLC service over the simulated PLC: four outputs, one input and one 4-byte block.

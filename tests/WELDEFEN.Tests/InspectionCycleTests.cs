@@ -14,8 +14,8 @@ namespace WELDEFEN.Tests
     /// <summary>
     /// File cameras started by the program (camera 1: a 30 px bright bead, camera 2: a 6 px dark
     /// bead, both vertical at x=160 of 320x240 frames, 20 fps); models with one ROI at 100 ms across
-    /// x=160 (bead width limits 10..200 px): P4Wide (car 71, camera 1, section 1), P4Narrow (car 72,
-    /// camera 2, section 0), and P5NoRoi (car 73) without ROIs; one controller link. Dispose puts
+    /// x=160 (bead width limits 10..200 px): Wide (car 71, camera 1, section 1), Narrow (car 72,
+    /// camera 2, section 0), and NoRoi (car 73) without ROIs; one controller link. Dispose puts
     /// cameras, models and registry back.
     /// </summary>
     public sealed class CycleRig : IDisposable
@@ -25,7 +25,7 @@ namespace WELDEFEN.Tests
         readonly Dictionary<string, int> m_saved = new Dictionary<string, int>();
         readonly string m_models = File.ReadAllText(Global.GetModelSettingPath());
         readonly List<ModelConfig> m_oldModels = Global.Models;
-        static readonly string[] Names = { "P4Wide", "P4Narrow", "P5NoRoi" };
+        static readonly string[] Names = { "Wide", "Narrow", "NoRoi" };
 
         public CycleRig(App app)
         {
@@ -146,7 +146,7 @@ namespace WELDEFEN.Tests
             // Wide bead, VISION_END never comes: the auto-end timer ends the cycle, OK.
             Assert.Equal("OK", m_rig.Run("ST MD71 TR TF TR"));
             Assert.Equal("OK green", Banner());
-            foreach (var (verdict, model) in new[] { ("NG", "P4Narrow"), ("OK", "P4Wide") })
+            foreach (var (verdict, model) in new[] { ("NG", "Narrow"), ("OK", "Wide") })
             {
                 string dir = ResultFolder(verdict, model);
                 // The screenshot shows the banner in the verdict's colour.
@@ -163,7 +163,7 @@ namespace WELDEFEN.Tests
         [Fact]
         public void AutoCycle_FrameDroppedByOneCamera_MeasuresTheOtherAndCountsItsRoisNg()
         {
-            // P4Narrow's ROI is on camera 2, at 100 ms of section 0.
+            // Narrow's ROI is on camera 2, at 100 ms of section 0.
             foreach (var signal in new[] { "ST", "MD72", "TR" }) m_rig.Line.Send(signal);
             InspectionResult r = null;
             App.Wait(() => (r = m_app.Field<InspectionResult>(m_app.Main, "m_crrResult")) != null && r.InspectedROICount > 0);
@@ -189,7 +189,7 @@ namespace WELDEFEN.Tests
                 Directory.CreateDirectory(unknown + "/2000010" + d + "_000000");
             Assert.Equal("NG", m_rig.Run("ST MD79 TR TF ED"));
             Assert.Equal("NG", m_rig.Run("ST MD73 TR TF ED"));
-            foreach (var key in new[] { unknown, m_app.SampleDir + "/P5NoRoi" })
+            foreach (var key in new[] { unknown, m_app.SampleDir + "/NoRoi" })
             {
                 string dir = null;
                 App.Wait(() => Directory.Exists(key) && (dir = Directory.GetDirectories(key).FirstOrDefault(x => !x.Contains("/2000") && File.Exists(x + "/timing.json"))) != null, 20000);
@@ -200,7 +200,7 @@ namespace WELDEFEN.Tests
                 App.Wait(() => Directory.GetFiles(dir + "/Camera2", "*.png").Length == timings[0].Count);
                 Assert.Equal(timings[0].Count, Directory.GetFiles(dir + "/Camera1", "*.png").Length);
             }
-            Assert.Empty(DbUtils.GetLastRecords(1, "All", "P5NoRoi").Rows);
+            Assert.Empty(DbUtils.GetLastRecords(1, "All", "NoRoi").Rows);
             // SampleHistoryCount = 2: the newest old folder and the new one stay.
             var left = Directory.GetDirectories(unknown).Select(Path.GetFileName).OrderBy(x => x).ToArray();
             Assert.Equal(2, left.Length);
@@ -211,13 +211,13 @@ namespace WELDEFEN.Tests
         public void Sampling_ModelWithRois_SavesEverySampleSaveIntervalCycles()
         {
             // SampleSaveInterval = 100; the model's cycle counter is set just under it.
-            string dir = m_app.SampleDir + "/P4Narrow";
-            Registry.SetValue("Sample", "P4Narrow", 99);
+            string dir = m_app.SampleDir + "/Narrow";
+            Registry.SetValue("Sample", "Narrow", 99);
             Assert.Equal("NG", m_rig.Run("ST MD72 TR TF ED"));
-            App.Wait(() => Registry.GetIntValue("Sample", "P4Narrow", 0) == 100);
+            App.Wait(() => Registry.GetIntValue("Sample", "Narrow", 0) == 100);
             Assert.False(Directory.Exists(dir));
             Assert.Equal("NG", m_rig.Run("ST MD72 TR TF ED"));
-            App.Wait(() => Registry.GetIntValue("Sample", "P4Narrow", -1) == 0, 20000);
+            App.Wait(() => Registry.GetIntValue("Sample", "Narrow", -1) == 0, 20000);
             Assert.Single(Directory.GetDirectories(dir));
         }
 

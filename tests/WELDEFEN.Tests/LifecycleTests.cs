@@ -14,7 +14,7 @@ using Xunit;
 
 namespace WELDEFEN.Tests
 {
-    /// <summary>Daily reset, day log file, closing and cameras (P12, P13, P15, P16).</summary>
+    /// <summary>Daily reset, day log file, closing and cameras.</summary>
     [Collection("App")]
     public class LifecycleTests
     {
