@@ -11,10 +11,10 @@ namespace WELDEFEN.Common
     public class ToolCorrector
     {
         /// <summary>
-        /// Throws if the array holds fewer cameras than the index.
+        /// Null if the array holds fewer cameras than the index.
         /// </summary>
-        internal CameraDevice _c0 => _cams[0];
-        internal CameraDevice _c1 => _cams[1];
+        internal CameraDevice _c0 => _cams.Length > 0 ? _cams[0] : null;
+        internal CameraDevice _c1 => _cams.Length > 1 ? _cams[1] : null;
 
         internal CameraDevice[] _cams = new CameraDevice[2];
 
@@ -82,7 +82,7 @@ namespace WELDEFEN.Common
             }
             LotusAPI.HW.Utils.OptimizeBandwidth(_cams);
         }
-        public bool IsConnected => _cams.Length > 1 && _c0 != null && _c0.IsConnected && _c1 != null && _c1.IsConnected;
+        public bool IsConnected => _c0 != null && _c0.IsConnected && _c1 != null && _c1.IsConnected;
 
         void AssertCam(int idx)
         {
@@ -116,8 +116,8 @@ namespace WELDEFEN.Common
             }
             finally
             {
-                if (_cams.Length > 0) _c0?.StopAcquisition();
-                if (_cams.Length > 1) _c1?.StopAcquisition();
+                _c0?.StopAcquisition();
+                _c1?.StopAcquisition();
             }
             // On error the array is still returned, with null entries for images not taken.
             return rt;
