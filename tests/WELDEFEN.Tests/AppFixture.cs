@@ -172,7 +172,7 @@ namespace WELDEFEN.Tests
             {
                 Form f = null;
                 App.Wait(() => (f = App.Shown<Form>().FirstOrDefault(x => x.Name == dialog)) != null, ms);
-                return (string)f.Invoke((Func<string>)(() =>
+                var answer = (string)f.Invoke((Func<string>)(() =>
                 {
                     var tb = f.Controls.Find("tbPassword", true).FirstOrDefault();
                     if (tb != null) tb.Text = password ?? LotusAPI.Registry.GetStringValue("Password", "1111");
@@ -180,6 +180,9 @@ namespace WELDEFEN.Tests
                     ((Button)f.Controls.Find(ok ? "btOK" : "btCancel", true).First()).PerformClick();
                     return text ?? "";
                 }));
+                // The dialog closes when its loop next looks: until then a second answer would find it again.
+                App.Wait(() => !f.Visible || f.IsDisposed, ms);
+                return answer;
             });
         }
 
