@@ -244,44 +244,57 @@ namespace LotusAPI.MV
             }
         }
 
-        // pos is the left end of the first line's baseline; bg fills the text box when given.
+        // pos is the left end of the first line's baseline; bg fills the text box when given. The
+        // letters come from a built-in 5x7 font, each dot a square of height/8 pixels: the camera
+        // page's preview draws on its capture thread, and System.Drawing text on Mono (libgdiplus)
+        // beside the UI thread's own text corrupts its heap. Non-ASCII letters show as ?.
         public void DrawText(string text, int height, PointF pos, ColorRGBA color, ColorRGBA? bg = null)
         {
-            using (var font = new Font(FontFamily.GenericSansSerif, System.Math.Max(1, height), GraphicsUnit.Pixel))
+            int k = System.Math.Max(1, (int)System.Math.Round(height / 8.0));
+            string[] lines = text.Split('\n');
+            int x0 = (int)pos.X, y0 = (int)pos.Y - height;
+            if (bg.HasValue)
             {
-                Size size;
-                using (var probe = new Bitmap(1, 1))
-                using (var g = Graphics.FromImage(probe))
+                int w = 6 * k * lines.Max(l => l.Length);
+                for (int y = 0; y < 8 * k * lines.Length; y++)
+                    for (int x = 0; x < w; x++)
+                        Blend(x0 + x, y0 + y, bg.Value, 1);
+            }
+            for (int l = 0; l < lines.Length; l++)
+            {
+                for (int n = 0; n < lines[l].Length; n++)
                 {
-                    size = Size.Ceiling(g.MeasureString(text, font));
-                }
-                if (size.Width <= 0 || size.Height <= 0)
-                    return;
-                using (var bmp = new Bitmap(size.Width, size.Height, PixelFormat.Format32bppArgb))
-                {
-                    using (var g = Graphics.FromImage(bmp))
-                    using (var brush = new SolidBrush(color.ToColor()))
+                    int ch = lines[l][n] >= ' ' && lines[l][n] <= '~' ? lines[l][n] - ' ' : '?' - ' ';
+                    for (int col = 0; col < 5; col++)
                     {
-                        g.Clear(bg.HasValue ? bg.Value.ToColor() : Color.Transparent);
-                        g.DrawString(text, font, brush, 0, 0);
-                    }
-                    var bd = bmp.LockBits(new Rectangle(0, 0, size.Width, size.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                    var px = new byte[bd.Stride * size.Height];
-                    Marshal.Copy(bd.Scan0, px, 0, px.Length);
-                    bmp.UnlockBits(bd);
-                    int x0 = (int)pos.X, y0 = (int)pos.Y - height;
-                    for (int y = 0; y < size.Height; y++)
-                    {
-                        for (int x = 0; x < size.Width; x++)
+                        int bits = Convert.ToInt32(s_font.Substring(2 * (5 * ch + col), 2), 16);
+                        for (int row = 0; row < 7; row++)
                         {
-                            int i = y * bd.Stride + 4 * x;
-                            if (px[i + 3] > 0)
-                                Blend(x0 + x, y0 + y, new ColorRGBA { B = px[i], G = px[i + 1], R = px[i + 2] }, px[i + 3] / 255.0);
+                            if ((bits >> row & 1) == 0)
+                                continue;
+                            for (int y = 0; y < k; y++)
+                                for (int x = 0; x < k; x++)
+                                    Blend(x0 + (6 * n + col) * k + x, y0 + (8 * l + row) * k + y, color, 1);
                         }
                     }
                 }
             }
         }
+
+        // Columns of the letters ' ' to '~', five a letter, bit 0 the top row.
+        private const string s_font =
+            "0000000000" + "00005F0000" + "0007000700" + "147F147F14" + "242A7F2A12" + "2313086462" + "3649552250" + "0005030000" +
+            "001C224100" + "0041221C00" + "082A1C2A08" + "08083E0808" + "0050300000" + "0808080808" + "0060600000" + "2010080402" +
+            "3E5149453E" + "00427F4000" + "4261514946" + "2141454B31" + "1814127F10" + "2745454539" + "3C4A494930" + "0171090503" +
+            "3649494936" + "064949291E" + "0036360000" + "0056360000" + "0814224100" + "1414141414" + "0041221408" + "0201510906" +
+            "324979413E" + "7E1111117E" + "7F49494936" + "3E41414122" + "7F4141221C" + "7F49494941" + "7F09090101" + "3E41415132" +
+            "7F0808087F" + "00417F4100" + "2040413F01" + "7F08142241" + "7F40404040" + "7F0204027F" + "7F0408107F" + "3E4141413E" +
+            "7F09090906" + "3E4151215E" + "7F09192946" + "4649494931" + "01017F0101" + "3F4040403F" + "1F2040201F" + "7F2018207F" +
+            "6314081463" + "0304780403" + "6151494543" + "007F414100" + "0204081020" + "0041417F00" + "0402010204" + "4040404040" +
+            "0001020400" + "2054545478" + "7F48444438" + "3844444420" + "384444487F" + "3854545418" + "087E090102" + "081454543C" +
+            "7F08040478" + "00447D4000" + "2040443D00" + "007F102844" + "00417F4000" + "7C04180478" + "7C08040478" + "3844444438" +
+            "7C14141408" + "081414187C" + "7C08040408" + "4854545420" + "043F444020" + "3C4040207C" + "1C2040201C" + "3C4030403C" +
+            "4428102844" + "0C5050503C" + "4464544C44" + "0008364100" + "00007F0000" + "0041360800" + "0804080408";
 
         internal byte GetGray(int x, int y)
         {
