@@ -253,13 +253,12 @@ namespace LotusAPI.MV
             int k = System.Math.Max(1, (int)System.Math.Round(height / 8.0));
             string[] lines = text.Split('\n');
             int x0 = (int)pos.X, y0 = (int)pos.Y - height;
-            if (bg.HasValue)
-            {
-                int w = 6 * k * lines.Max(l => l.Length);
-                for (int y = 0; y < 8 * k * lines.Length; y++)
-                    for (int x = 0; x < w; x++)
-                        Blend(x0 + x, y0 + y, bg.Value, 1);
-            }
+            // A w x h block of whole pixels from (x, y).
+            Action<int, int, int, int, ColorRGBA> fill = (x, y, w, h, c) =>
+                FillPolygon(new PointF[] { new PointF(x, y), new PointF(x + w - 1, y), new PointF(x + w - 1, y + h - 1), new PointF(x, y + h - 1) }, c, 1);
+            int width = 6 * k * lines.Max(l => l.Length);
+            if (bg.HasValue && width > 0)
+                fill(x0, y0, width, 8 * k * lines.Length, bg.Value);
             for (int l = 0; l < lines.Length; l++)
             {
                 for (int n = 0; n < lines[l].Length; n++)
@@ -270,11 +269,8 @@ namespace LotusAPI.MV
                         int bits = Convert.ToInt32(s_font.Substring(2 * (5 * ch + col), 2), 16);
                         for (int row = 0; row < 7; row++)
                         {
-                            if ((bits >> row & 1) == 0)
-                                continue;
-                            for (int y = 0; y < k; y++)
-                                for (int x = 0; x < k; x++)
-                                    Blend(x0 + (6 * n + col) * k + x, y0 + (8 * l + row) * k + y, color, 1);
+                            if ((bits >> row & 1) != 0)
+                                fill(x0 + (6 * n + col) * k, y0 + (8 * l + row) * k, k, k, color);
                         }
                     }
                 }
