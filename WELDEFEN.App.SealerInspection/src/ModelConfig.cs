@@ -90,8 +90,9 @@ namespace WELDEFEN.App.SealerInspection
                 {
                     if (!DialogUtils.AskForConfirmation("모델 이름을 변경 하시겠습니까?")) return;
 
-                    // The old path must be captured before _modelName changes, because
+                    // The old name and path must be captured before _modelName changes, because
                     // ModelDataDirectory depends on it.
+                    string old_name = _modelName;
                     string old_dir = Global.GetModelDataPath() + "/" + ModelName;
                     _modelName = value;
                     //모델 이름 변경
@@ -104,8 +105,8 @@ namespace WELDEFEN.App.SealerInspection
 
                     //모델 데이타 디렉토리 변경
                     string new_dir = Global.GetModelDataPath() + "/" + value;
-                    // If the user declines the overwrite, new_dir still exists, so the Move below
-                    // throws. The name has already changed at that point.
+                    // If the user declines the overwrite, the rename is cancelled and the old name
+                    // kept with its data folder.
                     if (Directory.Exists(new_dir))
                     {
                         //기존 모델 데이타 있음 -> 예 누를 경우 대체함
@@ -114,6 +115,11 @@ namespace WELDEFEN.App.SealerInspection
                             Logger.Debug("Deleting directory '" + new_dir + "'...");
                             Directory.Delete(new_dir, true);
                         }                        
+                        else
+                        {
+                            _modelName = old_name;
+                            return;
+                        }
                     }
                     {
                         //디렉토리 이름 변경

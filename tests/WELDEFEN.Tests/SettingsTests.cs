@@ -235,6 +235,14 @@ namespace WELDEFEN.Tests
                 Assert.True(File.Exists(Global.GetModelDataPath() + "/Sedan/model.png"));
                 Assert.Equal("Sedan", m_app.Invoke(() => lb.Items[1].ToString()));
 
+                // Declining to overwrite another folder cancels the rename.
+                Directory.CreateDirectory(Global.GetModelDataPath() + "/Coupe");
+                var asked = Task.Run(() => { User.Confirm().Wait(); return User.Confirm(false).Result; });
+                Edit(grid, "ModelName", "Coupe");
+                Assert.Contains("덮어", asked.Result);
+                Assert.Equal("Sedan", m.ModelName);
+                Assert.True(File.Exists(m.ModelDataDirectory + "/model.png"));
+
                 // A rename rebuilds the list, which clears the selection.
                 m_app.Invoke(() => { lb.SelectedIndex = 1; Call(ui, "btUp_Click"); });
                 Assert.Same(m, Global.Models[0]);
