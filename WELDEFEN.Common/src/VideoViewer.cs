@@ -169,12 +169,15 @@ namespace WELDEFEN.Common
             catch { }
         }
 
-        private void NextFrame()
+        /// <summary>
+        /// Shows the next frame; false when there is no video or the frame could not be shown.
+        /// </summary>
+        private bool NextFrame()
         {
             try
             {
                 var vc = GetVideoCapture();
-                if (vc == null) return;
+                if (vc == null) return false;
 
                 // The time, bar and counter are taken from FrameIndex after Capture has run.
                 var cap = vc.Capture();
@@ -189,12 +192,14 @@ namespace WELDEFEN.Common
                     ts.Seconds.ToString("00") + "." + ts.Milliseconds.ToString("000");
                 lbl_FramePos.Text = string.Format("{0}/{1}", vc.FrameIndex, vc.FrameCount); 
                 iv.SetImage(cap, false);                
+                return true;
             }
             catch (Exception exp)
             {
                 tmr.Stop();
                 Logger.Error(exp.Message);
                 DialogUtils.ShowErrMsg(exp.Message + "\n" + exp.StackTrace);
+                return false;
             }
         }
 
@@ -320,10 +325,9 @@ namespace WELDEFEN.Common
             try
             {
                 // Ticks are switched off while the frame is read and shown, so the interval
-                // restarts only after a slow decode or render finishes.
+                // restarts only after a slow decode or render finishes, and not after a failed one.
                 tmr.Enabled = false;
-                NextFrame();
-                tmr.Enabled = true;
+                tmr.Enabled = NextFrame();
             }
             catch { }
         }

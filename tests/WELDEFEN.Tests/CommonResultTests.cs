@@ -601,6 +601,14 @@ namespace WELDEFEN.Tests
                     Assert.NotEqual(NiceColorArgb("Alizarin"), bmp.GetPixel(bar.Width / 5, y).ToArgb());
                 }
 
+                // A frame that can't be read stops playback after one error.
+                File.WriteAllText(Path.Combine(dir, "f_006.png"), "not an image");
+                typeof(VideoViewer).GetMethod("bt_Play_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });
+                var err = User.Answer("DialogUtilsMessage");
+                typeof(VideoViewer).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty });
+                err.Wait();
+                Assert.False(Field<Timer>(viewer, "tmr").Enabled);
+
                 viewer.SetPosition(1.0);
                 Assert.Equal("10/11", Child<Label>(viewer, "lbl_FramePos").Text);
             }
