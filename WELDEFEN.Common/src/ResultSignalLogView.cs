@@ -27,7 +27,7 @@ namespace WELDEFEN.Common
 
         public void InitLogView()
         {
-            Logger.Add(new LogViewLogger(logview), LogLevel.Info | LogLevel.Debug | LogLevel.Audit | LogLevel.Warning);
+            Logger.Add(new LogViewLogger(logview), LogLevel.Info | LogLevel.Debug | LogLevel.Audit | LogLevel.Warning | LogLevel.Error | LogLevel.Fatal);
         }
 
         public void SetPinMap(PinMap pins)

@@ -458,12 +458,12 @@ namespace WELDEFEN.Tests
                     Assert.Equal(new[] { "4", "3" }, new[] { 0, 1 }.Select(r => dgv.Rows[r].Cells["ID"].Value.ToString()));
 
                     Logger.Info("shown in the log view");
-                    Logger.Error("left out of the log view");
+                    Logger.Error("shown too");
                     var log = Field<ListBox>(view, "logview");
                     Pump(() => log.Items.Count > 0);
                     Application.DoEvents();
                     Assert.Contains(log.Items.Cast<object>(), x => x.ToString().EndsWith("shown in the log view"));
-                    Assert.DoesNotContain(log.Items.Cast<object>(), x => x.ToString().Contains("left out"));
+                    Pump(() => log.Items.Cast<object>().Any(x => x.ToString().EndsWith("shown too")));
 
                     var cell = dgv.GetCellDisplayRectangle(dgv.Columns["RESULT"].Index, 1, false);
                     using (var bmp = Draw(dgv))

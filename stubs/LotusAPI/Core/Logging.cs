@@ -8,7 +8,7 @@ namespace LotusAPI
 {
     // Bit values, so that a logger can be added for a set of levels; Warning in such a set stands
     // for Warn.
-    public enum LogLevel { Debug = 1, Info = 2, Warn = 4, Error = 8, Audit = 16, Warning = 32 }
+    public enum LogLevel { Debug = 1, Info = 2, Warn = 4, Error = 8, Audit = 16, Warning = 32, Fatal = 64 }
 
     // How a log display writes the time of a line.
     public enum LogTimeFormat { Time }
