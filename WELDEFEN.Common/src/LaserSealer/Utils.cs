@@ -664,8 +664,9 @@ namespace WELDEFEN.Common.LaserSealer
                     if (test_specs.Count == 0)
                     {
                         // 1.01 keeps the row counted as OK (>= 0.5) while still distinguishing it
-                        // from a measured OK row (> 1).
+                        // from a measured OK row (> 1); the critical chain counts it OK too.
                         result.OKChain[r] = 1.01f;
+                        result.OKChain_Critical[r] = 1;
                         for (int c = 0; c < width; c++)
                         {
                             xPos[c * 3 + 2] = xPos[c * 3 + 1] = xPos[c * 3] = 96;
@@ -977,10 +978,10 @@ namespace WELDEFEN.Common.LaserSealer
                 var ref_pos = ((Point2f)model.AlignROI.TopLeft + (Point2f)model.AlignROI.BottomRight) / 2;
 
                 // With the range enabled, the search covers AlignPos ± MaxAlignOffset but never
-                // starts inside the skipped rows. For example, with AlignPos 300, offset 50 and
-                // skip 100, rows 250 to 349 are searched.
+                // starts inside the skipped rows nor ends past the last row. For example, with
+                // AlignPos 300, offset 50 and skip 100, rows 250 to 349 are searched.
                 int rmin = use_align_range ? Math.Max(model.AlignPos - model.MaxAlignOffset, skip_rows) : skip_rows;
-                int rmax = use_align_range ? model.AlignPos + model.MaxAlignOffset: height;
+                int rmax = use_align_range ? Math.Min(model.AlignPos + model.MaxAlignOffset, height) : height;
 
                 for (int r = rmin; r < rmax; r++)
                 {
