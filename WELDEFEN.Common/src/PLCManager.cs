@@ -138,7 +138,10 @@ namespace WELDEFEN.Common
             try
             {
                 AssertPlc();
-                // Always drops and reopens the link even if it is already connected.
+                // Always drops and reopens the link even if it is already connected. The heartbeat
+                // thread is stopped first, as in Disconnect, so it never finds the link down.
+                _pcrun.Set(false);
+                _pcrunThread?.Join();
                 Plc?.Disconnect();
                 Plc?.Connect();
                 Plc.Invalidate();
@@ -194,12 +197,12 @@ namespace WELDEFEN.Common
                 // case and keeps running with its checks.
                 if (!Plc.IsConnected) return;
                 Logger.Log($"[{Plc.Name}] Disconnecting...");
-                // The flag is cleared before disconnecting and the join comes after, so the
-                // heartbeat loop stops within one interval and no write reaches a closed link.
+                // The flag is cleared and the heartbeat thread joined before disconnecting, so the
+                // loop stops within one interval and never finds the link closed under it.
                 _pcrun.Set(false);
-                Plc.Disconnect();
                 // Join blocks the caller for up to PCRUNToggleInterval plus one heartbeat write.
                 _pcrunThread?.Join();
+                Plc.Disconnect();
                 Logger.Log($"[{Plc.Name}] Disconnected");
             }
             catch (Exception ex)

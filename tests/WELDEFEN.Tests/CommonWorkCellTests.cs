@@ -601,6 +601,13 @@ namespace WELDEFEN.Tests
                 man.EnablePCRUN = true;
                 App.Wait(() => { lock (beats) return beats.Count >= 2; });
                 lock (beats) Assert.True(beats[0] != beats[1]);
+
+                // A disconnect while the heartbeat sleeps leaves it on for the next connect.
+                man.Disconnect();
+                Assert.True(man.EnablePCRUN);
+                lock (beats) beats.Clear();
+                man.Connect();
+                App.Wait(() => { lock (beats) return beats.Count >= 2; });
             }
             finally
             {
